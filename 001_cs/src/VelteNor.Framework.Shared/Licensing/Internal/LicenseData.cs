@@ -1,0 +1,22 @@
+#nullable disable
+using System;
+
+internal class LicenseData
+{
+    private Guid id;
+    private string label;
+
+    public Guid Id
+    {
+        get { return this.id; }
+        set { this.id = value; }
+    }
+
+    public string Label
+    {
+        get { return this.label; }
+        set { this.label = value; }
+    }
+
+    public string Name { get; set; }
+}

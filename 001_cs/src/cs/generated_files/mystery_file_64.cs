@@ -1,0 +1,6 @@
+using System.Drawing;
+
+internal interface IRectanglePainter
+{
+    void Paint(Graphics graphics, Rectangle bounds);
+}

@@ -1,0 +1,7 @@
+namespace TelbeLio.Models
+{
+    public class Account
+    {
+        public string id { get; set; }
+    }
+}

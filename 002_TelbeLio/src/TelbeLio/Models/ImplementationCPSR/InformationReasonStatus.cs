@@ -1,0 +1,10 @@
+namespace TelbeLio.Models.ImplementationCPSR
+{
+    public class InformationReasonStatus
+    {
+        public InformationReasonStatus()
+        {
+        }
+    }
+
+}

@@ -1,0 +1,13 @@
+namespace TelbeLio.Models
+{
+    namespace Sage
+    {
+        public class Tender
+        {
+            public Tender()
+            {
+            }
+            public short TenderID { get; set; }
+        }
+    }
+}
