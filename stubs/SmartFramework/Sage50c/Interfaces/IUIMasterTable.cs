@@ -1,0 +1,7 @@
+// Stands in for the maker's SmartFramework (SmartFramework.Sage50c.Interfaces.IUIMasterTable, the host's UI manager a child window works with).
+namespace SmartFramework.Sage50c.Interfaces
+{
+    public interface IUIMasterTable
+    {
+    }
+}
