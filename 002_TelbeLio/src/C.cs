@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using SmartFramework.Sage50c.Models;
 using SmartFramework.Core.Models;
+using TelbeLio.Enums;
 
 namespace TelbeLio.Models
 {

@@ -1,5 +1,4 @@
 using ADODB;
-using ifmbSage;
 using Newtonsoft.Json;
 using NLog;
 using S50cBO22;
@@ -7,7 +6,6 @@ using S50cCore22;
 using S50cSys22;
 using SmartFramework.Core.Extensions;
 using SmartFramework.Core.Helpers;
-using SmartFramework.Core.Interfaces;
 using SmartFramework.Core.Models;
 using SmartFramework.Core.Utilities;
 using SmartFramework.Sage50c.Controllers;
@@ -198,7 +196,7 @@ namespace TelbeLio.Helpers
             var validationMessages = string.Empty;
 
             var fileName = Guid.NewGuid().ToString();
-            var schemaPath = System.IO.Path.GetTempPath() + @"\" + fileName + @"\";
+            var schemaPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), fileName + ".xsd");
 
             if (System.IO.File.Exists(schemaPath))
                 System.IO.File.Delete(schemaPath);
@@ -298,7 +296,7 @@ namespace TelbeLio.Helpers
                     return Tuple.Create(false, string.Empty);
                 }
 
-                var document = XMLStringSerializer.XmlDeserializeFromString<Document>(CryptoUtility.Decrypt(header.XML, CryptoUtility.GenericKey));
+                var document = XMLStringSerializer.XmlDeserializeFromString<TelbeLio.Models.DirectDebitTransaction.Document>(CryptoUtility.Decrypt(header.XML, CryptoUtility.GenericKey));
                 if (document == null)
                 {
                     return Tuple.Create(false, string.Empty);

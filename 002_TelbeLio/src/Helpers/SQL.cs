@@ -27,7 +27,7 @@ using TenderLineItem = S50cBO22.TenderLineItem;
 
 namespace TelbeLio.Helpers
 {
-    public class SQL
+    public partial class SQL
     {
         public SQL(ISmartApp smartApp)
         {

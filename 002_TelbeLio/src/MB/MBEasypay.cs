@@ -11,6 +11,7 @@ using SmartFramework.Sage50c.Utilities;
 using TelbeLio.Machines;
 using TelbeLio.Models;
 using VBA;
+using Customer = TelbeLio.Models.Customer;
 
 namespace TelbeLio.Providers.MB
 {

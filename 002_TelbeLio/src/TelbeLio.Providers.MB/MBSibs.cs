@@ -258,6 +258,10 @@ namespace TelbeLio.Providers.MB
 
         private TelbeLio.Models.SIBS.Settings CreateSettings(SibsGridModel config) => 
             new TelbeLio.Models.SIBS.Settings { 
+                Endpoint = App.Settings.MB.Sibs.Endpoint,
+                EndpointAuth = App.Settings.MB.Sibs.EndpointAuth,
+                EndpointMultibancoGenerate = App.Settings.MB.Sibs.EndpointMultibancoGenerate,
+                EndpointMultibancoCheck = App.Settings.MB.Sibs.EndpointMultibancoCheck,
                 WorkstationID = config.WorkstationID,
                 ClientID = config.ClientID,
                 TerminalID = config.TerminalID,

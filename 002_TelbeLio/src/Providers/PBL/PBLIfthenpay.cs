@@ -205,7 +205,7 @@ namespace TelbeLio.Providers.PBL
 				string amountConsole = amount.ToString( "F2", CultureInfo.InvariantCulture );
 				string orderIdParam = reference.OrderId.Trim();
 
-				string paymentsEndpoint = "https://www.ifthenpay.com/api/backoffice/payments";
+				string paymentsEndpoint = App.Settings.PBL.Ifthenpay.PaymentsReadEndpoint;
 
 				PBLIfthenpayPaymentsReadResponse lista = ExecPaymentsListRequest(
 					paymentsEndpoint, cfg.BackOfficeKey.Trim(), orderIdParam, amountConsole,
@@ -529,7 +529,7 @@ namespace TelbeLio.Providers.PBL
 
 		private string GetValidityDate( ItemTransaction doc )
 		{
-			if( App.Settings.PBL.TypeValidityATMReference == Machines.IPBL.TypeValidityATMReference.Date ) //do NOT use by durration
+			if( App.Settings.PBL.TypeValidityATMReference == Enums.TypeValidityATMReference.Date ) //do NOT use by durration
 			{
 				if( doc.DeferredPaymentDate > DateTime.MinValue )
 					return doc.DeferredPaymentDate.ToString( "yyyyMMdd", CultureInfo.InvariantCulture );

@@ -1,12 +1,9 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using S50cBO22;
-using S50cCore22.Customer;
-using S50cCore22.ExtraFields;
 using SmartFramework.Sage50c.Controllers.Sage;
 using SmartFramework.Sage50c.Interfaces;
 using TelbeLio.Models;
-using TelbeLio.Services;
 using System;
 
 namespace TelbeLio.Helpers

@@ -1,5 +1,6 @@
 using SmartFramework.Core.Models;
 using SmartFramework.Sage50c.Models;
+using TelbeLio.Enums;
 using System.Collections.Generic;
 
 namespace TelbeLio.Models

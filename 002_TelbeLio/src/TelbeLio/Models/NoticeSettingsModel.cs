@@ -1,7 +1,7 @@
 using SmartFramework.Core.Models;
 using SmartFramework.Sage50c.Models;
 using System.Collections.Generic;
-using static TelbeLio.Enums;
+using TelbeLio.Enums;
 
 namespace TelbeLio.Models
 {

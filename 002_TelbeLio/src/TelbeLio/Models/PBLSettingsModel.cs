@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using SmartFramework.Core.Models;
 using SmartFramework.Sage50c.Models;
+using TelbeLio.Enums;
 
 namespace TelbeLio.Models
 {

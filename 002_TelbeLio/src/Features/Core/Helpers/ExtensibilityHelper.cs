@@ -30,7 +30,7 @@ namespace TelbeLio.Helpers
                 // Choose between DiscountPeriod1 and DiscountPeriod2
                 listGridObjDetail.ForEach(x =>
                 {
-                    var discountCashDiscountTerms = sdCashDiscountTermsList.Find(y => y.CashDiscountTermsID == (double)x.CashDiscountTermID);
+                    var discountCashDiscountTerms = sdCashDiscountTermsList.Find(y => y.CashDiscountTermsID == Convert.ToDouble(x.CashDiscountTermID));
 
                     if (discountCashDiscountTerms != null)
                     {

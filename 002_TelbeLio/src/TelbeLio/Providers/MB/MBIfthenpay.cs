@@ -5,7 +5,7 @@ using SmartFramework.Sage50c.Utilities;
 using SmartFramework.Core.Localization;
 using TelbeLio.Helpers;
 using TelbeLio.Models;
-using TelbeLio.Models.IfthepayReponseModel;
+using static TelbeLio.Models.IfthepayReponseModel;
 using S50cBO22;
 using S50cCore22;
 using S50cData22;
@@ -15,10 +15,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
-using SmartFramework.Core.SettingsModel;
-using SmartFramework.Core.PluginSettings;
 using SmartFramework.Core.Helpers;
-using TelbeLio.Models.SerializableModel;
 using System.Xml.Serialization;
 
 namespace TelbeLio.Providers.MB

@@ -9,7 +9,7 @@ namespace TelbeLio.Localization
     // novamente com a opção /str, ou recrie o projeto do VS.
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    public class Global
+    public partial class Global
     {
 
         private static global::System.Resources.ResourceManager resourceMan;

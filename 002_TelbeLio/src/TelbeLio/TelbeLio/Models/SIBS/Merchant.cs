@@ -3,18 +3,18 @@ using System;
 
 namespace TelbeLio.Models.SIBS
 {
-    public class Merchant
+    public partial class Merchant
     {
         [JsonProperty("terminalId")]
         public int TerminalId { get; set; }
 
         [JsonProperty("channel")]
-        public string Channel { get; set; } = EncodeHelper.Default((string) null);
+        public string Channel { get; set; } = "web";
 
         [JsonProperty("merchantTransactionId")]
         public string MerchantTransactionId { get; set; } = "eCommTrx" +
                                                             Guid.NewGuid()
-                                                                .ToString(EncodeHelper.Default((string) null))
+                                                                .ToString("N")
                                                                 .Substring(0, 7);
     }
 }

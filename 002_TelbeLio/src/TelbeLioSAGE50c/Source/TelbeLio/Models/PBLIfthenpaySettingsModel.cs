@@ -10,6 +10,8 @@ namespace TelbeLio.Models
 
         private string _endpoint = DefaultEndpoint;
 
+        public string PaymentsReadEndpoint { get; set; } = DefaultPaymentsReadEndpoint;
+
         private List<PBLIfthenpayGridModel> _grid = new List<PBLIfthenpayGridModel>();
 
         public string Endpoint

@@ -1,0 +1,7 @@
+namespace TelbeLio.Constants
+{
+    public static class DocumentConstants
+    {
+        public const int DoNotPrintInternalSummary = 2;
+    }
+}

@@ -1,0 +1,7 @@
+namespace TelbeLio.Helpers
+{
+    public static class GlobalNames
+    {
+        public const string ID = "ID";
+    }
+}

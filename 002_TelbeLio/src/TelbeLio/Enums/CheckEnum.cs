@@ -1,0 +1,9 @@
+namespace TelbeLio.Enums
+{
+    public enum CheckEnum
+    {
+        Unchecked,
+        Checked,
+        Grayed
+    }
+}

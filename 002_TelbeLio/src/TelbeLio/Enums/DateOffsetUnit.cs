@@ -1,0 +1,8 @@
+namespace TelbeLio.Enums
+{
+    public enum DateOffsetUnit
+    {
+        Days,
+        Months
+    }
+}

@@ -1,0 +1,12 @@
+namespace TelbeLio.Enums
+{
+    public enum GridType
+    {
+        Process,
+        Monitoring,
+        Pending,
+        NewDossier,
+        ProcessingGrid,
+        SuccessGrid
+    }
+}

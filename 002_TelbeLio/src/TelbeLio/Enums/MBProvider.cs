@@ -1,0 +1,14 @@
+using System.ComponentModel;
+
+namespace TelbeLio.Enums
+{
+    public enum MBProvider
+    {
+        [Description("Ifthenpay")]
+        Ifthenpay,
+        [Description("Easypay")]
+        Easypay,
+        [Description("SIBS")]
+        Sibs
+    }
+}

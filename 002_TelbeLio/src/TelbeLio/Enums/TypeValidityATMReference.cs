@@ -1,0 +1,12 @@
+namespace TelbeLio.Enums
+{
+    public enum TypeValidityATMReference
+    {
+        Definite,
+        Dynamic,
+        DefaultEndYearDate,
+        OnlyMaxDaysFromCreation,
+        Date,
+        NumberDays
+    }
+}

@@ -1,0 +1,9 @@
+namespace TelbeLio.Models
+{
+    public class EasypayGridModel
+    {
+        public string WorkstationID { get; set; }
+        public string AccountID { get; set; }
+        public string ApiKey { get; set; }
+    }
+}

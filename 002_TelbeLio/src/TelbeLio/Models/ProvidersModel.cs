@@ -1,0 +1,7 @@
+namespace TelbeLio.Models
+{
+    public static class ProvidersModel
+    {
+        public const string Ifthenpay = "Ifthenpay";
+    }
+}

@@ -1,0 +1,10 @@
+namespace TelbeLio.Models.SIBS
+{
+    public enum PaymentStatus
+    {
+        UNPAID,
+        PAID,
+        DECLINED,
+        EXPIRED
+    }
+}

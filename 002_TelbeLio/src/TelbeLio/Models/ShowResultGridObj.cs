@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+
+namespace TelbeLio.Models
+{
+    public class ShowResultGridObj
+    {
+        public double ClientID { get; set; }
+        public string Client { get; set; }
+        public bool Success { get; set; }
+        public string Document { get; set; }
+        public string DocumentsList { get; set; }
+        public decimal Value { get; set; }
+        public string Receipt { get; set; }
+        public string StatusMessage { get; set; }
+        public List<DocumentsDetailsCreated> Documents { get; set; } = new List<DocumentsDetailsCreated>();
+    }
+}

@@ -1,0 +1,1 @@
+SELECT d.Document AS Documento, d.DeferredPaymentDate AS Vencimento, d.DueAmount AS Valor, d.DiscountAmount AS Desconto, d.DueAmountWithDiscount AS ValorComDesconto FROM UX_SD_Pay_Details d WHERE d.HeaderID = @HeaderID AND d.PartyID = @PartyID AND d.Active = 1

@@ -1,0 +1,1 @@
+SELECT c.PartyID AS ClientID, c.TransDocument + ' ' + c.TransSerial + '/' + CAST(c.TransDocNumber AS varchar(20)) AS Document, c.CreateDate AS DocumentDate, c.DeferredPaymentDate AS DueDate, c.TotalAmount AS Amount, c.TotalPendingAmount AS OpenValue FROM CustomerLedgerAccount c WHERE c.TotalPendingAmount > 0 ORDER BY c.PartyID, c.DeferredPaymentDate
