@@ -2,8 +2,6 @@ namespace TelbeLio.Enums
 {
     public enum PayHeaderState : byte
     {
-        Open = 1,
-        Payed = 2,
-        Canceled = 3
+        Payed = 2
     }
 }

@@ -4,11 +4,9 @@ namespace TelbeLio.Enums
 {
     public enum ReceiptDateType
     {
-        [Description("Não definido")]
+        [Description("Data atual")]
         NotDefined = 0,
-        [Description("Data do processamento")]
-        ProcessingDate = 1,
-        [Description("Data do dossier")]
-        DossierDate = 2
+        [Description("Data da cobrança")]
+        CollectionDate = 1
     }
 }

@@ -2,7 +2,6 @@ namespace TelbeLio.Models
 {
     public class Customer
     {
-        public string id { get; set; }
         public string name { get; set; }
         public string email { get; set; }
         public string phone { get; set; }

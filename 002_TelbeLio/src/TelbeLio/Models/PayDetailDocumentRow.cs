@@ -6,7 +6,6 @@ namespace TelbeLio.Models
     public class PayDetailDocumentRow
     {
         public int ID { get; set; }
-        public int HeaderID { get; set; }
         public long PartyID { get; set; }
         public string PartyOrganizationName { get; set; }
         public string Document { get; set; }
@@ -15,16 +14,11 @@ namespace TelbeLio.Models
         public string TransDocument { get; set; }
         public string TransSerial { get; set; }
         public long TransDocNumber { get; set; }
-        public string TransDocumentDestination { get; set; }
-        public string TransSerialDestination { get; set; }
-        public long? TransDocNumberDestination { get; set; }
-        public decimal? DueAmount { get; set; }
         public decimal? DueAmountWithDiscount { get; set; }
         public string CashDiscountTermID { get; set; }
         public int? DaysPastDue { get; set; }
         public double? DiscountPercent { get; set; }
         public double? DiscountAmount { get; set; }
-        public string UX_SD_Pay_Details_Error_Code_ID_Description { get; set; }
         public double TotalPendingAmount { get; set; }
         public DateTime? CreateDate { get; set; }
         public DateTime? DeferredPaymentDate { get; set; }

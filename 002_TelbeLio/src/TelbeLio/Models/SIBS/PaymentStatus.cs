@@ -4,7 +4,6 @@ namespace TelbeLio.Models.SIBS
     {
         UNPAID,
         PAID,
-        DECLINED,
         EXPIRED
     }
 }

@@ -1,7 +1,0 @@
-namespace TelbeLio.Enums
-{
-    public enum SageProduct
-    {
-        Sage50c
-    }
-}
