@@ -1,5 +1,6 @@
 using C1.Framework;
 using C1.Win.Accessibility;
+using C1.Win.FlexGrid.ColumnPicker;
 using C1.Win.Util;
 using System;
 using System.Collections.Generic;
@@ -145,7 +146,7 @@ internal class ColumnPickerProvider : IRawElementProviderFragmentRoot, IRawEleme
             }
         }
         int i = 1;
-        foreach (KeyValuePair<C1.Win.FlexGrid.Column, ColumnPickerItem> item in this.view.ItemsByColumn)
+        foreach (KeyValuePair<C1.Win.FlexGrid.Column, ColumnPickerCheckItem> item in this.view.ItemsByColumn)
         {
             ListItemProvider uIAElement = new ListItemProvider(item.Value, this, i++);
             this.items.Add(uIAElement);

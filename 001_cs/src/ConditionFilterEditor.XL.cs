@@ -72,7 +72,7 @@ internal class ConditionFilterPanel : ColumnPanel
         _btnAnd = new RadioButtonWithIconElement { Text = "A&nd", Checked = true };
 
         var clearIcon = new C1PathIcon("", new Size(15, 15), Color.Black, C1IconTemplate.TrashBinIcon) { ViewBox = new Rectangle(-1, -1, 14, 14), AllowSmoothing = true };
-        _btnRemove = new FilterAddButton("", grid) { p_a = false, RightToLeft = grid.RightToLeft == System.Windows.Forms.RightToLeft.Yes };
+        _btnRemove = new FilterAddButton("", grid) { DefaultButton = false, RightToLeft = grid.RightToLeft == System.Windows.Forms.RightToLeft.Yes };
         _btnRemove.AutoWidth = true;
         _btnRemove.AutoHeight = true;
         _btnRemove.Children.Clear();
@@ -487,7 +487,7 @@ internal class ConditionFilterPanel : ColumnPanel
     /// <param name="styles">The StyleManager from which to extract the styles.</param>
     internal void ApplyStyles(StyleSheet styleTheme, StyleManager styles)
     {
-        _btnRemove.m_a(styleTheme, styles, Thickness.Empty);
+        _btnRemove.ApplyStyles(styleTheme, styles, Thickness.Empty);
         _btnRemove.Style.HorizontalAlignment = Alignment.Center;
 
         var defaultIconStyle = GetElementStyle("IconDefault", styleTheme, styles);
@@ -635,7 +635,7 @@ internal class ConditionFilterPanel : ColumnPanel
             var cons = Children[0];
             Children.Clear();
             Children.Add(cons);
-            Children.Add(__Element);
+            Children.Add((Element)__Element);
             if (_t != null && _s != null)
                 __Element.Initialize(_t, _s);
             __Element.Visible = true;

@@ -1,5 +1,6 @@
 using C1.Framework;
 using C1.Win.Accessibility;
+using C1.Win.FlexGrid.ColumnPicker;
 using System;
 using System.Drawing;
 using System.Windows;
@@ -9,7 +10,7 @@ using System.Windows.Automation.Provider;
 internal class ListItemProvider : IRawElementProviderFragment, IRawElementProviderSimple, IToggleProvider, IScrollItemProvider
 {
     private ColumnPickerProvider root;
-    private ColumnPickerItem item;
+    private ColumnPickerCheckItem item;
     private bool enabledState;
     private int index;
     private bool isOffscreen;
@@ -69,7 +70,7 @@ internal class ListItemProvider : IRawElementProviderFragment, IRawElementProvid
         }
     }
 
-    public ListItemProvider(ColumnPickerItem item, ColumnPickerProvider root, int index)
+    public ListItemProvider(ColumnPickerCheckItem item, ColumnPickerProvider root, int index)
     {
         this.item = item;
         this.item.FocusStateChanged += OnFocusStateChanged;

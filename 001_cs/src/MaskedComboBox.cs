@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using C1.Win.FlexGrid.Editor;
 using System.ComponentModel;
 using C1.Util.Win;
 

@@ -254,7 +254,7 @@ namespace TelbeLio.Sage50c.Helpers
         /// <summary>
         /// Loads layouts from smTbReportTemplate into a combobox
         /// </summary>
-        public static void LoadLayoutCombo(ComboBox combo, ISmartApp smartApp, string selectedLayoutID, ReportModule module)
+        public static void LoadLayoutCombo(System.Windows.Forms.ComboBox combo, ISmartApp smartApp, string selectedLayoutID, ReportModule module)
         {
             if (combo == null || smartApp == null)
             {

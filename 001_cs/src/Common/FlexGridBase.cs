@@ -683,8 +683,8 @@ namespace C1.Win.FlexGrid
                 {
                     scrollBehavior = value;
                     ForceScrollBars = (value & ScrollFlags.AlwaysVisible) != 0;
-                    ScrollTrackEnabled = (value & ScrollFlags.DelayedScroll) == 0;
-                    ScrollTipsEnabled = (value & ScrollFlags.ShowScrollTips) != 0;
+                    base.ScrollTrackEnabled = (value & ScrollFlags.DelayedScroll) == 0;
+                    base.ScrollTipsEnabled = (value & ScrollFlags.ShowScrollTips) != 0;
                 }
             }
         }

@@ -10,7 +10,7 @@ using System.Drawing;
 #region ** class DropHandler (internal)
 
 // class that provides default handling for drop operations on the grid
-internal class DropHandler
+internal partial class DropHandler
 {
 	#region ** fields
 
@@ -307,7 +307,7 @@ internal class DropHandler
 #region ** class DragStarter (internal)
 
 // class with functions to manage drag-source functions in the grid
-internal class DragStarter
+internal partial class DragStarter
 {
 	internal const int DragMargin = 3;
 	internal const string SourceTag = "c1fg_src";

@@ -93,7 +93,7 @@ namespace C1.Win.FlexGrid
 
             CustomPaintState = newTheme;
 
-            ThemedContextMenu contextMenu = ContextMenuStrip;
+            ThemedContextMenu contextMenu = ContextMenuStrip as ThemedContextMenu;
 
             if (newTheme == null)
             {

@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 
-internal class LicenseFlags
+internal partial class LicenseFlags
 {
     public readonly bool IsEnabled;
     public readonly bool AllowOffline;

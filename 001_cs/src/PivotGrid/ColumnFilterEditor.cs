@@ -56,7 +56,7 @@ namespace C1.Win.FlexGrid
                 foreach (System.Windows.Forms.Control control in Controls)
                     Controls.SetChildIndex(control, 0);
 
-                Controls.SetChildIndex(_filterEditorTabs, -1);
+                Controls.SetChildIndex(_filterEditorTabs, Controls.Count - 1);
             }
 
             UpdateSize();
@@ -70,7 +70,7 @@ namespace C1.Win.FlexGrid
 
         protected override void OnLoad(global::System.EventArgs e)
         {
-            Controls.SetChildIndex(_filterEditorTabs, -1);
+            Controls.SetChildIndex(_filterEditorTabs, Controls.Count - 1);
             ActiveControl = (System.Windows.Forms.Control)_activeEditor;
             base.OnLoad(e);
         }
@@ -133,7 +133,7 @@ namespace C1.Win.FlexGrid
 
             if (Filter.ConditionFilter.IsActive)
                 ActiveEditor = conditionalEditor;
-            else if (Filter.ValueFilter.IsActive && Filter.ValueFilter.f)
+            else if (Filter.ValueFilter.IsActive && Filter.ValueFilter.isDirty)
                 ActiveEditor = conditionalEditor;
             else
                 ActiveEditor = valueEditor;

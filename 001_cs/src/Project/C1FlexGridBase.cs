@@ -404,7 +404,7 @@ namespace C1.Win.FlexGrid
 
             // adjust
             int indent = Rows[row].IsLocked ? 0 : Tree.m_i(col);
-            int width = (Transposed ? Rows[row].DisplaySize : Cols[col].WidthDisplay) - indent;
+            int width = (Transposed ? ((RowCol)Rows[row]).DisplaySize : Cols[col].WidthDisplay) - indent;
 
             return style.MeasureLines(g, width, text, img, measureSymbol, out symbolRight);
         }
@@ -459,7 +459,7 @@ namespace C1.Win.FlexGrid
             {
                 Invalidate();
             }
-            else if (!IsScrolling)
+            else if (!base.IsScrolling)
             {
                 InvalidateCellAt(RequestedScrollPosition.GetFocusPoint());
             }
@@ -503,7 +503,7 @@ namespace C1.Win.FlexGrid
             {
                 Invalidate();
             }
-            else if (!IsScrolling)
+            else if (!base.IsScrolling)
             {
                 var mCurrCell = RequestedScrollPosition;
                 if (mCurrCell != null)
@@ -833,8 +833,8 @@ namespace C1.Win.FlexGrid
                 else
                 {
                     // editor is visible: scroll it
-                    int dx = ScrollPositionCache.X - ScrollPosition.X;
-                    int dy = ScrollPositionCache.Y - ScrollPosition.Y;
+                    int dx = ((Util.BaseControls.ScrollableControl)this).ScrollPositionCache.X - ScrollPosition.X;
+                    int dy = ((Util.BaseControls.ScrollableControl)this).ScrollPositionCache.Y - ScrollPosition.Y;
                     Rectangle r = GetCellRectDisplay(cell.Y, cell.X);
 
                     // Acquire safe (unupdated) location of the editor on scroll
@@ -900,9 +900,9 @@ namespace C1.Win.FlexGrid
 
                 // skip hidden rows
                 for (; r < (rowsCount - 1) && Rows[r].HeightDisplay == 0; r++) ;
-                var args = new ToolTipEventArgs(r, LeftCol, ScrollTipMessage);
+                var args = new ToolTipEventArgs(r, LeftCol, base.ScrollTipMessage);
                 OnShowScrollTip(args);
-                ScrollTipMessage = args.Cancel ? null : args.ToolTipText;
+                base.ScrollTipMessage = args.Cancel ? null : args.ToolTipText;
             }
         }
 

@@ -78,7 +78,7 @@ namespace C1.Win.FlexGrid
         #region ** ApplyStyle
         internal void ApplyStyle()
         {
-            _owner.ScrollTrackEnabled.ApplyGridStyle(_owner.Styles.FilterEditor, false);
+            _owner.ScrollTrackEnabled.ApplyCellStyle(_owner.Styles.FilterEditor, false);
             C1.Framework.Style style = _owner.ScrollTrackEnabled.GetStyle("Form");
             BorderColor = style.BorderColor;
             if (style.BackColor.A == 255)

@@ -166,7 +166,7 @@ namespace TelbeLio.Sage50c.Helpers
             return result;
         }
 
-        public static List<T> GetSelectedCellValues<T>(C1FlexGrid grid, string columnName)
+        public static List<T> GetSelectedCellValues<T>(this C1FlexGrid grid, string columnName)
         {
             var values = GetSelectedCellValues(grid, columnName);
             return values

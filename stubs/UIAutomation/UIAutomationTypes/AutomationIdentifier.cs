@@ -50,5 +50,7 @@ namespace System.Windows.Automation
         public static readonly ControlType ListItem = new ControlType(50007, "ControlType.ListItem");
         public static readonly ControlType Custom = new ControlType(50025, "ControlType.Custom");
         public static readonly ControlType Group = new ControlType(50026, "ControlType.Group");
+        public static readonly ControlType DataGrid = new ControlType(50028, "ControlType.DataGrid");
+        public static readonly ControlType DataItem = new ControlType(50029, "ControlType.DataItem");
     }
 }

@@ -224,14 +224,14 @@ namespace C1.Win.FlexGrid
 				tw.WriteStartElement("Styles");
 				foreach (CellStyle cs in _styles)
 				{
-					SaveObject("Style", new StyleProxy(cs), tw, true, markerStylesFixed);
+					SaveObject("Style", new StyleProxy(cs), tw, true, markerStylesFixed, null);
 				}
 
 
 				if (_flex.FocusRect != FocusRectEnum.Light)
 					tw.WriteElementString("FocusRect", _flex.FocusRect.ToString());
 
-				if (_flex.IconsStyle != Win.Themes.IconsStyle.None)
+				if (_flex.IconsStyle != IconsStyle.None)
 					tw.WriteElementString("IconsStyle", _flex.IconsStyle.ToString());
 
 				SaveObject("MarqueeStyle", _flex.MarqueeStyle, tw);
@@ -628,7 +628,7 @@ namespace C1.Win.FlexGrid
 			// 4. styles used in cells:
 			for (int i = 0; i < _flex.Rows.Count; i++)
 				for (int j = 0; j < _flex.Cols.Count; j++)
-					csl.AddUnique(_flex.GetCellStyle(i, j));
+					csl.AddUnique(_flex.GetCellRange(i, j).Style);
 			return csl;
 		}
 
@@ -662,7 +662,7 @@ namespace C1.Win.FlexGrid
 				for (int c = 0; c < _flex.Cols.Count; c++)
 				{
 					imgs.AddUnique(_flex.GetCellImage(r, c));
-					CellStyle cs = _flex.GetCellStyle(r, c);
+					CellStyle cs = _flex.GetCellRange(r, c).Style;
 					if (cs != null) imgs.AddUnique(cs.BackgroundImage);
 				}
 			}
@@ -707,7 +707,7 @@ namespace C1.Win.FlexGrid
 
 			object dataCell = _flex.GetData(r, c);
 			object userDataCell = _flex.GetUserData(r, c);
-			CellStyle style = _flex.GetCellStyle(r, c);
+			CellStyle style = _flex.GetCellRange(r, c).Style;
 			CheckEnum cb = _flex.GetCellCheck(r, c);
 			Image img = _flex.GetCellImage(r, c);
 

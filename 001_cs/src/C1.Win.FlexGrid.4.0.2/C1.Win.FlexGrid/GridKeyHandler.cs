@@ -6,7 +6,7 @@ using C1.Util.Win;
 using C1.Win.FlexGrid;
 using C1.Win.FlexGrid.Localization;
 
-internal class GridKeyHandler : IDisposable
+internal partial class GridKeyHandler : IDisposable
 {
 	private const int WM_CHAR = 0x102;
 

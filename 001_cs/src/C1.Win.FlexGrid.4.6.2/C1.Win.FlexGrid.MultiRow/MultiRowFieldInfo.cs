@@ -15,7 +15,7 @@ namespace C1.Win.FlexGrid.MultiRow
     /// </summary>
 	/// <seealso cref="IMultiRowFieldInfo"/>
 #if !WPF
-    [EditorAttribute("C1.Win.FlexGrid.Design.MultiRowCollectionEditor, C1.Win.FlexGrid.Design" + C1.BuildInfo.Version.Suffix + ", Version=" + C1.BuildInfo.Version + ", Culture=neutral, PublicKeyToken=" + C1.BuildInfo.PublicKeyToken,
+    [EditorAttribute("C1.Win.FlexGrid.Design.MultiRowCollectionEditor, C1.Win.FlexGrid.Design" + C1.BuildInfo.VersionSuffix + ", Version=" + C1.BuildInfo.Version + ", Culture=neutral, PublicKeyToken=" + C1.BuildInfo.PublicKeyToken,
         typeof(UITypeEditor))]
 #endif
 #if WPF

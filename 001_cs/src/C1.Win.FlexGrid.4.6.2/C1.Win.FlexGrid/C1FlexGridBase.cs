@@ -728,7 +728,7 @@ namespace C1.Win.FlexGrid
 
 		internal void RefreshTreeRows()
 		{
-			if (UpdateDepth > 0 || !Tree.Show) return;
+			if (UpdateDepth > 0 || !Tree.p_a) return;
 
 			bool flag = false;
 			foreach (Row r in Rows)

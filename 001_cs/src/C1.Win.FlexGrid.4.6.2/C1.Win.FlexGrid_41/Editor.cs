@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using C1.Win;
 using C1.Win.FlexGrid.Util;
 using C1.Util.Win;
-using C1.Win.FlexGrid.Editor;
 using C1.Win.FlexGrid.Util.Styles;
 
 namespace C1.Win.FlexGrid

@@ -45,7 +45,7 @@ internal class EmptyDropDownHost : ControlHostElement, IEditorHost
 
     #region ** implementation of the IEditorHost interface
 
-    Control IEditorHost.Control { set { Control = value; } }
+    Control IEditorHost.Control { get { return Control; } set { Control = value; } }
     bool IEditorHost.Enabled { get { return Enabled; } set { Enabled = value; } }
     bool IEditorHost.Visible { get { return Visible; } set { Visible = value; } }
 

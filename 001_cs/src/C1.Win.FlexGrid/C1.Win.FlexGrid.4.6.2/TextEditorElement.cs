@@ -80,7 +80,7 @@ internal class TextEditorElement : TextBoxElement, IEditorHost
 
     #region ** implementation of the IEditorHost interface
 
-    Control IEditorHost.Control { set { this.Control = value; } }
+    Control IEditorHost.Control { get { return this.Control; } set { this.Control = value; } }
     bool IEditorHost.Enabled { get { return this.Enabled; } set { this.Enabled = value; } }
     bool IEditorHost.Visible { get { return this.Visible; } set { this.Visible = value; } }
     #endregion

@@ -10,7 +10,7 @@ namespace C1.Win.FlexGrid
     /// Provides access to the glyph pictures displayed along with
     /// the <see cref="GlyphEnum">Glyphs</see> internal class constants.
     /// </summary>
-    public class GridGlyphs
+    public partial class GridGlyphs
     {
         private GridEngine _owner;
         private static Hashtable _visualIcons = new Hashtable();

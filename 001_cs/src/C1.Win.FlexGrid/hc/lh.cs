@@ -41,7 +41,7 @@ internal class LicenseResources
     {
         get
         {
-            return ((MemoryStream)(ResourceManager.GetObject("error", culture)));
+            return ResourceManager.GetObject("error", culture) as MemoryStream;
         }
     }
 
@@ -49,7 +49,7 @@ internal class LicenseResources
     {
         get
         {
-            return (MemoryStream)(ResourceManager.GetObject("C1_Logomark", culture));
+            return ResourceManager.GetObject("C1_Logomark", culture) as MemoryStream;
         }
     }
 }

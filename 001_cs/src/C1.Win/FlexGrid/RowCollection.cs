@@ -13,7 +13,7 @@ namespace C1.Win.FlexGrid
     /// Represents a collection of <see cref="Row"/> objects.
     /// </summary>
     [TypeConverterAttribute(typeof(System.ComponentModel.ExpandableObjectConverter))]
-    public class RowCollection : RowColCollection
+    public partial class RowCollection : RowColCollection
     {
         internal int MaxChangedLevel, MinChangedLevel;
         private int _glyphrow = -1;
@@ -838,7 +838,7 @@ namespace C1.Win.FlexGrid
             else
             {
                 Row pr = (Row)ItemList[startRow - 1];
-                top = pr.Position + pr.DisplaySize;
+                top = pr.Position + ((RowCol)pr).DisplaySize;
                 leaf = pr.DataOrdinal;
                 if (leaf < 0)
                 {
@@ -860,7 +860,7 @@ namespace C1.Win.FlexGrid
                 Row r = (Row)ItemList[i];
                 r.SetCachedIndex(i);
                 r.Position = top;
-                top += r.DisplaySize;
+                top += ((RowCol)r).DisplaySize;
                 if (r.IsNode || r.IsLocked)
                 {
                     r.DataOrdinal = -1;

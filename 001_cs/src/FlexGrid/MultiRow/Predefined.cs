@@ -7,7 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 
-internal class ExpressionEditorBridge : GridExpressionBinding
+internal partial class ExpressionEditorBridge : GridExpressionBinding
 {
     private GridEngine _grid;
     private bool _allowExpressionEditing;
@@ -82,7 +82,7 @@ internal class ExpressionEditorBridge : GridExpressionBinding
     /// <returns>Whether expression for the specific field can be edit.</returns>
     public bool IsUnboundColumn(Column column)
     {
-        return _grid.DataSource.DataSource?[column.Name] == null;
+        return _grid.DataSource.ItemProperties?[column.Name] == null;
     }
 
     /// <summary> Opens expression editor form. </summary>

@@ -20,7 +20,7 @@ namespace C1.Win.FlexGrid
 	[TypeConverter(typeof(ExpandableObjectConverter))]
 	[Editor(typeof(GridColumnsEditor), typeof(UITypeEditor))]
 	#endregion
-	public class ColumnCollection : RowColCollection
+	public partial class ColumnCollection : RowColCollection
 	{
 
 #region ** fields

@@ -253,7 +253,8 @@ internal class LicenseDialog : Form
                 break;
         }
 
-        Icon = new Icon(LicenseResources.LogoImage);
+        if (LicenseResources.LogoImage != null)
+            Icon = new Icon(LicenseResources.LogoImage);
         Text = resource.GetDialogTitle();
         HeaderText.Text = resource.GetDialogHeader();
         HeaderText.Font = new Font(DefaultFont.FontFamily, (float) Math.Ceiling(DefaultFont.Size * 1.25f));

@@ -197,7 +197,8 @@ namespace C1.Win.FlexGrid
         ImageOnly = 1,
         Overlay = 2,
         Stack = 3,
-        None = 4
+        None = 4,
+        ImageAndText = Stack
     }
     
     public enum DragModeEnum
@@ -240,7 +241,8 @@ namespace C1.Win.FlexGrid
     public enum FilterIconVisibility
     {
         Default = 0,
-        Always = 1
+        Always = 1,
+        WhenNeeded = 2
     }
     
     public enum FocusRectEnum
@@ -344,7 +346,8 @@ namespace C1.Win.FlexGrid
     public enum IconsStyle
     {
         Default = 0,
-        Office365 = 1
+        Office365 = 1,
+        None = 2
     }
     
     public enum ImageAlignEnum
@@ -396,7 +399,11 @@ namespace C1.Win.FlexGrid
         HomeUp = 11,
         EndDown = 12,
         HomeLeft = 13,
-        EndRight = 14
+        EndRight = 14,
+        CellHome = 15,
+        CellEnd = 16,
+        CellTop = 17,
+        CellBottom = 18
     }
     
     public enum NodeMoveEnum

@@ -22,7 +22,7 @@ using System.Security.Cryptography;
 
 namespace TelbeLio.Models.Grid
 {
-    public class GridObj
+    public partial class GridObj
     {
         private int _HeaderID;
         private double _CustomerID;

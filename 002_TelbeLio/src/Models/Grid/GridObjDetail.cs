@@ -2,7 +2,7 @@ using System;
 
 namespace TelbeLio.Models.Grid
 {
-    public class GridObjDetail
+    public partial class GridObjDetail
     {
         public int Id { get; set; }
         public int HeaderID { get; set; }

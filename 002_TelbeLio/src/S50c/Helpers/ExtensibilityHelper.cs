@@ -14,7 +14,6 @@ namespace TelbeLio.Helpers
     using SmartFramework.Sage50c.Helpers;
     using SmartFramework.Sage50c.Interfaces;
     using SmartFramework.Sage50c.Models;
-    using SmartFramework.Sage50c.SmartApp;
     using TelbeLio.Enums;
     using TelbeLio.Models;
     using TelbeLio.Models.Grid;
@@ -32,6 +31,9 @@ namespace TelbeLio.Helpers
     using System.Text.RegularExpressions;
     using System.Threading;
     using System.Threading.Tasks;
+    using SmartFramework.Core.Helpers;
+    using Document = iTextSharp.text.Document;
+    using PartyBankAccount = SmartFramework.Sage50c.EF.PartyBankAccount;
     #endregion
     public partial class ExtensibilityHelper
     {
@@ -169,7 +171,7 @@ namespace TelbeLio.Helpers
             };
 
             (bool IsHeader, List<(string Text, string BackgroundColor, string Color, int Alignment, float FontSize, bool IsBold, float Width)> Cells) widthRow = allRows.FirstOrDefault(((bool IsHeader, List<(string Text, string BackgroundColor, string Color, int Alignment, float FontSize, bool IsBold, float Width)> Cells) r) => r.IsHeader == false);
-            if (widthRow.Cells != null && widthRow.Cells.Count >= maxColumnCount)
+            if (widthRow.Cells != null && widthRow.Cells.Count >= maxColumnCount && widthRow.Cells.Take(maxColumnCount).All(cell => cell.Width > 0))
             {
                 float[] columnWidths = widthRow.Cells.Take(maxColumnCount).Select(((string Text, string BackgroundColor, string Color, int Alignment, float FontSize, bool IsBold, float Width) cell) => cell.Width).ToArray();
                 try
@@ -242,7 +244,7 @@ namespace TelbeLio.Helpers
                     pdfCell.BorderColor = borderColor;
                     pdfCell.HorizontalAlignment = cellAlignment;
                     pdfCell.Padding = 4;
-                    _ = pdfTable.AddCell(pdfCell);
+                    pdfTable.AddCell(pdfCell);
                 }
 
                 for (int index = cellCount; index < maxColumnCount; index++)
@@ -260,7 +262,7 @@ namespace TelbeLio.Helpers
 
                     emptyCell.BorderColor = borderColor;
                     emptyCell.Padding = 4;
-                    _ = pdfTable.AddCell(emptyCell);
+                    pdfTable.AddCell(emptyCell);
                 }
             }
 

@@ -6,10 +6,8 @@ using iTextSharp.text;
 using S50cData22;
 using S50cSys22;
 using SmartFramework.Core.Models;
-using SmartFramework.Sage50c.Constants;
 using SmartFramework.Sage50c.Helpers;
 using SmartFramework.Sage50c.Models;
-using SmartLabel.Helpers;
 
 namespace TelbeLio.Helpers
 {
@@ -21,9 +19,9 @@ namespace TelbeLio.Helpers
     using SmartFramework.Core.Extensions;
     using SmartFramework.Sage50c.EF;
     using SmartFramework.Sage50c.Interfaces;
-    using TelbeLio.Extensions;
     using TelbeLio.Models;
     using TelbeLio.Models.Grid;
+    using Customer = SmartFramework.Sage50c.EF.Customer;
 
     public partial class ExtensibilityHelper
     {
@@ -256,7 +254,7 @@ namespace TelbeLio.Helpers
                 customerDeferredPaymentDate = deferredPaymentDate.ToShortDateString();
                 customerDocReceivedForLawyer = customer.CDUnderLitigation ? "Yes" : "No";
                 customerNIF = customer.TaxRegistrationNumber;
-                customerMBReference = dossierDocment.MBReference is not null ? dossierDocment.MBReference : "";
+                customerMBReference = dossierDocment.MBReference is not null ? dossierDocment.MBReference.Reference : "";
                 customerMBAValue = dossierDocment.Amount.ToString(@"0.00").Replace(NumberFormatInfo.CurrentInfo.CurrencySymbol, "") + "€";
                 customerPaymentReference = dossierDocment.PaymentReference is not null ? dossierDocment.PaymentReference : "";
                 customerMBWayPhoneNumber = dossierDocment.MBWayPhoneNumber is not null ? dossierDocment.MBWayPhoneNumber : "";

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using TelbeLio.Common;
 using TelbeLio.Helpers;
 using SmartFramework.Core.Extensions;
 using SmartFramework.Core.Models;

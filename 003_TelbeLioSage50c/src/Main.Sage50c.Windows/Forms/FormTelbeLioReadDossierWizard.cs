@@ -1,7 +1,6 @@
 using App.Documents;
 using SmartFramework.Core;
 using SmartFramework.Core.Converters;
-using SmartFramework.Core.Logger;
 using SmartFramework.Core.Utilities;
 using SmartFramework.Sage50c.Interfaces;
 using SmartFramework.Sage50c.Utilities;
@@ -9,7 +8,6 @@ using SmartFramework.Sage50c.Views;
 using TelbeLio.Enums;
 using TelbeLio.Helpers;
 using TelbeLio.Sage50c.Forms.UserControls.ReadDossier;
-using TelbeLio.Sage50c.Utilities;
 using System;
 using System.ComponentModel;
 using System.Drawing;

@@ -34,6 +34,19 @@ namespace App.Documents
             set { _app = value; }
         }
 
+        public void SetEventHandler(S50cBL22.ExtenderEvents e)
+        {
+            _events = e;
+            _events.OnInitialize += _InitializationEnd;
+            _events.OnNew += _DocumentLoadBegin;
+            _events.OnBeforeLoad += _DocumentLoadBegin;
+            _events.OnLoad += _DocumentLoadEnd;
+            _events.OnValidating += _DocumentLoad;
+            _events.OnSave += _SaveDocumentBegin;
+            _events.OnDelete += _DeleteDocumentBegin;
+            _events.OnMenuItem += _CommandExecute;
+        }
+
         #region Events
 
         private void _DocumentLoad(object o, S50cBL22.ExtenderEventArgs e)

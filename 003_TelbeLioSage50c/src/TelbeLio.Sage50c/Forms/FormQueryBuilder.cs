@@ -9,7 +9,7 @@ namespace TelbeLio.Sage50c.Forms
   using System.Linq;
   using System.Text.RegularExpressions;
   using System.Windows.Forms;
-  using App.Documents;
+  using global::App.Documents;
   using C1.Win.FlexGrid;
   using SmartFramework.Core.Models;
   using SmartFramework.Sage50c.Interfaces;

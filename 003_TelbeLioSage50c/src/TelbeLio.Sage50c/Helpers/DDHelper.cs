@@ -6,7 +6,6 @@ using SmartFramework.Core.Utilities;
 using SmartFramework.Sage50c.Controllers.Sage;
 using SmartFramework.Sage50c.EF;
 using SmartFramework.Sage50c.Interfaces;
-using TelbeLio.Context;
 using TelbeLio.Enums;
 using TelbeLio.Helpers;
 using TelbeLio.Localization;

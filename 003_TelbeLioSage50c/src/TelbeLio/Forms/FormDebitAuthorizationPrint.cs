@@ -13,6 +13,8 @@ using System.IO;
 
 namespace TelbeLio.Sage50c.Forms
 {
+    using Enums = SmartFramework.Core.Enums.Enums;
+
     public class FormDebitAuthorizationPrint : Form
     {
         #region Variables

@@ -12,7 +12,7 @@ using C1.Win.FlexGrid.Util;
 namespace C1.Win.FlexGrid
 {
     [TypeConverter(typeof(ExpandableObjectConverter))]
-    public class Footers
+    public partial class Footers
     {
         private C1FlexGridBase _flexGrid;
         private bool _fixed = false;

@@ -20,7 +20,7 @@ namespace C1.Win.FlexGrid
 	[TypeConverter(typeof(ExpandableObjectConverter))]
 	[RefreshProperties(RefreshProperties.Repaint)]
 	[Editor(typeof(CellStyleEditor), typeof(UITypeEditor))]
-	public class CellStyle
+	public partial class CellStyle
 	{
 		// wrap internal for vs integration
 		internal Style InnerStyle;

@@ -66,14 +66,14 @@ namespace C1.Win.FlexGrid
             _conditionFilter.Grid = grid;
             _conditionFilter.ColumnIndex = columnIndex;
 
-            this.RightToLeft = grid.RightToLeft == RightToLeft.Yes ? true : false;
+            this.RightToLeft = grid.RightToLeft == System.Windows.Forms.RightToLeft.Yes ? true : false;
             
             //create UI
             //create add button     
             _addButton = new FilterAddButton("", grid)
             {
                 DefaultButton = false,
-                RightToLeft = grid.RightToLeft == RightToLeft.Yes ? true : false,
+                RightToLeft = grid.RightToLeft == System.Windows.Forms.RightToLeft.Yes ? true : false,
                 HotkeyPrefix = _hotkeyPrefix
             };
 
@@ -448,7 +448,7 @@ namespace C1.Win.FlexGrid
             base.ScaleToDeviceDPI(base.Style);
 
             //style for the button
-            _addButton.ApplyStyle(styleSet, colorSet, conditionListStyleDefault.Padding);
+            _addButton.ApplyStyles(styleSet, colorSet, conditionListStyleDefault.Padding);
 
             //style for the item
             foreach (var item in Items)
@@ -496,7 +496,7 @@ namespace C1.Win.FlexGrid
 
             foreach (ConditionFilterPanel item in Items)
             {
-                themeStyleSet.ApplyThemeToControlTree(item.ActiveEditor.Control);
+                themeStyleSet.ApplyThemeToControlTree(item.ActiveEditor.HostControl);
             }
         }
     }

@@ -1,7 +1,7 @@
 #nullable disable
 using System;
 
-internal class LicenseData
+internal partial class LicenseData
 {
     private Guid id;
     private string label;

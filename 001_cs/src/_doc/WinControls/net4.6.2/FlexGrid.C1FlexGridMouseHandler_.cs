@@ -8,7 +8,7 @@ using C1.Win.FlexGrid;
 using C1.Win.FlexGrid.Localization;
 using C1.Win.FlexGrid.Util.Styles;
 
-internal class GridMouseHandler : IDisposable
+internal partial class GridMouseHandler : IDisposable
 {
 	internal GridMouseHandler(C1FlexGridBase flex)
 	{
@@ -1708,11 +1708,11 @@ internal class GridMouseHandler : IDisposable
 		{
 			num = point.Y - 1;
 		}
-		while (num > 0 && this._fg.Rows[num].DisplaySize == 0)
+		while (num > 0 && ((RowCol)this._fg.Rows[num]).DisplaySize == 0)
 		{
 			num--;
 		}
-		if (num < 0 || !this._fg.Rows[num].AllowResizing || this._fg.Rows[num].DisplaySize == 0)
+		if (num < 0 || !this._fg.Rows[num].AllowResizing || ((RowCol)this._fg.Rows[num]).DisplaySize == 0)
 		{
 			return -1;
 		}

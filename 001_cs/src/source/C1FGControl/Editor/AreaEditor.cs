@@ -20,7 +20,7 @@ using Win32 = C1.Util.Win.Win32;
 /// <summary>
 /// CellEditController manages in-place editing of grid cells.
 /// </summary>
-internal class CellEditController : IDisposable
+internal partial class CellEditController : IDisposable
 {
     private bool disposed = false;
     internal C1FlexGridBase Grid;                // grid

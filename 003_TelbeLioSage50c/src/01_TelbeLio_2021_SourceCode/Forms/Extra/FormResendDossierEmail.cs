@@ -1,6 +1,6 @@
 namespace TelbeLio.Sage50c.Forms.Extra
 {
-    using App.Documents;
+    using global::App.Documents;
     using SmartFramework.Core.Localization;
     using SmartFramework.Sage50c.Interfaces;
     using TelbeLio.Localization;

@@ -6,7 +6,6 @@ using TelbeLio.Enums;
 using TelbeLio.Helpers;
 using TelbeLio.Models;
 using TelbeLio.Sage50c.Helpers;
-using TelbeLio.Sage50c.Forms.UserControls.PayRef.DocumentsGrid;
 using TelbeLio.Sage50c.Properties;
 using TelbeLio.Localization;
 using S50cBO22;

@@ -5,7 +5,7 @@ namespace TelbeLio.Sage50c.Forms
     using System.IO;
     using System.Reflection;
     using System.Windows.Forms;
-    using App.Documents;
+    using global::App.Documents;
     using SmartFramework.Sage50c.Controllers;
     using SmartFramework.Sage50c.Interfaces;
     using TelbeLio.Localization;

@@ -7,7 +7,6 @@ using TelbeLio.Helpers;
 using TelbeLio.Models;
 using TelbeLio.Models.DirectDebitTransaction;
 using TelbeLio.Models.Grid;
-using TelbeLio.Sage50c.Forms.customReports;
 using TelbeLio.Sage50c.Forms.UserControls;
 using System;
 using System.Collections.Generic;
@@ -17,7 +16,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using SmartFramework.Sage50c.Interfaces;
-using SmartFramework.Sage50c.Forms;
 
 namespace TelbeLio.Sage50c.Forms.Extra
 {

@@ -43,9 +43,9 @@ internal class FilterButtonsView : C1.Framework.XViewLight
 
 	public void ApplyStyles(StyleSheet styleSheet, StyleManager styleManager)
 	{
-		_btnApplyFilter.m_a(styleSheet, styleManager, _buttonSpacing);
-		_btnCancel.m_a(styleSheet, styleManager, _buttonSpacing);
-		_btnClearFilter.m_a(styleSheet, styleManager, _buttonSpacing);
+		_btnApplyFilter.ApplyStyles(styleSheet, styleManager, _buttonSpacing);
+		_btnCancel.ApplyStyles(styleSheet, styleManager, _buttonSpacing);
+		_btnClearFilter.ApplyStyles(styleSheet, styleManager, _buttonSpacing);
 		var cstyle = styleSheet.GetStyle("FilterButtonsArea");
 		var cstyle2 = styleManager.GetStyle("FilterButtonsArea");
 		cstyle2.Padding = cstyle.Padding;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Collections;
 
-abstract class ExpressionBinding : IDisposable
+abstract partial class ExpressionBinding : IDisposable
 {
 	#region Private and protected members
 	private object _editorCollection;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 
-internal class UsageTable
+internal partial class UsageTable
 {
 	public string Text
 	{

@@ -1,6 +1,6 @@
 namespace TelbeLio.Sage50c.Forms
 {
-    using App.Documents;
+    using global::App.Documents;
 
     public class FormPartyAuthorizationAudit : System.Windows.Forms.Form
     {

@@ -10,6 +10,7 @@ using TelbeLio.Models;
 using TelbeLio.Models.CustomerPaymentStatusReport;
 using TelbeLio.Models.Grid;
 using Smart_Sage50C_PayEntities = SmartFramework.Sage50c.EF.Data.Smart_Sage50C_PayEntities;
+using Document = TelbeLio.Models.CustomerPaymentStatusReport.Document;
 using System;
 using System.Collections.Generic;
 using System.IO;

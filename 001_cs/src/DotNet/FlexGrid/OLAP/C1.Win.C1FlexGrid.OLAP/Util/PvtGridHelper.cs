@@ -11,7 +11,7 @@ using C1.Win.FlexGrid.Util;
 using C1.Win.FlexGrid.Util.Styles;
 using ScrollableControl = C1.Win.FlexGrid.Util.BaseControls.ScrollableControl;
 
-class CellContentPainter
+partial class CellContentPainter
 {
 	private GridEngine _owner;
 

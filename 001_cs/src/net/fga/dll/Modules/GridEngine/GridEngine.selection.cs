@@ -8,7 +8,7 @@ using C1.Win.FlexGrid.Localization;
 /// <summary>
 /// Represents a selection within the grid control.
 /// </summary>
-internal class SelectionManager
+internal partial class SelectionManager
 {
     internal GridEngine Owner;
 

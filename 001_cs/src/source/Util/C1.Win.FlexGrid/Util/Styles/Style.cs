@@ -12,7 +12,7 @@ namespace C1.Win.FlexGrid.Util.Styles
 	/// Internal class for setting and getting attributes of style elements.
 	/// </summary>
 	[EditorBrowsable(EditorBrowsableState.Never)]
-	public class Style
+	public partial class Style
 	{
 		#region Fields
 

@@ -14,7 +14,7 @@ using C1.Win.FlexGrid.Localization;
 using C1.Win.FlexGrid.Util;
 using GroupDescription = C1.Win.FlexGrid.GroupDescription;
 
-internal class GridDataBinder
+internal partial class GridDataBinder
 {
 	#region Fields
 	internal C1FlexGridBase Grid;

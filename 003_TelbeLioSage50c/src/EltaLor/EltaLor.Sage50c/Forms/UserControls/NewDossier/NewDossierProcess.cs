@@ -25,7 +25,6 @@ using SmartFramework.Sage50c.Controllers.Sage;
 using SmartFramework.Sage50c.Interfaces;
 using SmartFramework.Sage50c.Models;
 using SmartFramework.Sage50c.Views.UserControls;
-using SmartFramework.Sage50c.Views.UserControls.DataGridViewExt;
 using TelbeLio.Enums;
 using TelbeLio.Localization;
 using TelbeLio.Models;

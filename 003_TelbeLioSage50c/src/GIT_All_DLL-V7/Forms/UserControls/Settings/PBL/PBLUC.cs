@@ -6,29 +6,20 @@ using System.Linq;
 using System.Windows.Forms;
 using SmartFramework.Core.Extensions;
 using SmartFramework.Core.Interfaces;
-using SmartFramework.Core.Views.UserControls;
-using SmartFramework.Core.Views.XtraForms;
-using SmartFramework.Core.Views.XtraForms.BaseForms;
 using SmartFramework.Sage50c;
 using SmartFramework.Sage50c.Extensions;
 using SmartFramework.Sage50c.Interfaces;
-using TelbeLio.Endpoints.Ifthenpay.Models;
 using TelbeLio.Enums;
 using TelbeLio.Helpers;
 using TelbeLio.Interfaces;
 using TelbeLio.Models;
-using TelbeLio.Odoo;
-using TelbeLio.Odoo.Enums;
 using TelbeLio.Localization;
 using TelbeLio.Sage50c.Forms.UserControls.Settings.DD;
 using TelbeLio.Sage50c.Helpers;
-using TelbeLio.Sage50c.Injectors.SmartForm;
-using TelbeLio.Sage50c.Providers;
 using SmartFramework.Sage50c.EF;
 using System.Diagnostics;
 using S50cBO22;
 using TelbeLio.Providers.PBL;
-using TelbeLio.Sage50c.Models.SpecialDocument;
 
 namespace TelbeLio.Sage50c.Forms.UserControls.Settings.PBL
 {

@@ -1,9 +1,7 @@
-using SmartFramework.Core.Utils;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using C1.Win.FlexGrid;
-using SmartFramework.Sage50c.Functions;
 using SmartFramework.Sage50c.Interfaces;
 using SmartFramework.Sage50c.Views.UserControls;
 using TelbeLio.Sage50c.Helpers;

@@ -9,7 +9,6 @@ using SmartFramework.Sage50c.Interfaces;
 using SmartFramework.Sage50c.Utilities;
 using SmartFramework.Sage50c.Views.UserControls;
 using TelbeLio.Enums;
-using TelbeLio.Extensions;
 using TelbeLio.Helpers;
 using TelbeLio.Localization;
 using TelbeLio.Models;

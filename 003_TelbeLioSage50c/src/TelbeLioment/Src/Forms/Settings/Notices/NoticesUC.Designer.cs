@@ -1,4 +1,4 @@
-using static StringTable;
+using App.Documents;
 
 namespace TelbeLio.Sage50c.Forms.Settings.Notices
 {

@@ -10,8 +10,7 @@ using SmartFramework.Sage50c.Interfaces;
 using TelbeLio.Enums;
 using TelbeLio.Models;
 using TelbeLio.Sage50c.Properties;
-using TelbeLio.Sage50c.Utility;
-using static StringTable;
+using App.Documents;
 #endregion
 
 namespace TelbeLio.Sage50c.Forms.Settings.Notices
@@ -62,8 +61,8 @@ namespace TelbeLio.Sage50c.Forms.Settings.Notices
 
             checkBoxActive.Checked = noticeSettingsModel.Active;
 
-            comboBoxNoticeType.DisplayMember = nameof(CreditCardProcessorTypeDetails.Value);
-            comboBoxNoticeType.ValueMember   = nameof(CreditCardProcessorTypeDetails.ID);
+            comboBoxNoticeType.DisplayMember = Description;
+            comboBoxNoticeType.ValueMember   = Value;
             comboBoxNoticeType.DataSource = Enum.GetValues(typeof(NoticeType)).Cast<Enum>()
                                                 .Select(value =>
                                                             new

@@ -29,7 +29,7 @@ namespace C1.Win.FlexGrid.ColumnPicker
     private ColumnScrollPanel scrollPanel;
     private SearchPanel searchPanel;
     private GridPanel itemsPanel;
-    private Dictionary<Column, ColumnPickerItem> itemsByColumn;
+    private Dictionary<Column, ColumnPickerCheckItem> itemsByColumn;
 
     #region Public Properties
 
@@ -187,7 +187,7 @@ namespace C1.Win.FlexGrid.ColumnPicker
       private set =>
           itemsPanel = value;
     }
-    internal Dictionary<Column, ColumnPickerItem> ItemsByColumn
+    internal Dictionary<Column, ColumnPickerCheckItem> ItemsByColumn
     {
       get =>
           itemsByColumn;
@@ -203,7 +203,7 @@ namespace C1.Win.FlexGrid.ColumnPicker
 
     public void Initialize(object theme = null)
     {
-      itemsByColumn = new Dictionary<Column, ColumnPickerItem>();
+      itemsByColumn = new Dictionary<Column, ColumnPickerCheckItem>();
       cellCursor = new Point();
       BorderStyle = BorderStyle.FixedSingle;
       AutoSizeElement = AutoSizeElement.CurrentValue;
@@ -400,7 +400,7 @@ namespace C1.Win.FlexGrid.ColumnPicker
     }
     public void HideColumn(Column column)
     {
-      ColumnPickerItem item = ItemsByColumn[column];
+      ColumnPickerCheckItem item = ItemsByColumn[column];
       HideCheckBox(item);
     }
     public void SetWidth(double percent)
@@ -416,7 +416,7 @@ namespace C1.Win.FlexGrid.ColumnPicker
       SearchPanel.BuildLayout();
       panel.Children.Insert(0, SearchPanel);
       panel.searchPanel = SearchPanel;
-      SearchPanel.SearchBox.e_a += OnSearchTextChanged;
+      SearchPanel.SearchBox.TextChangedEvent += OnSearchTextChanged;
     }
     public void SetColumnIndex(int count)
     {
@@ -429,7 +429,7 @@ namespace C1.Win.FlexGrid.ColumnPicker
     }
     public void MoveColumn(Column column)
     {
-      ColumnPickerItem item = new ColumnPickerItem
+      ColumnPickerCheckItem item = new ColumnPickerCheckItem
       {
         Style = new Style
             {
@@ -503,7 +503,7 @@ namespace C1.Win.FlexGrid.ColumnPicker
       foreach (var item in visibleItems)
             AddToItemsPanel(item);
     }
-    private void AddToItemsPanel(ColumnPickerItem item)
+    private void AddToItemsPanel(ColumnPickerCheckItem item)
     {
       ItemsPanel[cellCursor.Y,
           cellCursor.X].
@@ -531,7 +531,7 @@ namespace C1.Win.FlexGrid.ColumnPicker
       SearchPanel?.Style?.Dispose();
       SearchPanel?.SearchBox.Style?.Dispose();
       SearchPanel?.Children.Clear();
-      foreach (ColumnPickerItem item in ItemsByColumn.Values)
+      foreach (ColumnPickerCheckItem item in ItemsByColumn.Values)
       {
         item.GotFocus -= OnItemGotFocus;
         item.GetTextElement().Style?.Dispose();
@@ -597,7 +597,7 @@ namespace C1.Win.FlexGrid.ColumnPicker
       scrollBarStyles.StoreScrollBarElementStyles(theme,
           "BaseThemeProperties" + @"\ScrollBars");
       scrollBarStyles.ApplyScrollBarElementStyles(ScrollPanel.ScrollBarVertical, false);
-      foreach (ColumnPickerItem item in ItemsByColumn.Values)
+      foreach (ColumnPickerCheckItem item in ItemsByColumn.Values)
       {
         HighlightStyle style = (HighlightStyle)item.
             GetTextElement().
@@ -638,7 +638,7 @@ namespace C1.Win.FlexGrid.ColumnPicker
 
       new ScrollBarElementStyles().
           ApplyScrollBarElementStyles(ScrollPanel.ScrollBarVertical, false);
-      foreach (ColumnPickerItem item in ItemsByColumn.Values)
+      foreach (ColumnPickerCheckItem item in ItemsByColumn.Values)
       {
         HighlightStyle style = (HighlightStyle)item.
             GetTextElement().

@@ -4,7 +4,7 @@ using C1.Win.Shared.Themes;
 
 namespace C1.Win.FlexGrid.ColumnPicker
 {
-  internal class ColumnPickerItem : CheckBoxButtonElement
+  internal class ColumnPickerCheckItem : CheckBoxButtonElement
   {
     private EventHandler FocusChanged;
 

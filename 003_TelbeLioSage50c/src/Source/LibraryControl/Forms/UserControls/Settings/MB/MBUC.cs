@@ -11,7 +11,6 @@ using TelbeLio.Models;
 using TelbeLio.Providers.MB;
 using TelbeLio.Sage50c.Forms.UserControls.Settings.DD;
 using TelbeLio.Sage50c.Helpers;
-using TelbeLio.Sage50c.Localization;
 using System;
 using System.ComponentModel;
 using System.Linq;

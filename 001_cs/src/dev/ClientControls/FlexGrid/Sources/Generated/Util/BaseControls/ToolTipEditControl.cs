@@ -5,7 +5,7 @@ using C1.Util.Win;
 using C1.Win.FlexGrid;
 
 #region CellTipPopup
-internal class CellTipPopup : HiddenLabelHost
+internal partial class CellTipPopup : HiddenLabelHost
 {
 	#region constants
 	static char[] s_crlf = new char[2] { '\n', '\r'};

@@ -4,15 +4,11 @@ using S50cSys22;
 using SmartFramework.Core.Interfaces;
 using SmartFramework.Sage50c.Controllers;
 using SmartFramework.Sage50c.Engine;
-using SmartFramework.Sage50c.Files.Csv;
-using SmartFramework.Sage50c.Files.File;
-using SmartFramework.Sage50c.Forms.UserControls;
 using SmartFramework.Sage50c.Interfaces;
 using TelbeLio.Interfaces;
 using TelbeLio.Models;
 using TelbeLio.Sage50c.Forms.UserControls.Settings;
 using TelbeLio.Sage50c.Helpers;
-using TelbeLio.Sage50c.UI;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -20,9 +16,6 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using static SmartFramework.Core.Constants.GlobalVariables;
-using static TelbeLio.Core.Constants.GlobalVariables;
-using static TelbeLio.Sage50c.Constants.GlobalFunctions;
 
 namespace TelbeLio.Sage50c.Forms.UserControls.Settings.PBL
 {

@@ -1,0 +1,4 @@
+namespace C1.Win.FlexGrid
+{
+    public delegate void RangeEventHandler(object sender, RangeEventArgs e);
+}

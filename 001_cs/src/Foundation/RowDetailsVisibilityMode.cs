@@ -1,0 +1,8 @@
+namespace C1.Win.FlexGrid
+{
+    public enum RowDetailsVisibilityMode
+    {
+        Collapsed,
+        VisibleWhenSelected
+    }
+}

@@ -1,0 +1,9 @@
+namespace C1.Win.FlexGrid
+{
+    public enum TextEffectEnum
+    {
+        Flat,
+        Raised,
+        Inset
+    }
+}

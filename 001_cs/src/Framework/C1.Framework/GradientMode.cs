@@ -1,0 +1,12 @@
+namespace C1.Framework
+{
+    public enum GradientMode
+    {
+        None,
+        Horizontal,
+        Vertical,
+        DiagonalUp,
+        DiagonalDown,
+        Path
+    }
+}

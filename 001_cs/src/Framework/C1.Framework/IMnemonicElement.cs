@@ -1,0 +1,9 @@
+namespace C1.Framework
+{
+    public interface IMnemonicElement
+    {
+        string Text { get; }
+
+        bool HandleMnemonic();
+    }
+}

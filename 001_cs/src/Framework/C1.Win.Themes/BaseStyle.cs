@@ -1,0 +1,7 @@
+namespace C1.Win.Themes
+{
+    public class BaseStyle
+    {
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+abstract partial class ExpressionBinding
+{
+    internal void SetCollectionItems(object collection)
+    {
+        if (collection != null)
+        {
+            SetTarget(collection);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using System.ComponentModel;
+
+namespace TelbeLio.Enums
+{
+    public enum NoticesTypes
+    {
+        [Description("Normal")]
+        Normal
+    }
+}

@@ -1,0 +1,7 @@
+namespace TelbeLio.Enums
+{
+    public enum SageProduct
+    {
+        Sage50c
+    }
+}

@@ -1,0 +1,10 @@
+namespace TelbeLio.Models
+{
+    public enum DocumentNotificationStateFoxEnum
+    {
+        NotUpdated,
+        Updated,
+        NotUpdatedTest,
+        NoEmail
+    }
+}

@@ -1,0 +1,9 @@
+namespace TelbeLio.Models
+{
+    public enum DossierFoxEnum
+    {
+        Collection,
+        Recovery,
+        Payment
+    }
+}

@@ -1,0 +1,8 @@
+namespace TelbeLio.Models
+{
+    public enum DossierLineFoxEnum
+    {
+        Dossier,
+        Document
+    }
+}

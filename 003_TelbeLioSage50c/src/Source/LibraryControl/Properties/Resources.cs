@@ -1,0 +1,7 @@
+namespace LibraryControlUI.Properties
+{
+    public static class Resources
+    {
+        public static string CRE => "JaldaZo";
+    }
+}

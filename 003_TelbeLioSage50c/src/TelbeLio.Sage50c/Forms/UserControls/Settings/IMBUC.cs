@@ -1,0 +1,7 @@
+namespace TelbeLio.Interfaces
+{
+    public interface IMBUC
+    {
+        void WorkstationVisible(bool visible);
+    }
+}

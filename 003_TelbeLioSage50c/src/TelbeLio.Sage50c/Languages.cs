@@ -1,0 +1,7 @@
+namespace TelbeLio.Sage50c
+{
+    public static class Languages
+    {
+        public const string DateTimeFormat = "dd/MM/yyyy";
+    }
+}
