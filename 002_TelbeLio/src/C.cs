@@ -26,7 +26,7 @@ namespace TelbeLio.Models
 
         public string EmailCCEmail = string.Empty;
         public string EmailSubject = string.Empty;
-        public List<string> ListCountriesAllow { get; set; } = new List<string>() { "Portugal" };
+        public List<string> ListCountriesAllow { get; set; } = new List<string>() { "PT" };
 
 
         public List<DataGridViewConfigurationColumn> DataGridViewConfigurationColumns { get; set; }

@@ -32,7 +32,7 @@ namespace TelbeLio.Tests.Core
             Assert.True(new App(smartApp).Initialize(false));
             Assert.Equal("0000-1111-2222", App.MyMBIfthenpay.Single().BackOfficeKey);
             Assert.Equal("WJD-322199", App.MyPBLIfthenpay.Single().GatewayKey);
-            Assert.Equal(new[] { "Portugal" }, App.Settings.MB.ListCountriesAllow);
+            Assert.Equal(new[] { "PT" }, App.Settings.MB.ListCountriesAllow);
             Assert.IsType<MBIfthenpay>(App.MB);
             Assert.True(App.TransactionInit());
         }

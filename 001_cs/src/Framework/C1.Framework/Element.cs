@@ -312,13 +312,21 @@ namespace C1.Framework
         public int Width
         {
             get { return _bounds.Width; }
-            set { Size = new Size(value, _bounds.Height); }
+            set
+            {
+                _flags &= ~ElementFlags.AutoWidth;
+                Size = new Size(value, _bounds.Height);
+            }
         }
 
         public int Height
         {
             get { return _bounds.Height; }
-            set { Size = new Size(_bounds.Width, value); }
+            set
+            {
+                _flags &= ~ElementFlags.AutoHeight;
+                Size = new Size(_bounds.Width, value);
+            }
         }
 
         public Rectangle ContentBounds

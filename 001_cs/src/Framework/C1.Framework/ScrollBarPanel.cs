@@ -69,10 +69,7 @@ namespace C1.Framework
             Element content = Content;
             if (content != null && content.Visible)
             {
-                if (!content.AutoWidth)
-                {
-                    content.Width = Width;
-                }
+                content.Width = Width;
                 content.Layout(graphics);
                 content.Location = Point.Empty;
             }

@@ -125,7 +125,7 @@ namespace C1.Framework
             {
                 return base.GetPreferredSize(proposedSize);
             }
-            using (Graphics g = CreateGraphics())
+            using (Graphics g = CreateLayoutGraphics())
             {
                 _element.Layout(g);
             }
@@ -139,11 +139,16 @@ namespace C1.Framework
             {
                 return;
             }
-            using (Graphics g = CreateGraphics())
+            using (Graphics g = CreateLayoutGraphics())
             {
                 LayoutElement(g);
             }
             Invalidate();
+        }
+
+        private Graphics CreateLayoutGraphics()
+        {
+            return IsHandleCreated ? CreateGraphics() : Graphics.FromHwnd(IntPtr.Zero);
         }
 
         private void LayoutElement(Graphics graphics)
@@ -170,7 +175,9 @@ namespace C1.Framework
             _painting = true;
             try
             {
-                if (_element.IsDirty)
+                Rectangle area = ElementArea;
+                bool moved = !_element.AutoWidth && !_element.AutoHeight ? _element.Bounds != area : _element.Location != area.Location;
+                if (moved || _element.IsDirty)
                 {
                     LayoutElement(e.Graphics);
                 }

@@ -382,7 +382,7 @@ namespace TelbeLio.Helpers
         {
             try
             {
-                var pendingDetails = SmartApp.DTO.GetDataTable(@"select HeaderID, XML1 from UX_SD_Pay_Details Where TransDocument=@TransDocument and TransSerial=@TransSerial and TransDocNumber = @TransDocNumber", 15,
+                var pendingDetails = SmartApp.DTO.GetDataTable(@"select * from UX_SD_Pay_Details Where TransDocument=@TransDocument and TransSerial=@TransSerial and TransDocNumber = @TransDocNumber", 15,
                                                             SmartApp.DTO.CreateParameter("@TransDocument", transDocument, DbType.String),
                                                             SmartApp.DTO.CreateParameter("@TransSerial", transSerial, DbType.String),
                                                             SmartApp.DTO.CreateParameter("@TransDocNumber", transDocNumber, DbType.Int64)
@@ -401,7 +401,7 @@ namespace TelbeLio.Helpers
                     return false;
                 }
 
-                var header = SmartApp.DTO.GetDataTable("Select PaySetInID from UX_SD_Pay_Headers where ID = @ID", 15, SmartApp.DTO.CreateParameter("@ID", headerID, DbType.Int32));
+                var header = SmartApp.DTO.GetDataTable("Select * from UX_SD_Pay_Headers where ID = @ID", 15, SmartApp.DTO.CreateParameter("@ID", headerID, DbType.Int32));
 
                 DataRow drHeader = header.Rows.Count > 0 ? header.Rows[0] : null;
                 if (drHeader != null)
@@ -444,7 +444,7 @@ namespace TelbeLio.Helpers
                 }
                 if (deleteHeader)
                 {
-                    int dbid = Convert.ToInt32(drHeader["PaySetInID"]);
+                    int dbid = drHeader["PaySetInID"] == DBNull.Value ? 0 : Convert.ToInt32(drHeader["PaySetInID"]);
                     string insertParameter = drHeader["InsertParameters"] == DBNull.Value ?  null : Convert.ToString(drHeader["InsertParameters"]);
                     if (dbid == 1)
                     {
