@@ -184,6 +184,10 @@ namespace SmartFramework.Core.Data
             {
                 name = name.Substring(0, paren).Trim();
             }
+            if (name == "BLOB" && sample != null && !(sample is byte[]))
+            {
+                name = string.Empty;
+            }
             switch (name)
             {
                 case "INT":
