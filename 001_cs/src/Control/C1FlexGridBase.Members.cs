@@ -38,12 +38,12 @@ namespace C1.Win.FlexGrid
 
         internal new StyleManager ScrollTrackEnabled
         {
-            get { return scrollHelper; }
+            get { return scrollHelper ?? (scrollHelper = new StyleManager()); }
         }
 
         internal new StyleSheet ScrollTipsEnabled
         {
-            get { return sheetHelper; }
+            get { return sheetHelper ?? (sheetHelper = new StyleSheet()); }
         }
 
         internal new AccessibilityProvider ScrollStep2
@@ -152,8 +152,7 @@ namespace C1.Win.FlexGrid
 
         internal void m_h(object theme)
         {
-            Cols.ThemeChanged(theme);
-            Invalidate();
+            ShowColumnPickerIfClosed(theme);
         }
 
         internal void m_d()
