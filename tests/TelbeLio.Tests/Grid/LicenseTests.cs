@@ -1,3 +1,4 @@
+using System.Reflection;
 using Xunit;
 
 namespace TelbeLio.Tests.Grid
@@ -8,9 +9,15 @@ namespace TelbeLio.Tests.Grid
         [Fact]
         public void NoLicencePresent_CheckReportsNone_AndNagShowsOncePerProcess()
         {
+            var notifier = typeof(ProductLicenseProvider).GetField("notifier", BindingFlags.NonPublic | BindingFlags.Static);
+            bool nagged = notifier.GetValue(null) != null;
+            int shown = LicenseNag.Shown;
+
             Assert.False(LicenseNag.Dismissing(() => WinFormsLicenseProvider.HasLicense(typeof(LicenseTests))));
             Assert.False(LicenseNag.Dismissing(() => WinFormsLicenseProvider.HasLicense(typeof(LicenseTests))));
-            Assert.Equal(1, LicenseNag.Shown);
+
+            Assert.NotNull(notifier.GetValue(null));
+            Assert.Equal(nagged ? shown : shown + 1, LicenseNag.Shown);
         }
     }
 }
