@@ -37,6 +37,21 @@ namespace S50cData22
             {
                 return Batch(dynamic.Groups[1].Value.Replace("''", "'")) + "\n" + Batch(text.Substring(dynamic.Length));
             }
+            var procedure = Regex.Match(text, @"^CREATE\s+PROCEDURE\s+(\w+)\s+AS\s+", Options);
+            if (procedure.Success)
+            {
+                return "CREATE TABLE IF NOT EXISTS main.sysprocedures (name TEXT PRIMARY KEY COLLATE NOCASE, body TEXT);\nINSERT OR REPLACE INTO main.sysprocedures (name, body) VALUES ('" + procedure.Groups[1].Value + "', '" + text.Substring(procedure.Length).Replace("'", "''") + "');";
+            }
+            var exec = Regex.Match(text, @"^EXEC(?:UTE)?\s+(\w+)\s*;?\s*$", Options);
+            if (exec.Success)
+            {
+                using (var cn = CompanyDatabase.Open())
+                using (var cmd = cn.CreateCommand())
+                {
+                    cmd.CommandText = "SELECT body FROM main.sysprocedures WHERE name = '" + exec.Groups[1].Value + "'";
+                    return Batch(Convert.ToString(cmd.ExecuteScalar()));
+                }
+            }
             var condition = Regex.Match(text, @"^IF\s+(NOT\s+)?EXISTS\s*\(", Options);
             if (!condition.Success)
             {

@@ -191,7 +191,7 @@ namespace TelbeLio.Tests.Jobs
             Assert.Equal(1, _smartApp.DTO.QueryFirstOrDefault<int>("SELECT COUNT(*) FROM UX_SD_Pay_Details"));
         }
 
-        [Fact(Skip = "PayHelper.SaveDossie runs EXEC UX_SD_Pay_CreateReferenceEncryptedField, which the company database adapter (stubs/Sage50c TSqlTranslator) cannot run yet")]
+        [Fact]
         public void PayByLinkIsWrittenOnSaveAndAGatewayErrorLeavesTheDocumentUnmarked()
         {
             ConfigurePBL(_gateway.BaseUrl + "ifthenpay.com/gateway/pinpay/");
