@@ -13,7 +13,7 @@ namespace TelbeLio.Sage50c.Helpers
     {
         public const string DefaultStyleInfo = "Normal{BackColor:White;}\tAlternate{}\tHover{}\tFixed{BackColor:Control;ForeColor:ControlText;Border:Flat,1,ControlDark,Both;BorderHorz:1,Black;BorderVert:1,Black;BackgroundImageLayout:Hide;}\tHighlight{BackColor:Highlight;ForeColor:HighlightText;SearchBackColor:Orange;}\tFocus{}\tEditor{}\tSearch{BackColor:Highlight;ForeColor:HighlightText;}\tFrozen{BackColor:Beige;}\tFrozenAlternate{}\tNewRow{ForeColor:GrayText;}\tEmptyArea{BackColor:AppWorkspace;Border:Flat,1,ControlDarkDark,Both;BorderHorz:1,Black;BorderVert:1,Black;}\tSelectedColumnHeader{}\tSelectedRowHeader{}\tGrandTotal{BackColor:Black;ForeColor:White;}\tSubtotal0{BackColor:ControlDarkDark;ForeColor:White;}\tSubtotal1{BackColor:ControlDarkDark;ForeColor:White;}\tSubtotal2{BackColor:ControlDarkDark;ForeColor:White;}\tSubtotal3{BackColor:ControlDarkDark;ForeColor:White;}\tSubtotal4{BackColor:ControlDarkDark;ForeColor:White;}\tSubtotal5{BackColor:ControlDarkDark;ForeColor:White;}\tFilterEditor{}\tFooter{BackColor:Control;ForeColor:ControlText;Border:Flat,1,ControlDark,Both;BorderHorz:1,Black;BorderVert:1,Black;BackgroundImageLayout:Hide;}\tFirstCustomStyle{}\t";
 
-        public static void ApplyBaseStyle(C1FlexGrid grid, bool allowEditing = false, bool multiSelect = false)
+        public static void ApplyBaseStyle(this C1FlexGrid grid, bool allowEditing = false, bool multiSelect = false)
         {
             if (grid == null)
                 return;
@@ -58,16 +58,22 @@ namespace TelbeLio.Sage50c.Helpers
         }
 
         public static void ConfigureColumn(
-            C1FlexGrid grid,
+            this C1FlexGrid grid,
             string name,
             int displayIndex,
-            string caption,
+            string caption = null,
             bool visible = true,
             int? width = null,
             string format = null,
             TextAlignEnum? textAlign = null,
-            bool allowEditing = false)
+            bool allowEditing = false,
+            TextAlignEnum? align = null,
+            TextAlignEnum? Halign = null,
+            bool autoSize = false,
+            bool? all = null)
         {
+            textAlign = textAlign ?? align ?? Halign;
+            visible = all ?? visible;
             if (grid == null || !grid.Cols.Contains(name))
                 return;
 
@@ -96,6 +102,23 @@ namespace TelbeLio.Sage50c.Helpers
                 column.TextAlign = TextAlignEnum.CenterCenter;
                 column.TextAlignFixed = TextAlignEnum.CenterCenter;
             }
+
+            if (autoSize)
+                grid.AutoSizeCol(column.Index);
+        }
+
+        public static void ConfigureColumn(
+            C1FlexGrid grid,
+            string name,
+            int displayIndex,
+            string headerText,
+            bool editable,
+            int? width,
+            string format,
+            TextAlignEnum? align,
+            bool? autoSize = null)
+        {
+            ConfigureColumn(grid, name, displayIndex, headerText, true, width, format, align, editable, autoSize: autoSize == true);
         }
 
         public static void CenterHeaderCheckbox(C1FlexGrid grid, string columnName = "Check")
@@ -110,7 +133,7 @@ namespace TelbeLio.Sage50c.Helpers
             column.TextAlignFixed = TextAlignEnum.CenterCenter;
         }
 
-        public static void ApplyHeaderWordWrap(C1FlexGrid grid)
+        public static void ApplyHeaderWordWrap(this C1FlexGrid grid)
         {
             if (grid == null || grid.Rows.Fixed < 1)
                 return;

@@ -1,6 +1,6 @@
 namespace TelbeLio.Models
 {
-    public class DocumentsDetailsCreated
+    public partial class DocumentsDetailsCreated
     {
         public int Id { get; set; }
         public string Document { get; set; }

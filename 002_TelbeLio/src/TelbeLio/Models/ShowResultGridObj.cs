@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using TelbeLio.Models.Grid;
 
 namespace TelbeLio.Models
 {
@@ -12,6 +13,6 @@ namespace TelbeLio.Models
         public decimal Value { get; set; }
         public string Receipt { get; set; }
         public string StatusMessage { get; set; }
-        public List<DocumentsDetailsCreated> Documents { get; set; } = new List<DocumentsDetailsCreated>();
+        public List<GridObjDetail> Documents { get; set; } = new List<GridObjDetail>();
     }
 }

@@ -14,6 +14,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using VBA;
+using Customer = SmartFramework.Sage50c.EF.Customer;
 
 namespace TelbeLio.Sage50c.Forms.Extra
 {

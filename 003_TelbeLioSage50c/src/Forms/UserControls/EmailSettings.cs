@@ -16,6 +16,7 @@ using VBA;
 using VbMsgBoxStyle = VBA.VbMsgBoxStyle;
 using VbMsgBoxResult = VBA.VbMsgBoxResult;
 using StringResources = App.Documents.StringResources;
+using PayHelper = TelbeLio.Helpers.PayHelper;
 
 namespace TelbeLio.Sage50c.Forms.UserControls
 {

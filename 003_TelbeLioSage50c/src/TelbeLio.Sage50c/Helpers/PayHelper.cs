@@ -10,6 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using CheckEnum = C1.Win.FlexGrid.CheckEnum;
 
 namespace TelbeLio.Sage50c.Helpers
 {

@@ -24,6 +24,8 @@ using static S50cCore22.S50Types;
 using Resources = TelbeLio.Sage50c.Properties.Resources;
 using StringResources = App.Documents.StringResources;
 using System.Linq;
+using PayHelper = TelbeLio.Sage50c.Helpers.PayHelper;
+using DDHelper = TelbeLio.Helpers.DDHelper;
 
 namespace TelbeLio.Sage50c.Forms.UserControls.Settings.DD
 {

@@ -218,8 +218,8 @@ namespace TelbeLio.Sage50c.Forms.Extra
                 filter,
                 new List<GridObj>(),
                 PayProvider.Sage50c,
-                saveToDB: true,
-                onlyFromDB: true
+                processing: true,
+                newDossie: true
             );
 
             var details = dossierGridPendentes.DataSource ?? new List<GridObjDetail>();

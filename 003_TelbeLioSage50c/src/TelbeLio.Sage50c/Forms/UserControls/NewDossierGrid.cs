@@ -24,6 +24,8 @@ using System.Data;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Collections.Generic;
+using PayHelper = TelbeLio.Sage50c.Helpers.PayHelper;
+using CheckEnum = C1.Win.FlexGrid.CheckEnum;
 
 namespace TelbeLio.Sage50c.Forms.UserControls
 {

@@ -16,6 +16,7 @@ using TelbeLio.Models.Grid;
 using TelbeLio.Sage50c.Forms.Extra;
 using TelbeLio.Sage50c.Helpers;
 using VBA;
+using DDHelper = TelbeLio.Sage50c.Helpers.DDHelper;
 
 namespace TelbeLio.Sage50c.Forms
 {

@@ -26,6 +26,7 @@ using System.Windows.Forms;
 using VBA;
 using VBRUN;
 using PayLocalization = TelbeLio.Localization.Global;
+using PayHelper = TelbeLio.Sage50c.Helpers.PayHelper;
 
 namespace TelbeLio.Sage50c.Forms
 {

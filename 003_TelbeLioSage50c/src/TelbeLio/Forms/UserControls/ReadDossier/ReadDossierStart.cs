@@ -24,7 +24,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.ReadDossier
     /// <summary>
     /// Panel de carga del fichero de respuesta
     /// </summary>
-    public class ReadDossierStart : WizardPanel
+    public partial class ReadDossierStart : WizardPanel
     {
         private System.ComponentModel.IContainer components = null;
         private TextBox txtRuleNumber;
@@ -747,22 +747,22 @@ namespace TelbeLio.Sage50c.Forms.UserControls.ReadDossier
             // txtRuleNumber
             // 
             this.txtRuleNumber.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
-            this.txtRuleNumber.Font = new System.Drawing.Font(App.Documents.StringResources.ReadString(13373), 9F);
+            this.txtRuleNumber.Font = new System.Drawing.Font(global::App.Documents.StringResources.ReadString(13373), 9F);
             this.txtRuleNumber.Location = new System.Drawing.Point(160, 12);
             this.txtRuleNumber.MaxLength = 200;
-            this.txtRuleNumber.Name = App.Documents.StringResources.ReadString(38776);
+            this.txtRuleNumber.Name = global::App.Documents.StringResources.ReadString(38776);
             this.txtRuleNumber.Size = new System.Drawing.Size(375, 23);
             this.txtRuleNumber.TabIndex = 1;
             this.txtRuleNumber.KeyDown += new System.Windows.Forms.KeyEventHandler(this.RuleNumber_KeyDown);
             // 
             // lblRuleNumber
             // 
-            this.lblRuleNumber.Font = new System.Drawing.Font(App.Documents.StringResources.ReadString(13373), 9F);
+            this.lblRuleNumber.Font = new System.Drawing.Font(global::App.Documents.StringResources.ReadString(13373), 9F);
             this.lblRuleNumber.Location = new System.Drawing.Point(9, 12);
-            this.lblRuleNumber.Name = App.Documents.StringResources.ReadString(38813);
+            this.lblRuleNumber.Name = global::App.Documents.StringResources.ReadString(38813);
             this.lblRuleNumber.Size = new System.Drawing.Size(145, 23);
             this.lblRuleNumber.TabIndex = 66;
-            this.lblRuleNumber.Text = App.Documents.StringResources.ReadString(38824);
+            this.lblRuleNumber.Text = global::App.Documents.StringResources.ReadString(38824);
             this.lblRuleNumber.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
             // panel1
@@ -774,18 +774,18 @@ namespace TelbeLio.Sage50c.Forms.UserControls.ReadDossier
             this.panel1.Controls.Add(this.lblRuleNumber);
             this.panel1.Dock = System.Windows.Forms.DockStyle.Top;
             this.panel1.Location = new System.Drawing.Point(0, 0);
-            this.panel1.Name = App.Documents.StringResources.ReadString(38841);
+            this.panel1.Name = global::App.Documents.StringResources.ReadString(38841);
             this.panel1.Size = new System.Drawing.Size(679, 79);
             this.panel1.TabIndex = 111;
             // 
             // lblReceiptDate
             // 
-            this.lblReceiptDate.Font = new System.Drawing.Font(App.Documents.StringResources.ReadString(13373), 9F);
+            this.lblReceiptDate.Font = new System.Drawing.Font(global::App.Documents.StringResources.ReadString(13373), 9F);
             this.lblReceiptDate.Location = new System.Drawing.Point(9, 39);
-            this.lblReceiptDate.Name = App.Documents.StringResources.ReadString(13467);
+            this.lblReceiptDate.Name = global::App.Documents.StringResources.ReadString(13467);
             this.lblReceiptDate.Size = new System.Drawing.Size(145, 23);
             this.lblReceiptDate.TabIndex = 71;
-            this.lblReceiptDate.Text = App.Documents.StringResources.ReadString(38864);
+            this.lblReceiptDate.Text = global::App.Documents.StringResources.ReadString(38864);
             this.lblReceiptDate.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
             // comboBoxReceiptDate
@@ -797,7 +797,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.ReadDossier
             this.comboBoxReceiptDate.FormattingEnabled = true;
             this.comboBoxReceiptDate.LoadOnInitialize = true;
             this.comboBoxReceiptDate.Location = new System.Drawing.Point(160, 41);
-            this.comboBoxReceiptDate.Name = App.Documents.StringResources.ReadString(38909);
+            this.comboBoxReceiptDate.Name = global::App.Documents.StringResources.ReadString(38909);
             this.comboBoxReceiptDate.Size = new System.Drawing.Size(375, 21);
             this.comboBoxReceiptDate.TabIndex = 70;
             // 
@@ -806,13 +806,13 @@ namespace TelbeLio.Sage50c.Forms.UserControls.ReadDossier
             this.btnProcess.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.btnProcess.BackColor = System.Drawing.Color.FromArgb(41, 85, 172);
             this.btnProcess.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnProcess.Font = new System.Drawing.Font(App.Documents.StringResources.ReadString(13373), 9F);
+            this.btnProcess.Font = new System.Drawing.Font(global::App.Documents.StringResources.ReadString(13373), 9F);
             this.btnProcess.ForeColor = System.Drawing.Color.White;
             this.btnProcess.Location = new System.Drawing.Point(541, 11);
-            this.btnProcess.Name = App.Documents.StringResources.ReadString(38950);
+            this.btnProcess.Name = global::App.Documents.StringResources.ReadString(38950);
             this.btnProcess.Size = new System.Drawing.Size(125, 26);
             this.btnProcess.TabIndex = 8;
-            this.btnProcess.Text = App.Documents.StringResources.ReadString(22757);
+            this.btnProcess.Text = global::App.Documents.StringResources.ReadString(22757);
             this.btnProcess.UseVisualStyleBackColor = false;
             this.btnProcess.Click += new System.EventHandler(this.btnProcess_Click);
             // 
@@ -822,7 +822,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.ReadDossier
             this.panel2.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel2.Location = new System.Drawing.Point(0, 79);
             this.panel2.Margin = new System.Windows.Forms.Padding(2);
-            this.panel2.Name = App.Documents.StringResources.ReadString(38967);
+            this.panel2.Name = global::App.Documents.StringResources.ReadString(38967);
             this.panel2.Size = new System.Drawing.Size(679, 559);
             this.panel2.TabIndex = 112;
             // 
@@ -832,7 +832,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.ReadDossier
             this.datagridProcessing.GridType = GridType.ProcessingGrid;
             this.datagridProcessing.Location = new System.Drawing.Point(0, 0);
             this.datagridProcessing.Margin = new System.Windows.Forms.Padding(4);
-            this.datagridProcessing.Name = App.Documents.StringResources.ReadString(30937);
+            this.datagridProcessing.Name = global::App.Documents.StringResources.ReadString(30937);
             this.datagridProcessing.Provider = default(PayProvider);
             this.datagridProcessing.Size = new System.Drawing.Size(679, 559);
             this.datagridProcessing.SmartApp = null;
@@ -845,7 +845,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.ReadDossier
             this.Controls.Add(this.panel2);
             this.Controls.Add(this.panel1);
             this.Margin = new System.Windows.Forms.Padding(4);
-            this.Name = App.Documents.StringResources.ReadString(38986);
+            this.Name = global::App.Documents.StringResources.ReadString(38986);
             this.Size = new System.Drawing.Size(679, 638);
             this.panel1.ResumeLayout(false);
             this.panel1.PerformLayout();

@@ -17,6 +17,8 @@ using System.Linq;
 using System.Windows.Forms;
 using VBA;
 using StringResources = App.Documents.StringResources;
+using PayHelper = TelbeLio.Sage50c.Helpers.PayHelper;
+using Salesman = SmartFramework.Sage50c.EF.Salesman;
 
 namespace TelbeLio.Sage50c.Forms.UserControls.NewDossier
 {

@@ -20,6 +20,7 @@ using SmartFramework.Sage50c.EF;
 using System.Diagnostics;
 using S50cBO22;
 using TelbeLio.Providers.PBL;
+using DDHelper = TelbeLio.Helpers.DDHelper;
 
 namespace TelbeLio.Sage50c.Forms.UserControls.Settings.PBL
 {
@@ -65,7 +66,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.Settings.PBL
                 model.EmailCCEmail = emailSettings.SendEmailCopy ? emailSettings.SendEmailCopyEmails : string.Empty;
                 model.EmailSubject = !string.IsNullOrEmpty(emailSettings.SendEmailSubject) ? emailSettings.SendEmailSubject : string.Empty;
                 model.EmailHtmlTemplate = string.IsNullOrEmpty(emailSettings.EmailTemplate) ? Sage50c.Properties.Resources.emailPBLPayment : emailSettings.EmailTemplate;
-                model.EmailTemplateQuery = string.IsNullOrEmpty(emailSettings.EmailTemplateQuery) ? Properties.Resources.emailDDQuery : emailSettings.EmailTemplateQuery;
+                model.EmailTemplateQuery = string.IsNullOrEmpty(emailSettings.EmailTemplateQuery) ? TelbeLio.Properties.Resources.emailDDQuery : emailSettings.EmailTemplateQuery;
                 model.DataGridViewConfigurationColumns = emailSettings.DataGridViewConfigurationColumns; //configurações das colunas da data gridview com os clientes
                 model.MappingFields = emailSettings.MappingFields; //De Para dos campos do documento fiscal
                 model.EmailSendEmailClientDiscounts = emailSettings.SendEmailClientDiscounts;
@@ -87,7 +88,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.Settings.PBL
                 model.EmailCCEmail       = App.Settings.PBL.EmailCCEmail;
                 model.EmailSubject       = App.Settings.PBL.EmailSubject;
                 model.EmailHtmlTemplate  = App.Settings.PBL.EmailHtmlTemplate;
-                model.EmailTemplateQuery = string.IsNullOrEmpty(emailSettings.EmailTemplateQuery) ? Properties.Resources.emailDDQuery : emailSettings.EmailTemplateQuery;
+                model.EmailTemplateQuery = string.IsNullOrEmpty(emailSettings.EmailTemplateQuery) ? TelbeLio.Properties.Resources.emailDDQuery : emailSettings.EmailTemplateQuery;
                 model.DataGridViewConfigurationColumns = App.Settings.PBL.DataGridViewConfigurationColumns; //configurações das colunas da data gridview com os clientes
                 model.MappingFields = App.Settings.PBL.MappingFields; //De Para dos campos do documento fiscal
                 model.EmailSendEmailClientDiscounts = App.Settings.PBL.EmailSendEmailClientDiscounts;
@@ -166,7 +167,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.Settings.PBL
                     // Visible
                     LoadControl();
 
-                    this.documentsUC.LoadData(PayProvider.Ifthenpay, new DDHelper(this.SmartApp).GetListSourceDocuments(), new DDHelper(this.SmartApp).GetListDestinationDocuments(App.ListDDTransDocType, App.ListDDTransactionNatureID), App.Settings.PBL.Documents);
+                    this.documentsUC.LoadData(PayProvider.Ifthenpay, new DDHelper(this.SmartApp).GetListSourceDocuments(1, false), new DDHelper(this.SmartApp).GetListDestinationDocuments(App.ListDDTransDocType, App.ListDDTransactionNatureID), App.Settings.PBL.Documents);
 
                     this.checkBoxGroupDocumentsByClient.Checked = App.Settings.PBL.GroupDocumentsByClient;
 
@@ -184,7 +185,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.Settings.PBL
                     this.emailSettings.EmailTemplate = string.IsNullOrEmpty(App.Settings.PBL.EmailHtmlTemplate) ?
                         Sage50c.Properties.Resources.emailPBLPayment : App.Settings.PBL.EmailHtmlTemplate;
                     this.emailSettings.EmailTemplateDefault = Sage50c.Properties.Resources.emailPBLPayment;
-                    this.emailSettings.EmailTemplateQueryDefault = Properties.Resources.emailDDQuery;
+                    this.emailSettings.EmailTemplateQueryDefault = TelbeLio.Properties.Resources.emailDDQuery;
                     this.emailSettings.EmailTemplateQuery = App.Settings.PBL.EmailTemplateQuery;
                     this.emailSettings.MappingFields = App.DefaultMappingFields; //Valores de De Para para emails
                     this.emailSettings.DataGridViewConfigurationColumns = App.Settings.PBL.DataGridViewConfigurationColumns;

@@ -7,6 +7,7 @@ using SmartFramework.Sage50c.Views.UserControls;
 using TelbeLio.Sage50c.Helpers;
 using TelbeLio.Models.Grid;
 using SmartFramework.Core.Localization;
+using PayHelper = TelbeLio.Sage50c.Helpers.PayHelper;
 
 namespace TelbeLio.Sage50c.Forms.UserControls.NewDossier
 {

@@ -220,7 +220,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.ReadDossier
 #pragma warning disable Sec0004 // Possible SQL Injection detected.
                 if (Provider == PayProvider.MB)
                 {
-                    var unpaidDetailBlocked = new MBHelper(SmartApp).ClearProviderPaidPendingProcess(dossierDocuments.SelectMany(x => x.DocumentsToGenerateDetails.Select(ds => ds.ID)));
+                    new MBHelper(SmartApp).ClearProviderPaidPendingProcess(dossierDocuments.SelectMany(x => x.DocumentsToGenerateDetails.Select(ds => ds.ID)));
                 }
 #pragma warning restore Sec0004 // Possible SQL Injection detected.
 
@@ -510,7 +510,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.ReadDossier
                     {
                         var mbReference = JsonConvert.DeserializeObject<MBReference>(dossierDocument.Reference);
 
-                        if (dossierDocument.SimulatePayment && ((SmartFramework.Core.Interfaces.ISmartApp)SmartApp).Debug)
+                        if (dossierDocument.SimulatePayment && ((SmartFramework.Sage50c.Interfaces.ISmartApp)SmartApp).Debug)
                         {
                             paymentStatus = Tuple.Create(true, StringResources.ReadString(31938), (DateTime?)DateTime.Today);
                             OnProcessMessage?.Invoke(this, string.Format(StringResources.ReadString(31969), dossierDocument.PartyID, dossierDocument.PartyName, mbReference?.Reference));
@@ -562,7 +562,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.ReadDossier
                         }
 
                         var pblReference = JsonConvert.DeserializeObject<PBLReference>(reference);
-                        var simulated = dossierDocument.SimulatePayment && ((SmartFramework.Core.Interfaces.ISmartApp)SmartApp).Debug;
+                        var simulated = dossierDocument.SimulatePayment && ((SmartFramework.Sage50c.Interfaces.ISmartApp)SmartApp).Debug;
 
                         if (simulated)
                         {
@@ -577,7 +577,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.ReadDossier
 
                         string statusMessage;
 
-                        if (dossierDocument.SimulatePayment && ((SmartFramework.Core.Interfaces.ISmartApp)SmartApp).Debug)
+                        if (dossierDocument.SimulatePayment && ((SmartFramework.Sage50c.Interfaces.ISmartApp)SmartApp).Debug)
                         {
                             statusMessage = StringResources.ReadString(31938);
                         }
@@ -772,13 +772,13 @@ namespace TelbeLio.Sage50c.Forms.UserControls.ReadDossier
                     txtLog.Invoke(new MethodInvoker(() =>
                     {
                         txtLog.AppendText(message + Environment.NewLine);
-                        ((SmartFramework.Core.Interfaces.ISmartApp)SmartApp).Logger.Info(message);
+                        ((SmartFramework.Sage50c.Interfaces.ISmartApp)SmartApp).Logger.Info(message);
                     }));
                 }
                 else
                 {
                     txtLog.AppendText(message + Environment.NewLine);
-                    ((SmartFramework.Core.Interfaces.ISmartApp)SmartApp).Logger.Info(message);
+                    ((SmartFramework.Sage50c.Interfaces.ISmartApp)SmartApp).Logger.Info(message);
                 }
             }
             catch (Exception)

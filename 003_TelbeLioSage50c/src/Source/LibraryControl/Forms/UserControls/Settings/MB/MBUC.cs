@@ -16,6 +16,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using DDHelper = TelbeLio.Helpers.DDHelper;
 
 namespace TelbeLio.Sage50c.Forms.UserControls.Settings.MB
 {
@@ -183,7 +184,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.Settings.MB
                             break;
                     }
 
-                    settingsDocumentsUC.LoadData(Enums.PayProvider.Multibanco, new DDHelper(SmartApp).GetListSourceDocuments(1), new DDHelper(SmartApp).GetListDestinationDocuments(App.ListDDTransDocType, App.ListDDTransactionNatureID), App.Settings.MB.Documents);
+                    settingsDocumentsUC.LoadData(Enums.PayProvider.Multibanco, new DDHelper(SmartApp).GetListSourceDocuments(1, false), new DDHelper(SmartApp).GetListDestinationDocuments(App.ListDDTransDocType, App.ListDDTransactionNatureID), App.Settings.MB.Documents);
                     chkGroupDocumentsByClient.Checked = App.Settings.MB.GroupDocumentsByClient;
 
                     rbReferenciaAleatoria.Checked = App.Settings.MB.RandomRefs;
