@@ -70,7 +70,7 @@ namespace TelbeLio.Sage50c.Helpers
             checkBoxComboBox.ValueMember = "Name";
         }
 
-        public void SetDataGridBaseSettings(C1FlexGrid grid, bool checkBoxColumn = false, bool checkedValue = false, bool checkBoxColumnDiscount = false, bool checkedValueDiscount = false, bool multiSelect = false)
+        public void SetDataGridBaseSettings(C1FlexGrid grid, bool checkBoxColumn = false, bool checkedValue = false, bool checkBoxColumnDiscount = false, bool checkedValueDiscount = false, bool multiSelect = false, bool AllowDragging = true)
         {
             if (grid == null)
             {
@@ -78,6 +78,7 @@ namespace TelbeLio.Sage50c.Helpers
             }
 
             FlexGridHelper.ApplyBaseStyle(grid, (checkBoxColumn || checkBoxColumnDiscount), multiSelect);
+            if (!AllowDragging) grid.AllowDragging = AllowDraggingEnum.None;
 
             if (grid.Cols.Contains("Selected"))
             {
