@@ -124,6 +124,10 @@ namespace SageHost
                     TaxIncludedPrice = price
                 });
             }
+            if (transaction.Details.Count > 0)
+            {
+                transaction.TotalAmount = Math.Round(transaction.Details.Cast<ItemTransactionDetail>().Sum(d => d.Quantity * (transaction.TransactionTaxIncluded ? d.TaxIncludedPrice : d.UnitPrice)), 2);
+            }
         }
 
         private void Display()

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Text;
 using C1.Win.FlexGrid;
@@ -12,12 +11,16 @@ internal class SearchHighlighter
     private readonly List<KeyValuePair<string, string>> _columnTerms = new List<KeyValuePair<string, string>>();
     private readonly List<KeyValuePair<string, string>> _excludedColumnTerms = new List<KeyValuePair<string, string>>();
 
-    internal SearchHighlighter(string searchPhrase, SearchHighlightMode mode, bool ignoreCase, bool ignoreAccents)
+    private readonly bool _filter;
+
+    internal SearchHighlighter(string searchPhrase, SearchHighlightMode mode, bool filter, bool onlyVisibleColumns)
     {
         SearchMode = mode;
+        _filter = filter;
+        p_h = onlyVisibleColumns;
         foreach (string token in Tokenize(searchPhrase))
         {
-            string term = ignoreAccents ? RemoveDiacritics(token) : token;
+            string term = token;
             bool exclude = term.Length > 1 && term[0] == '-';
             if (exclude)
             {
@@ -54,7 +57,7 @@ internal class SearchHighlighter
 
     internal List<KeyValuePair<string, string>> p_e => _excludedColumnTerms;
 
-    internal bool p_g => _optional.Count > 0 || _excluded.Count > 0 || _columnTerms.Count > 0 || _excludedColumnTerms.Count > 0 || _required.Count > 1;
+    internal bool p_g => _filter && (_optional.Count > 0 || _excluded.Count > 0 || _columnTerms.Count > 0 || _excludedColumnTerms.Count > 0 || _required.Count > 0);
 
     internal bool p_h { get; set; }
 
@@ -94,18 +97,5 @@ internal class SearchHighlighter
         {
             yield return sb.ToString();
         }
-    }
-
-    private static string RemoveDiacritics(string text)
-    {
-        var sb = new StringBuilder();
-        foreach (char ch in text.Normalize(NormalizationForm.FormD))
-        {
-            if (CharUnicodeInfo.GetUnicodeCategory(ch) != UnicodeCategory.NonSpacingMark)
-            {
-                sb.Append(ch);
-            }
-        }
-        return sb.ToString().Normalize(NormalizationForm.FormC);
     }
 }

@@ -180,8 +180,8 @@ namespace TelbeLio.Helpers
 
         public int InsertResponse(UxSDPayResponses response)
         {
-            response.Id = SmartApp.DTO.ExecuteScalar<int>("INSERT INTO UX_SD_Pay_Responses (HeaderID, XML, Date, Processed, ProcessDate, ProcessDescription) " +
-                "VALUES (@HeaderID, @XML, @Date, @Processed, @ProcessDate, @ProcessDescription) SELECT CAST(SCOPE_IDENTITY() AS int);", response);
+            response.Id = SmartApp.DTO.ExecuteScalar<int>("INSERT INTO UX_SD_Pay_Responses (HeaderID, XML, Date, Processed, ProcessDate, ProcessDescription, MsgId) " +
+                "VALUES (@HeaderID, @XML, @Date, @Processed, @ProcessDate, @ProcessDescription, @MsgId) SELECT CAST(SCOPE_IDENTITY() AS int);", response);
             return response.Id;
         }
 
@@ -270,6 +270,8 @@ namespace TelbeLio.Helpers
 						LastCancellationResponse text DEFAULT(NULL),
 						LastCancellationXML text DEFAULT(NULL),
                         First varchar(50),
+                        EntityUID int DEFAULT(NULL),
+                        DataHoraAutorizacao datetime DEFAULT(NULL),
                         CONSTRAINT [PK_UX_SD_Pay_PartyAuthorization] PRIMARY KEY CLUSTERED 
                         (
                         [PartyID] ASC
@@ -390,29 +392,6 @@ namespace TelbeLio.Helpers
                     SmartApp.Engine.DataManager.MainProvider.Execute(@" ALTER TABLE UX_SD_Pay_Details ADD DueAmountWithDiscount money DEFAULT(NULL); ");
                 }
 
-                ADODB.Recordset vsReturnVar24 = SmartApp.Engine.DataManager.MainProvider.Execute(@"
-                IF NOT EXISTS (SELECT * FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'NaturezaOperacao' AND COLUMN_NAME = 'NaoMexer')
-                    ALTER TABLE NaturezaOperacao
-                    ADD [NaoMexer] BIT DEFAULT 0 NOT NULL
-                    ");
-
-                ADODB.Recordset vsReturnVar25 = SmartApp.Engine.DataManager.MainProvider.Execute(@"
-                    IF NOT EXISTS (SELECT * FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'NaturezaOperacao' AND COLUMN_NAME = 'NaoMexer')
-                        ALTER TABLE NaturezaOperacao
-	                    ADD [NaoMexer] BIT DEFAULT 0 NOT NULL
-                    ");
-
-                ADODB.Recordset vsReturnVar26 = SmartApp.Engine.DataManager.MainProvider.Execute(@"
-                IF NOT EXISTS (SELECT * FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'UX_PayCentral_Headers' AND COLUMN_NAME = 'UX_PayCentral_Headers_Type_ID')
-                    ALTER TABLE UX_PayCentral_Headers
-                    ADD [UX_PayCentral_Headers_Type_ID] TINYINT DEFAULT 1 NOT NULL
-                ");
-
-                ADODB.Recordset vsReturnVar27 = SmartApp.Engine.DataManager.MainProvider.Execute(@"
-                    IF NOT EXISTS (SELECT * FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'UX_PayCentral_Headers' AND COLUMN_NAME = 'UX_PayCentral_Headers_Type_ID')
-                        ALTER TABLE UX_PayCentral_Headers
-	                    ADD [UX_PayCentral_Headers_Type_ID] TINYINT DEFAULT 1 NOT NULL");
-
                 ADODB.Recordset vsReturnVar28 = SmartApp.Engine.DataManager.MainProvider.Execute(@"IF NOT EXISTS (SELECT * FROM SYSOBJECTS WHERE NAME = 'UX_SD_Pay_MessageIdentification')
                     BEGIN
 						CREATE TABLE UX_SD_Pay_MessageIdentification (
@@ -438,11 +417,6 @@ namespace TelbeLio.Helpers
                 ADODB.Recordset temp = SmartApp.Engine.DataManager.MainProvider.Execute(@"IF NOT EXISTS 
 					(SELECT * FROM SYS.COLUMNS WHERE OBJECT_ID = OBJECT_ID('SaleTransaction') AND NAME = 'UX_SD_Pay_MessageIdentification_ID')
 					ALTER TABLE SaleTransaction
-					ADD [UX_SD_Pay_MessageIdentification_ID] INT DEFAULT(NULL) NULL
-					");
-                ADODB.Recordset temp2 = SmartApp.Engine.DataManager.MainProvider.Execute(@"IF NOT EXISTS 
-					(SELECT * FROM SYS.COLUMNS WHERE OBJECT_ID = OBJECT_ID('PayCentralFatura') AND NAME = 'UX_SD_Pay_MessageIdentification_ID')
-					ALTER TABLE PayCentralFatura
 					ADD [UX_SD_Pay_MessageIdentification_ID] INT DEFAULT(NULL) NULL
 					");
             }

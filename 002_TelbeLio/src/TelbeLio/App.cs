@@ -71,9 +71,9 @@ namespace TelbeLio
 
         public static List<MappingField> DefaultMappingFieldsNotices => new List<MappingField>
         {
-            new MappingField { Source = "ClientID", Destination = "ClientID" },
-            new MappingField { Source = "Document", Destination = "Document" },
-            new MappingField { Source = "DocumentDate", Destination = "DocumentDate" },
+            new MappingField { Source = "CustomerName", Destination = "CustomerName" },
+            new MappingField { Source = "PartyId", Destination = "PartyId" },
+            new MappingField { Source = "TransactionDate", Destination = "TransactionDate" },
             new MappingField { Source = "DueDate", Destination = "DueDate" },
             new MappingField { Source = "Amount", Destination = "Amount" },
             new MappingField { Source = "OpenValue", Destination = "OpenValue" }
@@ -166,8 +166,10 @@ namespace TelbeLio
                     return new MBEasypay(_smartApp, Title);
                 case MBProvider.Sibs:
                     return new MBSibs(_smartApp, Title);
-                default:
+                case MBProvider.Ifthenpay:
                     return new MBIfthenpay(_smartApp, Title);
+                default:
+                    return null;
             }
         }
 

@@ -18,9 +18,9 @@ namespace TelbeLio.Sage50c.Helpers
         {
             return new DocumentID
             {
-                Doc = document.Split(' ')[0],
-                Serie = document.Split(' ')[1].Split('/')[0],
-                Number = Convert.ToInt32(document.Split(' ')[1].Split('/')[1])
+                Doc = document.Split(' ', '-', '/')[0],
+                Serie = document.Split(' ', '-', '/')[1],
+                Number = Convert.ToInt32(document.Split(' ', '-', '/')[2])
             };
         }
 

@@ -69,6 +69,7 @@ CREATE TEMP VIEW IF NOT EXISTS SYS_COLUMNS AS SELECT m.name COLLATE NOCASE AS ob
         private static void RegisterFunctions(SqliteConnection cn)
         {
             cn.CreateFunction("GETDATE", () => DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture));
+            cn.CreateFunction("Sysdate", () => DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture));
             cn.CreateFunction("DATEADD", (string part, double amount, string date) => date == null ? null : DateAdd(part, amount, DateTime.Parse(date, CultureInfo.InvariantCulture)).ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture));
             cn.CreateFunction("CHARINDEX", (string find, string text) => text == null || find == null ? 0 : text.IndexOf(find, StringComparison.OrdinalIgnoreCase) + 1);
             using (var cmd = cn.CreateCommand())

@@ -1,6 +1,7 @@
 // Stands in for SQL Server's T-SQL dialect: rewrites the constructs the project's statements use for SQLite
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
 
@@ -101,7 +102,7 @@ namespace S50cData22
             var literals = new List<string>();
             text = Regex.Replace(text, @"'(?:[^']|'')*'", m =>
             {
-                literals.Add(m.Value);
+                literals.Add(DateTime.TryParseExact(m.Value.Trim('\''), "G", CultureInfo.CurrentCulture, DateTimeStyles.None, out var date) ? "'" + date.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'" : m.Value);
                 return "\u0001" + (literals.Count - 1) + "\u0002";
             });
             text = Regex.Replace(text, @"\bN(?=\u0001)", string.Empty);
@@ -114,6 +115,7 @@ namespace S50cData22
             text = Regex.Replace(text, @"\bLEN\s*\(", "LENGTH(", Options);
             text = Regex.Replace(text, @"\bSCOPE_IDENTITY\s*\(\s*\)", "last_insert_rowid()", Options);
             text = Regex.Replace(text, @"\bDEFAULT\s*\(?\s*GETDATE\s*\(\s*\)\s*\)?", "DEFAULT CURRENT_TIMESTAMP", Options);
+            text = Regex.Replace(text, @"\bGETDATE\s*\(\s*\)\s*-\s*(\d+)", "DATEADD(day, -$1, GETDATE())", Options);
             text = Regex.Replace(text, @"\bDATEADD\s*\(\s*(\w+)\s*,", "DATEADD('$1',", Options);
             text = Regex.Replace(text, @"\bINFORMATION_SCHEMA\.COLUMNS\b", "INFORMATION_SCHEMA_COLUMNS", Options);
             text = Regex.Replace(text, @"\bSYS\.COLUMNS\b", "SYS_COLUMNS", Options);

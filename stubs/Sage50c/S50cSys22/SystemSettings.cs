@@ -16,6 +16,8 @@ namespace S50cSys22
 
     public class SystemSettings : _SystemSettings
     {
+        private object _license;
+
         public WorkstationInfo WorkstationInfo { get; set; } = new WorkstationInfo();
 
         public User User { get; set; } = new User();
@@ -24,7 +26,11 @@ namespace S50cSys22
 
         public TillSession TillSession { get; set; } = new TillSession();
 
-        public object License { get; set; }
+        public object License
+        {
+            get => _license ?? (_license = LicenseData.Read());
+            set => _license = value;
+        }
 
         object _SystemSettings.User
         {

@@ -115,7 +115,7 @@ namespace SmartFramework.Sage50c
                     message.IsBodyHtml = true;
                     if (!string.IsNullOrEmpty(attachment) && File.Exists(attachment))
                     {
-                        message.Attachments.Add(new Attachment(attachment));
+                        message.Attachments.Add(new Attachment(new MemoryStream(File.ReadAllBytes(attachment)), Path.GetFileName(attachment)));
                     }
                     EmailConfiguration account = new UserController().GetSystemUsers(this).Select(u => u.EmailConfiguration).FirstOrDefault(c => c != null && string.Equals(c.Account, from, StringComparison.OrdinalIgnoreCase));
                     if (account == null)

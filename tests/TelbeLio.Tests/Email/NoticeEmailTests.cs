@@ -26,8 +26,6 @@ namespace TelbeLio.Tests.Email
             var smartApp = new SmartApp();
             Assert.True(new TelbeLio.Utilities.SQL(smartApp).CreateTables());
             new TelbeLio.Helpers.SQL(smartApp).CreateTables();
-            smartApp.DTO.Execute("ALTER TABLE UX_SD_Pay_PartyAuthorization ADD EntityUID float");
-            smartApp.DTO.Execute("ALTER TABLE UX_SD_Pay_PartyAuthorization ADD DataHoraAutorizacao datetime");
             smartApp.DTO.Execute("INSERT INTO Customer (CustomerID, PartyID, CustomerUID, OrganizationName) VALUES (7, 7, @uid, 'Cliente Sete')", new { uid = 7.0 });
             var dossier = new GridObj
             {

@@ -33,7 +33,7 @@ namespace TelbeLio.Tests.Host
             mb.DeleteHeaderWithoutDetails();
 
             var dto = smartApp.DTO;
-            Assert.Empty(dto.Query<object>(SQLConstants.SELECT_UX_SD_PAY_DETAILS_BY_ID, new { ID = 1 }));
+            Assert.Empty(dto.Query<object>(global::SmartFramework.Sage50c.EF.SQLMappingEfConstants.pRootSDDetails + SQLConstants.SELECT_UX_SD_PAY_DETAILS_BY_ID, new { ID = 1 }));
             Assert.Equal(0, dto.ExecuteScalar<int>(SQLConstants.COUNT_UX_SD_PAY_DETAILS_ACTIVE_IN_HEADER, new { HeaderID = 1, DetailID = 2 }));
             Assert.Equal(0, dto.ExecuteCommandCommandWithAffectedRows(string.Format(SQLConstants.DELETE_PROVIDERPAID_PENDINGPROCESS, 1)));
             Assert.Equal(0, dto.ExecuteCommandCommandWithAffectedRows(SQLConstants.DELETE_PROVIDERPAID_PENDINGPROCESS_BY_IDS + "1,2)"));

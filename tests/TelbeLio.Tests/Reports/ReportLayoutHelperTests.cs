@@ -69,5 +69,24 @@ namespace TelbeLio.Tests.Reports
                 CoreGlobalSettings.Presenter = presenter;
             }
         }
+
+        [Fact]
+        public void DefaultNoticeLayoutsAreCreatedOnceWhenTheLayoutsAreListedTwice()
+        {
+            Environment.SetEnvironmentVariable("SAGE50C_DB", Path.Combine(Path.GetTempPath(), "telbelio-reports-" + Guid.NewGuid().ToString("N") + ".db"));
+            var smartApp = new SmartApp();
+            var combo = new ComboBox { BindingContext = new BindingContext() };
+            SmartLabelController.GenerateNewLayout(smartApp, smartApp._appName, "ll/project/lst", "10 - Notices 2023.lst", 0);
+
+            ReportLayoutHelper.LoadLayoutCombo(combo, smartApp, null, ReportModule.Notices);
+            ReportLayoutHelper.LoadLayoutCombo(combo, smartApp, null, ReportModule.Notices);
+
+            Assert.Equal(new[] { "<Select Layout...>", "01 - Mails Gerais - A4.lst", "10 - Notices 2023.lst" }, combo.Items.Cast<DataRowView>().Select(r => r["Descriptor"].ToString()));
+            foreach (string repoID in new[] { "repository://{193BEACF-FB4E-41CC-9AB1-E093B561086D}", "repository://{BA450C82-4131-49A5-A94A-249960328657}" })
+            {
+                Assert.Equal(1, smartApp.DTO.ExecuteScalar<int>("SELECT COUNT(*) FROM smTbReportTemplate WHERE RepoID = @repoID", new { repoID }));
+                Assert.Equal(1, smartApp.DTO.ExecuteScalar<int>("SELECT COUNT(*) FROM smTbTreeView WHERE LayoutID = @repoID", new { repoID }));
+            }
+        }
     }
 }

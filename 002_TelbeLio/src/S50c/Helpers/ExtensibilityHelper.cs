@@ -333,6 +333,9 @@ namespace TelbeLio.Helpers
                 Email_Subject = subject;
                 Email_Content = emailTemplate;
                 theMappedFields = mappingFields;
+                e.Subject = Email_Subject;
+                e.Sender = emailConfiguration.Account;
+                e.Recipient = string.IsNullOrEmpty(dossier.CustomerEmail) ? SmartApp.DTO.QueryFirstOrDefault<string>("SELECT EmailAddress FROM Customer WHERE CustomerID = @CustomerID", new { dossier.CustomerID }) : dossier.CustomerEmail;
                 e.LayoutName = (SmartApp.Engine.SystemSettings.Company as CompanyType).Name;
                 e.BankName = theBankHelper.GetBank().Name;
                 PartyBankAccount bankAccount = SmartApp.DTO.QueryFirstOrDefault<PartyBankAccount>("FROM PartyBankAccount WHERE IsDefault = @0", true);
@@ -484,6 +487,9 @@ namespace TelbeLio.Helpers
                 Email_Subject = subject;
                 Email_Content = emailTemplate;
                 theMappedFields = null;
+                e.Subject = Email_Subject;
+                e.Sender = emailConfiguration.Account;
+                e.Recipient = dossier.CustomerEmail;
                 e.LayoutName = (SmartApp.Engine.SystemSettings.Company as CompanyType).Name;
                 e.BankName = theBankHelper.GetBank().Name;
                 PartyBankAccount bankAccount = SmartApp.DTO.QueryFirstOrDefault<PartyBankAccount>("FROM PartyBankAccount WHERE IsDefault = @0", true);
@@ -644,6 +650,9 @@ namespace TelbeLio.Helpers
                 Email_Subject = subject;
                 Email_Content = emailTemplate;
                 theMappedFields = mappingFields;
+                e.Subject = Email_Subject;
+                e.Sender = emailConfiguration.Account;
+                e.Recipient = dossier.CustomerEmail;
                 e.LayoutName = (SmartApp.Engine.SystemSettings.Company as CompanyType).Name;
                 e.BankName = theBankHelper.GetBank().Name;
                 PartyBankAccount bankAccount = SmartApp.DTO.QueryFirstOrDefault<PartyBankAccount>("FROM PartyBankAccount WHERE IsDefault = @0", true);

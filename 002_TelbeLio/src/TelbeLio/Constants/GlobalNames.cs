@@ -2,6 +2,6 @@ namespace TelbeLio.Helpers
 {
     public static class GlobalNames
     {
-        public const string ID = "ID";
+        public const string ID = "HeaderID";
     }
 }

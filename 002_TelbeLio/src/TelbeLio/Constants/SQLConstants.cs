@@ -3,7 +3,7 @@ namespace TelbeLio.Helpers
     public static class SQLConstants
     {
         public const string USR_SD_Pay_Details_ProviderPaid_PendingProcess = "USR_SD_Pay_Details_ProviderPaid_PendingProcess";
-        public const string SELECT_UX_SD_PAY_DETAILS_BY_ID = "SELECT * FROM UX_SD_Pay_Details WHERE ID = @ID";
+        public const string SELECT_UX_SD_PAY_DETAILS_BY_ID = "WHERE ID = @ID";
         public const string SELECT_MBREFERENCES_BY_REFERENCE = "SELECT Reference FROM USR_TelbeLio_MBReferences WHERE Reference = {0}";
         public const string INSERT_MBREFERENCE = "INSERT INTO USR_TelbeLio_MBReferences (Reference, DataIns) VALUES ({0}, GETDATE())";
         public const string DELETE_MBREFERENCE = "DELETE FROM USR_TelbeLio_MBReferences WHERE Reference IN (";

@@ -4,9 +4,9 @@ namespace TelbeLio.Enums
     {
         Process,
         Monitoring,
-        Pending,
-        NewDossier,
-        ProcessingGrid,
-        SuccessGrid
+        Pending = Process,
+        ProcessingGrid = Monitoring,
+        SuccessGrid = Monitoring,
+        NewDossier = Process
     }
 }

@@ -4,10 +4,12 @@ namespace TelbeLio.Enums
 {
     public enum MBProvider
     {
-        [Description("Ifthenpay")]
-        Ifthenpay,
+        [Description("")]
+        None,
         [Description("Easypay")]
         Easypay,
+        [Description("Ifthenpay")]
+        Ifthenpay,
         [Description("SIBS")]
         Sibs
     }

@@ -12,21 +12,20 @@ namespace TelbeLio.Enums
         TPA = 1,
         GoCardless = 1,
         MBWay = 1,
-        PAYLAND = 1,
+        RECEIPTSREJECTED = 1,
         [Description("Débito Direto")]
         DirectDebit = 2,
         DD = 2,
         Single = 2,
         Sage50c = 2,
-        RECEIPTSREJECTED = 2,
+        PAYLAND = 2,
         AutopayDebts = 2,
         [Description("PBL")]
         PBL = 3,
         PayByLink = 3,
         MultiMB = 3,
         SDD = 3,
-        [Description("Fecho")]
-        CLOSURE = 4,
+        CLOSURE = 3,
         [Description("Ifthenpay")]
         Ifthenpay = 5
     }

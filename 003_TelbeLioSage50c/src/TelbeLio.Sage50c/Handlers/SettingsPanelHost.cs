@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
 using S50cBL22;
 using SmartFramework.Sage50c.Interfaces;
 using TelbeLio.Sage50c.Forms.Settings.DD;
@@ -71,8 +73,14 @@ namespace TelbeLio.Sage50c.Handlers
                 return;
             }
 
-            var panels = new Action<ExtendedEventResult>[] { _formSettingsMB.Validate, _formSettingsDD.Validate, _formSettingsPBL.Validate, _formSettingsNotices.Validate };
-            foreach (var validate in panels)
+            var panels = new Dictionary<Form, Action<ExtendedEventResult>>
+            {
+                { _formSettingsMB, _formSettingsMB.Validate },
+                { _formSettingsDD, _formSettingsDD.Validate },
+                { _formSettingsPBL, _formSettingsPBL.Validate },
+                { _formSettingsNotices, _formSettingsNotices.Validate }
+            };
+            foreach (var validate in panels.Where(panel => panel.Key.Created).Select(panel => panel.Value))
             {
                 var result = new ExtendedEventResult();
                 validate(result);
@@ -94,10 +102,17 @@ namespace TelbeLio.Sage50c.Handlers
 
             try
             {
-                _formSettingsMB.Save();
-                _formSettingsDD.Save();
-                _formSettingsPBL.Save();
-                _formSettingsNotices.Save();
+                var panels = new Dictionary<Form, Action>
+                {
+                    { _formSettingsMB, _formSettingsMB.Save },
+                    { _formSettingsDD, _formSettingsDD.Save },
+                    { _formSettingsPBL, _formSettingsPBL.Save },
+                    { _formSettingsNotices, _formSettingsNotices.Save }
+                };
+                foreach (var save in panels.Where(panel => panel.Key.Created).Select(panel => panel.Value))
+                {
+                    save();
+                }
                 App.SaveSettings();
             }
             catch (Exception ex)

@@ -63,7 +63,7 @@ namespace TelbeLio.Sage50c.Helpers
                             var result = this.SmartApp.DTO.QueryFirstOrDefault<UX_SD_Pay_Headers>(@" [ID] = @1 ", row);
                             if (result != null)
                             {
-                                var FileName = string.Format(@"{0}\DDFile_{1}.xml", Folder, DateTime.Now);
+                                var FileName = Path.Combine(Folder, string.Format("DDFile_{0:yyyyMMddHHmmss}.xml", DateTime.Now));
                                 if (File.Exists(FileName))
                                 {
                                     File.Delete(FileName);
@@ -101,11 +101,11 @@ namespace TelbeLio.Sage50c.Helpers
             bool Result = false;
             if (Provider == PayProvider.Mutibanco)
             {
-                Result = !rows.Any(row => Convert.ToInt32(grid[row, "PAY_STATE_ID"]) != (int)PayState.Submetido && Convert.ToInt32(grid[row, "PAY_STATE_ID"]) != (int)PayState.Processado);
+                Result = !rows.Any(row => Convert.ToInt32(grid[row, "IdState"]) != (int)PayState.Submetido && Convert.ToInt32(grid[row, "IdState"]) != (int)PayState.Processado);
             }
             else
             {
-                Result = !rows.Any(row => Convert.ToInt32(grid[row, "PAY_STATE_ID"]) != (int)PayState.Submetido);
+                Result = !rows.Any(row => Convert.ToInt32(grid[row, "IdState"]) != (int)PayState.Submetido);
             }
 
             if (Result)
@@ -165,11 +165,11 @@ namespace TelbeLio.Sage50c.Helpers
         public string ValidateIfFolderExist(string Folder)
         {
             var NewFolder = string.Format("{0}-{1:00}", DateTime.Now.Year, DateTime.Now.Month);
-            if (!Directory.Exists(Folder + @"\" + NewFolder))
+            if (!Directory.Exists(Path.Combine(Folder, NewFolder)))
             {
-                DirectoryInfo di = Directory.CreateDirectory(Folder + @"\" + NewFolder);
+                DirectoryInfo di = Directory.CreateDirectory(Path.Combine(Folder, NewFolder));
             }
-            return Folder + @"\" + NewFolder;
+            return Path.Combine(Folder, NewFolder);
         }
         public void GenerateReturnFile(C1FlexGrid grid, bool isRefundFile = false)
         {
@@ -197,7 +197,7 @@ namespace TelbeLio.Sage50c.Helpers
                         var result = dDHelper.GenerateSepaReturnFile(row, isRefundFile ? DDConst.PAY_PROVIDER_RETURN_FILE_REFUND : DDConst.PAY_PROVIDER_RETURN_FILE).Result;
                         if (result.Item1)
                         {
-                            var FileName = string.Format(@"{0}\DDFile_{1}.xml", Folder, DateTime.Now);
+                            var FileName = Path.Combine(Folder, string.Format("DDFile_{0:yyyyMMddHHmmss}.xml", DateTime.Now));
                             if (File.Exists(FileName))
                             {
                                 File.Delete(FileName);

@@ -391,7 +391,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.ReadDossier
 
             uxSDPayHeaders.ForEach(uxSDPayHeader =>
             {
-                new SQL(SmartApp).GetDetailsWithSaleTransaction(isTransactionFile == false ? $"where UX_SD_Pay_Details.Enabled = 1 and UX_SD_Pay_Headers_ID = @HeaderId and UX_SD_Pay_Details.PartyID in (@PartIDs)" : $"where UX_SD_Pay_Details.Enabled = 1 and UX_SD_Pay_Headers_ID = @HeaderId", 
+                new SQL(SmartApp).GetDetailsWithSaleTransaction(isTransactionFile == false ? $"where UX_SD_Pay_Details.Enabled = 1 and UX_SD_Pay_Headers_ID = @HeaderId and UX_SD_Pay_Details.PartyID in @PartIDs" : $"where UX_SD_Pay_Details.Enabled = 1 and UX_SD_Pay_Headers_ID = @HeaderId", 
                         new { HeaderId = uxSDPayHeader.ID, PartIDs = partIDs })
                     .Select(x => new
                     {
@@ -568,7 +568,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.ReadDossier
             uxSDPayHeaders.ForEach(uxSDPayHeader =>
             {
                 //Cuentas contables que no se han podido convertir a clientes.
-                new SQL(SmartApp).GetDetailsWithCustomerLedgerAccount(isTransactionFile == false ? $"where UX_SD_Pay_Details.Enabled = 1 and UX_SD_Pay_Headers_ID = @HeaderId and UX_SD_Pay_Details.PartyID in (@PartIDs)" : $"where UX_SD_Pay_Details.Enabled = 1 and UX_SD_Pay_Headers_ID = @HeaderId",
+                new SQL(SmartApp).GetDetailsWithCustomerLedgerAccount(isTransactionFile == false ? $"where UX_SD_Pay_Details.Enabled = 1 and UX_SD_Pay_Headers_ID = @HeaderId and UX_SD_Pay_Details.PartyID in @PartIDs" : $"where UX_SD_Pay_Details.Enabled = 1 and UX_SD_Pay_Headers_ID = @HeaderId",
                         new { HeaderId = uxSDPayHeader.ID, PartIDs = partIDs })
                     .Select(x => new
                     {

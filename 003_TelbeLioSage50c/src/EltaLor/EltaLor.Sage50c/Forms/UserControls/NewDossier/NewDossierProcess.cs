@@ -117,6 +117,12 @@ namespace TelbeLio.Sage50c.Forms.UserControls.NewDossier
                         creditorName = ((LicenseData)((SystemSettings)SmartApp.Engine.SystemSettings).License).Company.Name;
                     }
 
+                    emailConfiguration = new UserController().GetUserEmailConfiguration(App.SystemUsers, string.IsNullOrEmpty(App.Settings.DD.General.SystemUserGUID) ? ((SystemSettings)SmartApp.Engine.SystemSettings).User.SystemUserGUID : App.Settings.DD.General.SystemUserGUID);
+                    if (emailConfiguration != null)
+                    {
+                        emailConfiguration.ForceTls12 = App.Settings.DD.General.EmailForceTls12;
+                    }
+
                     return null;
                 });
 
@@ -271,7 +277,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.NewDossier
                 // Get destination path and create directory if it does not exist yet
                 var destinationPath = new DDHelper(SmartApp).ValidateIfFolderExist(App.Settings.DD.General.ExportPath);
 
-                var filePath = $@"{destinationPath}\DD-{DateTime.Now:dd-MM-yyyy-HHmmss}.xml";
+                var filePath = Path.Combine(destinationPath, $"DD-{DateTime.Now:dd-MM-yyyy-HHmmss}.xml");
 
                 var sqDoc = doc.ConvertToSepa();
 
@@ -398,7 +404,14 @@ namespace TelbeLio.Sage50c.Forms.UserControls.NewDossier
 
                     }
 
-                    System.Diagnostics.Process.Start(Path.GetDirectoryName(filePath));
+                    try
+                    {
+                        System.Diagnostics.Process.Start(Path.GetDirectoryName(filePath));
+                    }
+                    catch (Win32Exception ex)
+                    {
+                        SmartApp.Logger.Error(ex);
+                    }
                 }
 
             }

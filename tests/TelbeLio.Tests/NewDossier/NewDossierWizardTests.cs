@@ -1,0 +1,185 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using PaymentGateway;
+using S50cCore22;
+using S50cSys22;
+using SmartFramework.Core.Models;
+using SmartFramework.Core.Utilities;
+using SmartFramework.Sage50c;
+using SmartFramework.Sage50c.Models;
+using TelbeLio.Enums;
+using TelbeLio.Helpers;
+using TelbeLio.Models;
+using TelbeLio.Sage50c.Forms;
+using TelbeLio.Sage50c.Forms.UserControls;
+using TelbeLio.Sage50c.Forms.UserControls.NewDossier;
+using TelbeLio.Tests.Email;
+using TelbeLio.Tests.Grid;
+using VBA;
+using Xunit;
+
+namespace TelbeLio.Tests.NewDossier
+{
+    [Collection("CompanyDatabase")]
+    public class NewDossierWizardTests : IDisposable
+    {
+        private readonly SmartApp _smartApp = new SmartApp();
+        private readonly SmtpSink _sink = new SmtpSink();
+        private readonly GatewayServer _gateway = new GatewayServer();
+        private readonly List<string> _messages = new List<string>();
+        private readonly Func<string, VbMsgBoxStyle, string, VbMsgBoxResult> _presenter = CoreGlobalSettings.Presenter;
+        private readonly SynchronizationContext _context = SynchronizationContext.Current;
+        private readonly string _root = Path.Combine(Path.GetTempPath(), "telbelio-wizard-" + Guid.NewGuid().ToString("N"));
+
+        public NewDossierWizardTests()
+        {
+            Environment.SetEnvironmentVariable("SAGE50C_DB", _root + ".db");
+            Directory.CreateDirectory(_root);
+            CoreGlobalSettings.Presenter = (message, style, title) =>
+            {
+                _messages.Add(message);
+                return VbMsgBoxResult.vbOK;
+            };
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            Assert.True(new TelbeLio.Utilities.SQL(_smartApp).CreateTables());
+            var settings = (SystemSettings)_smartApp.Engine.SystemSettings;
+            var account = new EmailConfiguration { Account = "cobrancas@empresa.test", Method = global::SmartFramework.Core.Enums.Enums.EmailMethod.Smtp, Host = "127.0.0.1", Port = _sink.Port, Type = "Production Emails" };
+            _smartApp.DTO.Execute("INSERT INTO smTbUserEmailConfiguration (SystemUserGUID, Configuration) VALUES (@guid, @json)", new { guid = settings.User.SystemUserGUID, json = Newtonsoft.Json.JsonConvert.SerializeObject(account) });
+            _smartApp.DTO.Execute("INSERT INTO Party (PartyID, OrganizationName) VALUES (-1, 'Empresa Teste'), (1, 'Cliente Um'), (2, 'Cliente Dois'), (3, 'Cliente Tres')");
+            _smartApp.DTO.Execute("INSERT INTO Customer (CustomerID, PartyID, CustomerUID, OrganizationName, EmailAddress, ZoneID, PaymentID) VALUES (1, 1, '1', 'Cliente Um', 'um@cliente.test', 1, 1), (2, 2, '2', 'Cliente Dois', 'dois@cliente.test', 1, 1), (3, 3, '3', 'Cliente Tres', 'tres@cliente.test', 1, 1)");
+            _smartApp.DTO.Execute("INSERT INTO PartyBankAccount (PartyID, BankAccountID, AccountID, BankID, FormattedIBAN, BankSwift, IsDefault) VALUES (-1, 1, 1, 1, 'PT50 0002 0123 1234 5678 9015 4', 'CGDIPTPL', 1)");
+            _smartApp.DTO.Execute("INSERT INTO PartyBankAccount (PartyID, BankAccountID, IBAN, BIC, ID, SignatureDate, FirstDD) VALUES (1, 1, 'PT50003300004531234567890', 'BCOMPTPL', 'MD-1', '2024-05-02', 1), (2, 1, 'PT50000700001234567890123', 'BESCPTPL', 'MD-2', '2024-06-03', 1)");
+            var due = DateTime.Today.AddDays(5);
+            foreach (var (number, party, amount, document) in new[] { (1, 1, 100.25, "FT"), (2, 1, 50.0, "FT"), (3, 2, 75.5, "FT"), (4, 3, 20.0, "FT"), (5, 1, 30.0, "FR") })
+            {
+                var row = new { document, number, party, amount, created = DateTime.Today.AddDays(-10), due };
+                _smartApp.DTO.Execute("INSERT INTO SaleTransaction (TransDocument, TransSerial, TransDocNumber, PartyID, CreateDate, DeferredPaymentDate, TotalAmount) VALUES (@document, 'A', @number, @party, @created, @due, @amount)", row);
+                _smartApp.DTO.Execute("INSERT INTO CustomerLedgerAccount (PartyID, TransDocument, TransSerial, TransDocNumber, CreateDate, DeferredPaymentDate, TotalAmount, TotalPendingAmount) VALUES (@party, @document, 'A', @number, @created, @due, @amount, @amount)", row);
+            }
+            Assert.True(new App(_smartApp).Initialize(true));
+        }
+
+        public void Dispose()
+        {
+            _sink.Dispose();
+            _gateway.Dispose();
+            CoreGlobalSettings.Presenter = _presenter;
+            SynchronizationContext.SetSynchronizationContext(_context);
+            App.MB = null;
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+        }
+
+        private static void Pump(Func<bool> done)
+        {
+            var stopwatch = System.Diagnostics.Stopwatch.StartNew();
+            while (!done() && stopwatch.Elapsed < TimeSpan.FromSeconds(60))
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        private FormTelbeLioNewDossierWizard Open(PayProvider provider)
+        {
+            return LicenseNag.Dismissing(() =>
+            {
+                var wizard = new FormTelbeLioNewDossierWizard(_smartApp, provider);
+                wizard.Show();
+                return wizard;
+            });
+        }
+
+        private string RunWizard(FormTelbeLioNewDossierWizard form, string name, params string[] documents)
+        {
+            var start = Field<NewDossierStart>(form, "newDossierStart1");
+            var grid = Field<NewDossierGrid>(start, "dgList");
+            var next = Field<Button>(form, "buttonNext");
+            Field<TextBox>(start, "tDossieName").Text = name;
+            grid.DataSource.Where(d => documents.Contains(d.Document)).ToList().ForEach(d => d.Check = true);
+            next.PerformClick();
+            next.PerformClick();
+            var log = Field<TextBox>(Field<NewDossierProcess>(form, "newDossierProcess1"), "tboxProcessLog");
+            Pump(() => form.Enabled && log.Text.Contains("terminado"));
+            return log.Text;
+        }
+
+        [Fact]
+        public void DirectDebitDossierWritesAValidFileRecordsItAndMailsEachCustomer()
+        {
+            var export = Path.Combine(_root, "export");
+            var month = Path.Combine(export, DateTime.Now.ToString("yyyy-MM"));
+            App.Settings.DD.Documents = new List<GeneralSettingsDocumentsModel> { new GeneralSettingsDocumentsModel { TransDocumentIDSource = new List<string> { "FT" }, TransSerialSource = new List<string> { "A" } } };
+            App.Settings.DD.General = new GeneralSettingsModel { SEPAType = "CORE", SEPAID = "PT12ZZZ123456", AccountID = 1, BankID = 1, ExportPath = export, EmailSendEmail = true, EmailSubject = "Aviso de debito direto", EmailHtmlTemplate = "<p>Caro [[CUSTOMERNAME]], vamos debitar os seus documentos.</p>", DataGridViewConfigurationColumns = new List<DataGridViewConfigurationColumn>(), MappingFields = new List<MappingField>() };
+            App.SaveSettings();
+            var form = Open(PayProvider.DirectDebit);
+            var listed = Field<NewDossierGrid>(Field<NewDossierStart>(form, "newDossierStart1"), "dgList").DataSource.Select(d => d.Document);
+            Assert.Equal(new[] { "FT-A-1", "FT-A-2", "FT-A-3", "FT-A-4" }, listed);
+
+            string log = RunWizard(form, "Dossier Dezembro", "FT-A-1", "FT-A-3", "FT-A-4");
+            form.Close();
+
+            Assert.Empty(_messages);
+            Assert.Equal(195.75, Field<NewDossierReview>(form, "newDossierReview1").Total, 2);
+            Assert.Contains(string.Format(TelbeLio.Localization.Global.MessageDDClientDebitFail, 3, "Cliente Tres", TelbeLio.Localization.Global.ErrorDDClientDebitNoBankAccountFound), log);
+            var file = Assert.Single(Directory.GetFiles(month, "DD-*.xml"));
+            Assert.True(new DDHelper(_smartApp).ValidateDDFile(file).Item1, log);
+            var header = _smartApp.DTO.QueryFirstOrDefault<dynamic>("SELECT ID, MessageId FROM UX_SD_Pay_Headers");
+            Assert.Equal("DD-" + header.ID, (string)header.MessageId);
+            Assert.Contains("<MsgId>DD-" + header.ID + "</MsgId>", File.ReadAllText(file));
+            Assert.Equal(new[] { "FT-A-1", "FT-A-3" }, _smartApp.DTO.Query<string>("SELECT Document FROM UX_SD_Pay_Details WHERE HeaderID = @ID ORDER BY Document", new { header.ID }));
+            Assert.Equal(new[] { "To: dois@cliente.test", "To: um@cliente.test" }, _sink.Messages.Select(m => m.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None).First(l => l.StartsWith("To: "))).OrderBy(t => t));
+        }
+
+        [Fact]
+        public void MultibancoDossierFiltersByDocumentNeedsASelectionAndRequestsAReferencePerCustomer()
+        {
+            App.Settings.MB = new MBSettingsModel
+            {
+                RefEFID = App.Settings.MB.RefEFID,
+                Provider = MBProvider.Ifthenpay.ToString(),
+                SingleConfiguration = true,
+                Documents = new List<GeneralSettingsDocumentsModel> { new GeneralSettingsDocumentsModel { TransDocumentIDSource = new List<string> { "FT" }, TransSerialSource = new List<string> { "A" } } }
+            };
+            App.Settings.MB.Ifthenpay.Endpoint = _gateway.BaseUrl;
+            App.Settings.MB.Ifthenpay.Grid.Add(new IfthenpayGridModel { Entity = "11604", SubEntity = "999", BackOfficeKey = "0000-1111-2222-3333" });
+            App.SaveSettings();
+            Assert.True(new App(_smartApp).Initialize(false));
+            var form = Open(PayProvider.MultiBanco);
+            var start = Field<NewDossierStart>(form, "newDossierStart1");
+            var documents = Field<NewDossierGrid>(start, "dgList");
+            Field<TextBox>(start, "tDocument").Text = "FT-A-3";
+            Field<Button>(start, "btnFilter").PerformClick();
+            Assert.Equal(new[] { "FT-A-3" }, documents.DataSource.Select(d => d.Document));
+            Field<TextBox>(start, "tDocument").Text = string.Empty;
+            Field<Button>(start, "btnFilter").PerformClick();
+            Field<TextBox>(start, "tDossieName").Text = "Referencias Dezembro";
+            Field<Button>(form, "buttonNext").PerformClick();
+            Assert.Equal(new[] { Field<string>(start, "InfoToContinueSelectOneDocument") }, _messages);
+            Assert.Same(start, form.CurrentPanel);
+            _messages.Clear();
+
+            RunWizard(form, "Referencias Dezembro", "FT-A-1", "FT-A-2", "FT-A-3");
+            form.Close();
+
+            Assert.Empty(_messages);
+            var details = _smartApp.DTO.Query<dynamic>("SELECT d.Document, d.Reference, h.ID, h.ProviderID FROM UX_SD_Pay_Details d JOIN UX_SD_Pay_Headers h ON h.ID = d.HeaderID ORDER BY d.Document").ToList();
+            Assert.Equal(new[] { "FT-A-1", "FT-A-2", "FT-A-3" }, details.Select(d => (string)d.Document));
+            Assert.All(details, d => Assert.Equal((long)PayProvider.MultiBanco, (long)d.ProviderID));
+            var references = details.Select(d => Newtonsoft.Json.Linq.JObject.Parse(CryptoUtility.Decrypt((string)d.Reference, CryptoUtility.GenericKey))).ToList();
+            Assert.All(references, r => Assert.Equal("11604", (string)r["Entity"]));
+            Assert.Equal((string)references[0]["Reference"], (string)references[1]["Reference"]);
+            Assert.NotEqual((string)references[0]["Reference"], (string)references[2]["Reference"]);
+            Assert.NotEqual((long)details[0].ID, (long)details[2].ID);
+        }
+    }
+}
