@@ -566,7 +566,7 @@ namespace TelbeLio.Helpers
                     Debug("Details updates of above headers after UPDATE was executed :" + Environment.NewLine + DataTableToString(paidDetailsAftterUpdate));
                 }
 
-                string queryClosedHeaders = $@"Select ID from UX_SD_Pay_Headers where Closed=1 and PaySetInID=3 and Active=1 and PayProviderID != 3 and ID in ({headers})";
+                string queryClosedHeaders = $@"Select ID, InsertParameters from UX_SD_Pay_Headers where Closed=1 and PaySetInID=3 and Active=1 and PayProviderID != 3 and ID in ({headers})";
                 var paidHeadersIds = SmartApp.DTO.GetDataTable(queryClosedHeaders);
 
                  ret = paidHeadersIds.Rows.Cast<DataRow>().Select(x => Convert.ToInt32(x["ID"])).ToList();
