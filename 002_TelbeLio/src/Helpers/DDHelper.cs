@@ -318,8 +318,8 @@ namespace TelbeLio.Helpers
                     transactions.Add(new TxInfAndSts
                     {
                         OrgnlEndToEndId = detail.PartyID.ToString(),
-                        MndtId = bankInformation.Fields["MandateReference"].Value.ToString().TrimEnd(),
-                        DtOfSgntr = DateTime.Parse(bankInformation.Fields["MandateSignDate"].Value.ToString().TrimEnd()).ToString("dd/MM/yyyy"),
+                        MndtId = bankInformation.Fields["ID"].Value.ToString().TrimEnd(),
+                        DtOfSgntr = DateTime.Parse(bankInformation.Fields["SignatureDate"].Value.ToString().TrimEnd()).ToString("dd/MM/yyyy"),
                         ReplyCode = replyCode
                     });
                 });

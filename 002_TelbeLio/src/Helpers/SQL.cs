@@ -180,8 +180,8 @@ namespace TelbeLio.Helpers
 
         public int InsertResponse(UxSDPayResponses response)
         {
-            response.Id = SmartApp.DTO.ExecuteScalar<int>("INSERT INTO UX_SD_Pay_Responses (HeaderID, XML, Date, Processed, ProcessDate, ProcessDescription, MsgId) " +
-                "VALUES (@HeaderID, @XML, @Date, @Processed, @ProcessDate, @ProcessDescription, @MsgId) SELECT CAST(SCOPE_IDENTITY() AS int);", response);
+            response.Id = SmartApp.DTO.ExecuteScalar<int>("INSERT INTO UX_SD_Pay_Responses (HeaderID, XML, Date, Processed, MsgId) " +
+                "VALUES (@HeaderID, @XML, @Date, @Processed, @MsgId) SELECT CAST(SCOPE_IDENTITY() AS int);", response);
             return response.Id;
         }
 

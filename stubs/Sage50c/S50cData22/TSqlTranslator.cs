@@ -33,6 +33,11 @@ namespace S50cData22
             {
                 return "DROP TABLE IF EXISTS temp." + drop.Groups[1].Value + ";\n" + Batch(text.Substring(drop.Length));
             }
+            var declare = Regex.Match(text, @"^DECLARE\s+@(\w+)\s+\w+(?:\s*\([^)]*\))?\s*=\s*([^;]+);", Options);
+            if (declare.Success)
+            {
+                return Batch(Regex.Replace(text.Substring(declare.Length), "@" + declare.Groups[1].Value + @"\b", "(" + declare.Groups[2].Value.Trim() + ")", RegexOptions.IgnoreCase));
+            }
             var dynamic = Regex.Match(text, @"^EXEC(?:UTE)?\s*\(\s*N?'((?:[^']|'')*)'\s*\)\s*;?", Options);
             if (dynamic.Success)
             {
@@ -113,6 +118,7 @@ namespace S50cData22
             text = Regex.Replace(text, @"\bTRUNCATE\s+TABLE\b", "DELETE FROM", Options);
             text = Regex.Replace(text, @"\bISNULL\s*\(", "IFNULL(", Options);
             text = Regex.Replace(text, @"\bLEN\s*\(", "LENGTH(", Options);
+            text = Regex.Replace(text, @"\)\s*(SELECT\s+CAST\s*\(\s*SCOPE_IDENTITY\b)", ");\n$1", Options);
             text = Regex.Replace(text, @"\bSCOPE_IDENTITY\s*\(\s*\)", "last_insert_rowid()", Options);
             text = Regex.Replace(text, @"\bDEFAULT\s*\(?\s*GETDATE\s*\(\s*\)\s*\)?", "DEFAULT CURRENT_TIMESTAMP", Options);
             text = Regex.Replace(text, @"\bGETDATE\s*\(\s*\)\s*-\s*(\d+)", "DATEADD(day, -$1, GETDATE())", Options);

@@ -1,3 +1,6 @@
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
 using C1.Framework;
 using C1.Win.FlexGrid;
 using C1.Win.FlexGrid.ColumnPicker;
@@ -9,16 +12,32 @@ namespace TelbeLio.Tests.GridUi
     public class ColumnPickerTests
     {
         [Fact]
-        public void UncheckingAColumnInThePicker_HidesThatColumn()
+        public void UncheckingAColumnInThePickerAndClosingIt_HidesThatColumnAndKeepsTheGridBound()
         {
             using (GridUiDriver ui = new GridUiDriver())
             {
+                DataTable table = new DataTable();
+                table.Columns.Add("Cliente", typeof(string));
+                table.Columns.Add("Cidade", typeof(string));
+                table.Columns.Add("Valor", typeof(decimal));
+                table.Columns.Add("Meio", typeof(string));
+                for (int i = 0; i < 8; i++)
+                {
+                    table.Rows.Add("Cliente " + i, i % 2 == 0 ? "Lisboa" : "Porto", i * 12.5m, i % 2 == 0 ? "MB" : "DD");
+                }
+                ui.Grid.DataSource = table;
                 ui.Grid.ShowColumnPicker();
-                ColumnPickerView view = GridUiDriver.View<ColumnPickerView>(ui.OpenForm<ColumnPickerDropDown>());
-                GridUiDriver.Click(view, GridUiDriver.Element<CheckBoxButtonElement>(view, x => x.Text == "City"));
+                ColumnPickerDropDown picker = ui.OpenForm<ColumnPickerDropDown>();
+                ColumnPickerView view = GridUiDriver.View<ColumnPickerView>(picker);
+                GridUiDriver.Click(view, GridUiDriver.Element<CheckBoxButtonElement>(view, x => x.Text == "Meio"));
+                picker.Close();
+                Application.DoEvents();
 
-                Assert.False(ui.Grid.Cols["City"].Visible);
-                Assert.True(ui.Grid.Cols["Name"].Visible);
+                Assert.Same(table, ui.Grid.DataSource);
+                Assert.False(ui.Grid.Cols["Meio"].Visible);
+                Assert.True(ui.Grid.Cols["Cliente"].Visible);
+                Assert.Equal(8, ui.Grid.Rows.Count - ui.Grid.Rows.Fixed);
+                Assert.All(Enumerable.Range(0, 8), r => Assert.Equal(table.Rows[r].ItemArray, table.Columns.Cast<DataColumn>().Select(c => ui.Grid[r + ui.Grid.Rows.Fixed, c.ColumnName])));
             }
         }
 

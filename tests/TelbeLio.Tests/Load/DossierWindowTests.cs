@@ -33,10 +33,10 @@ namespace TelbeLio.Tests.Load
             Environment.SetEnvironmentVariable("SAGE50C_DB", Path.Combine(Path.GetTempPath(), "telbelio-load-" + Guid.NewGuid().ToString("N") + ".db"));
             var smartApp = new SmartApp();
             Assert.True(new TelbeLio.App(smartApp).Initialize(true));
-            Header(smartApp, 1, "Dossier Janeiro", "123456789", 1);
-            Header(smartApp, 1, "Dossier Fevereiro", "987654321", 1);
-            Header(smartApp, 1, "Dossier Cancelado", "111111111", 3);
-            Header(smartApp, 2, "Débito Janeiro", null, 1);
+            Header(smartApp, 1, "Dossier Janeiro", "123456789", 1, 20.00m);
+            Header(smartApp, 1, "Dossier Fevereiro", "987654321", 1, 12.30m);
+            Header(smartApp, 1, "Dossier Cancelado", "111111111", 3, 10m);
+            Header(smartApp, 2, "Débito Janeiro", null, 1, 10m);
 
             var messages = new List<string>();
             var presenter = CoreGlobalSettings.Presenter;
@@ -62,6 +62,7 @@ namespace TelbeLio.Tests.Load
                 var rows = Listed(form);
                 Assert.Equal(new[] { "Dossier Fevereiro", "Dossier Janeiro" }, rows.Select(r => r.HeaderName));
                 Assert.Equal(new[] { "987654321", "123456789" }, rows.Select(r => r.XML));
+                Assert.Equal(new decimal?[] { 12.30m, 20.00m }, rows.Select(r => r.TotalAmount));
 
                 Field<TextBox>(form, "tb_Desig").Text = "Janeiro";
                 Field<Button>(form, "bt_Pesquisar").PerformClick();
@@ -90,10 +91,10 @@ namespace TelbeLio.Tests.Load
             }
         }
 
-        private static void Header(SmartApp smartApp, int provider, string name, string reference, int state)
+        private static void Header(SmartApp smartApp, int provider, string name, string reference, int state, decimal amount)
         {
             var xml = reference == null ? null : CryptoUtility.Encrypt(JsonConvert.SerializeObject(new MBReference { Reference = reference }), CryptoUtility.GenericKey);
-            smartApp.DTO.Execute("INSERT INTO UX_SD_Pay_Headers (ProviderID, Desig, XML, DueAmount, DtAlt, WorkstationID, UserID, UX_SD_Pay_Headers_State_ID) VALUES (@provider, @name, @xml, 10, GETDATE(), 1, 1, @state)", new { provider, name, xml, state });
+            smartApp.DTO.Execute("INSERT INTO UX_SD_Pay_Headers (ProviderID, Desig, XML, DueAmount, DtAlt, WorkstationID, UserID, UX_SD_Pay_Headers_State_ID) VALUES (@provider, @name, @xml, @amount, GETDATE(), 1, 1, @state)", new { provider, name, xml, amount, state });
         }
 
         private static FormTelbeLio Opened(ExtenderSystemEvents events, string menuKey)
@@ -120,7 +121,7 @@ namespace TelbeLio.Tests.Load
             return (T)typeof(FormTelbeLio).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
         }
 
-        private sealed class PostedQueue : SynchronizationContext
+        internal sealed class PostedQueue : SynchronizationContext
         {
             private readonly ConcurrentQueue<Action> _posted = new ConcurrentQueue<Action>();
 

@@ -20,12 +20,14 @@ namespace TelbeLio.Tests.Reports
     public class DebitAuthorizationPrintTests
     {
         [Fact]
-        public void DebitAuthorizationIsExportedWithTheCustomersDataOrItsAbsenceReported()
+        public void DebitAuthorizationIsExportedWithTheCustomersDataAndMandateOrItsAbsenceReported()
         {
             Environment.SetEnvironmentVariable("SAGE50C_DB", Path.Combine(Path.GetTempPath(), "telbelio-reports-" + Guid.NewGuid().ToString("N") + ".db"));
             var smartApp = new SmartApp();
-            smartApp.DTO.Execute("INSERT INTO Party (PartyID, OrganizationName, City) VALUES (7, 'Cliente Sete', 'Braga')");
-            smartApp.DTO.Execute("INSERT INTO PartyBankAccount (PartyID, BankAccountID, BankName, IBAN) VALUES (7, 1, 'Banco', 'PT50000201231234567890154')");
+            Assert.True(new TelbeLio.Utilities.SQL(smartApp).CreateTables());
+            smartApp.DTO.Execute("INSERT INTO Party (PartyID, OrganizationName, City) VALUES (7, 'Quinta do Vale Verde Lda', 'Braga')");
+            smartApp.DTO.Execute("INSERT INTO PartyBankAccount (PartyID, BankAccountID, BankName, IBAN) VALUES (7, 1, 'Banco', 'PT50001000001234567890146')");
+            smartApp.DTO.Execute("INSERT INTO GUsrAccountSepaMandate (PartyID, AccountID, SepaMandateReference, SepaMandateDateOfSignature, SepaMandateIsActive) VALUES (7, 1, 'MND-QVV-2026-007', '2026-01-15', 1)");
             string layoutID = SmartLabelController.GenerateNewLayout(smartApp, smartApp._appName, "ll/project/lst", "Autorizacao de Debito", 1);
             smartApp.DTO.Execute("UPDATE smTbReportTemplate SET DataType = 2 WHERE RepoID = @layoutID", new { layoutID });
 
@@ -40,8 +42,9 @@ namespace TelbeLio.Tests.Reports
             string content = null;
             try
             {
-                Assert.Equal("Autorizacao de Debito", Assert.Single(Print(smartApp, 7, () => (content = NewPdfContent(before, "Cliente Sete")) != null)));
-                Assert.Contains("PT50000201231234567890154", content);
+                Assert.Equal("Autorizacao de Debito", Assert.Single(Print(smartApp, 7, () => (content = NewPdfContent(before, "Quinta do Vale Verde Lda")) != null)));
+                Assert.Contains("PT50001000001234567890146", content);
+                Assert.Contains("BankAccounts[0].MandateReference: MND-QVV-2026-007", content);
                 Assert.Empty(messages);
 
                 Print(smartApp, 8, () => messages.Count > 0);

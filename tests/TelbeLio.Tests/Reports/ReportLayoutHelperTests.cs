@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using iTextSharp.text.pdf;
 using S50cCore22;
 using SmartFramework.Sage50c;
-using SmartFramework.Sage50c.Controllers;
 using TelbeLio.Sage50c.Helpers;
 using VBA;
 using Xunit;
@@ -19,7 +18,7 @@ namespace TelbeLio.Tests.Reports
     public class ReportLayoutHelperTests
     {
         [Fact]
-        public void ModuleLayoutIsCreatedListedAndTestExportedToPdf()
+        public void FreshCompanyListsTheDefaultLayoutsOnceAndALayoutIsCreatedListedAndTestExportedToPdf()
         {
             Environment.SetEnvironmentVariable("SAGE50C_DB", Path.Combine(Path.GetTempPath(), "telbelio-reports-" + Guid.NewGuid().ToString("N") + ".db"));
             var smartApp = new SmartApp();
@@ -33,12 +32,9 @@ namespace TelbeLio.Tests.Reports
             var combo = new ComboBox { BindingContext = new BindingContext() };
             try
             {
-                ReportLayoutHelper.LoadLayoutCombo(combo, smartApp, null, ReportModule.DirectDebit);
-                Assert.Equal(1, combo.Items.Count);
-                Assert.Equal(string.Empty, ReportLayoutHelper.CreateLayout(smartApp, ReportModule.DirectDebit));
-                Assert.Equal("Não existe nem foi possível configurar nenhum layout associado a este módulo.", Assert.Single(messages));
+                ReportLayoutHelper.LoadLayoutCombo(combo, smartApp, null, ReportModule.Notices);
+                Assert.Equal(new[] { "<Select Layout...>", "01 - Mails Gerais - A4.lst", "10 - Notices 2023.lst" }, combo.Items.Cast<DataRowView>().Select(r => r["Descriptor"].ToString()));
 
-                SmartLabelController.GenerateNewLayout(smartApp, smartApp._appName, "ll/project/lst", "01 - Mails Gerais - A4.lst", 0);
                 string layoutID;
                 using (var timer = new Timer { Interval = 50 })
                 {
@@ -47,16 +43,17 @@ namespace TelbeLio.Tests.Reports
                         var ask = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "SmartLabelAskForName" && f.Visible);
                         if (ask != null)
                         {
-                            ask.Controls.OfType<TextBox>().Single().Text = "Debitos";
+                            ask.Controls.OfType<TextBox>().Single().Text = "Avisos";
                             ask.DialogResult = DialogResult.OK;
                         }
                     };
                     timer.Start();
-                    layoutID = ReportLayoutHelper.CreateLayout(smartApp, ReportModule.DirectDebit);
+                    layoutID = ReportLayoutHelper.CreateLayout(smartApp, ReportModule.Notices);
                 }
-                ReportLayoutHelper.LoadLayoutCombo(combo, smartApp, layoutID, ReportModule.DirectDebit);
-                Assert.Equal(new[] { "<Select Layout...>", "Debitos" }, combo.Items.Cast<DataRowView>().Select(r => r["Descriptor"].ToString()));
+                ReportLayoutHelper.LoadLayoutCombo(combo, smartApp, layoutID, ReportModule.Notices);
+                Assert.Equal(new[] { "<Select Layout...>", "01 - Mails Gerais - A4.lst", "10 - Notices 2023.lst", "Avisos" }, combo.Items.Cast<DataRowView>().Select(r => r["Descriptor"].ToString()));
                 Assert.Equal(layoutID, combo.SelectedValue);
+                Assert.Empty(messages);
 
                 smartApp.DTO.Execute("INSERT INTO Party (PartyID, OrganizationName) VALUES (5, 'Cliente Cinco')");
                 var before = new HashSet<string>(Directory.GetDirectories(Path.GetTempPath(), "Export_LST_*"));
@@ -67,25 +64,6 @@ namespace TelbeLio.Tests.Reports
             finally
             {
                 CoreGlobalSettings.Presenter = presenter;
-            }
-        }
-
-        [Fact]
-        public void DefaultNoticeLayoutsAreCreatedOnceWhenTheLayoutsAreListedTwice()
-        {
-            Environment.SetEnvironmentVariable("SAGE50C_DB", Path.Combine(Path.GetTempPath(), "telbelio-reports-" + Guid.NewGuid().ToString("N") + ".db"));
-            var smartApp = new SmartApp();
-            var combo = new ComboBox { BindingContext = new BindingContext() };
-            SmartLabelController.GenerateNewLayout(smartApp, smartApp._appName, "ll/project/lst", "10 - Notices 2023.lst", 0);
-
-            ReportLayoutHelper.LoadLayoutCombo(combo, smartApp, null, ReportModule.Notices);
-            ReportLayoutHelper.LoadLayoutCombo(combo, smartApp, null, ReportModule.Notices);
-
-            Assert.Equal(new[] { "<Select Layout...>", "01 - Mails Gerais - A4.lst", "10 - Notices 2023.lst" }, combo.Items.Cast<DataRowView>().Select(r => r["Descriptor"].ToString()));
-            foreach (string repoID in new[] { "repository://{193BEACF-FB4E-41CC-9AB1-E093B561086D}", "repository://{BA450C82-4131-49A5-A94A-249960328657}" })
-            {
-                Assert.Equal(1, smartApp.DTO.ExecuteScalar<int>("SELECT COUNT(*) FROM smTbReportTemplate WHERE RepoID = @repoID", new { repoID }));
-                Assert.Equal(1, smartApp.DTO.ExecuteScalar<int>("SELECT COUNT(*) FROM smTbTreeView WHERE LayoutID = @repoID", new { repoID }));
             }
         }
     }

@@ -71,6 +71,7 @@ namespace TelbeLio.Tests.Settings
                 var body = message.Substring(message.IndexOf("<html>", StringComparison.Ordinal));
                 Assert.Contains("Cliente Sete", body);
                 Assert.DoesNotContain("[[NAME]]", body);
+                Assert.DoesNotContain("::Table::", body);
             }
         }
     }

@@ -17,6 +17,12 @@ namespace SmartFramework.Core.Data
         private static readonly Regex _positional = new Regex(@"(?<![@\w])@(\d+)\b");
         private static readonly Regex _firstWord = new Regex(@"^\s*(\w+)");
 
+        static DTO()
+        {
+            SqlMapper.AddTypeHandler(new NumberHandler<decimal>());
+            SqlMapper.AddTypeHandler(new NumberHandler<double>());
+        }
+
         public IDbConnection Open()
         {
             IDbConnection cn = CompanyDatabase.Open();
@@ -348,6 +354,19 @@ namespace SmartFramework.Core.Data
         {
             type = Nullable.GetUnderlyingType(type) ?? type;
             return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal) || type == typeof(DateTime) || type == typeof(Guid) || type == typeof(byte[]) || type == typeof(TimeSpan);
+        }
+
+        private sealed class NumberHandler<T> : SqlMapper.TypeHandler<T>
+        {
+            public override T Parse(object value)
+            {
+                return (T)Convert.ChangeType(value, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
+            }
+
+            public override void SetValue(IDbDataParameter parameter, T value)
+            {
+                parameter.Value = value;
+            }
         }
     }
 }

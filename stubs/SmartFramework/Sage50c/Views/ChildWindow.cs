@@ -106,6 +106,10 @@ namespace SmartFramework.Sage50c.Views
         {
             _panel = panel;
             _clientArea.Controls.Clear();
+            if (panel is Control sized)
+            {
+                ClientSize = new Size(sized.ClientSize.Width, sized.ClientSize.Height + (_idPanel.Visible ? _idPanel.Height : 0));
+            }
             if (panel is Form form)
             {
                 form.TopLevel = false;

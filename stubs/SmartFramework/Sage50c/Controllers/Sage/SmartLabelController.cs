@@ -38,8 +38,8 @@ namespace SmartFramework.Sage50c.Controllers.Sage
                         continue;
                     }
                     party["Customer"] = Row("SELECT * FROM Customer WHERE PartyID = @PartyID", item.PartyID);
-                    party["BankAccounts"] = new JArray(_smartApp.DTO.Query<dynamic>("SELECT * FROM PartyBankAccount WHERE PartyID = @PartyID" + (onlyActive ? " AND IFNULL(IsInactive, 0) = 0" : string.Empty), new { item.PartyID })
-                        .Select(r => JObject.FromObject((IDictionary<string, object>)r)));
+                    party["BankAccounts"] = new JArray(_smartApp.DTO.Query<dynamic>("SELECT A.*, M.SepaMandateReference, M.SepaMandateDateOfSignature FROM PartyBankAccount A LEFT JOIN GUsrAccountSepaMandate M ON M.PartyID = A.PartyID AND M.AccountID = A.BankAccountID AND M.SepaMandateIsActive = 1 WHERE A.PartyID = @PartyID" + (onlyActive ? " AND IFNULL(A.IsInactive, 0) = 0" : string.Empty), new { item.PartyID })
+                        .Select(r => BankAccount((IDictionary<string, object>)r)));
                     customers.Add(party);
                 }
                 if (customers.Count == 0)
@@ -55,6 +55,17 @@ namespace SmartFramework.Sage50c.Controllers.Sage
         {
             IDictionary<string, object> row = _smartApp.DTO.QueryFirstOrDefault<dynamic>(sql, new { PartyID = partyID });
             return row == null ? null : JObject.FromObject(row);
+        }
+
+        private static JObject BankAccount(IDictionary<string, object> row)
+        {
+            JObject account = JObject.FromObject(row);
+            if (row["SepaMandateReference"] != null)
+            {
+                account["MandateReference"] = account["SepaMandateReference"];
+                account["MandateSignDate"] = account["SepaMandateDateOfSignature"];
+            }
+            return account;
         }
 
         private JObject General()

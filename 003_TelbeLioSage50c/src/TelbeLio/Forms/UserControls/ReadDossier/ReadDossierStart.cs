@@ -151,7 +151,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.ReadDossier
                             {
                                 List<int> uxSDPayHeaders = dbEntities.UX_SD_Pay_Headers
                                     .Where(w => w.Enabled && w.UX_SD_Pay_Headers_Type_ID == (int)SmartFramework.Sage50c.EF.Enums.UX_SD_Pay_Headers_Type.DD
-                                        && w.XML.Contains(string.Concat("<IID>", processingFile.CstmrPmtStsRpt.OrgnlGrpInfAndSts.OrgnlMsgId, "</IID>")))
+                                        && w.MessageId == processingFile.CstmrPmtStsRpt.OrgnlGrpInfAndSts.OrgnlMsgId)
                                         .Select(x => x.ID).ToList();
 
                                 foreach (int headerID in uxSDPayHeaders ?? Enumerable.Empty<int>())
@@ -181,7 +181,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.ReadDossier
                                 OriginalHeaderID = uxSDPayHeader.ID;
 
                                 //Comprobar que no se ha procesado anteriormente el fichero cargado.
-                                if (processingFile.CstmrPmtStsRpt.OrgnlGrpInfAndSts.OrgnlMsgId.ToLower().StartsWith("check_"))
+                                if (processingFile.CstmrPmtStsRpt.OrgnlGrpInfAndSts.OrgnlMsgId.ToLower().StartsWith("dd-"))
                                 {
                                     //Comprobar el resultado de la verificación.
                                     string msgId = processingFile.CstmrPmtStsRpt.GrpHdr.MsgId;
@@ -296,8 +296,8 @@ namespace TelbeLio.Sage50c.Forms.UserControls.ReadDossier
 
                         //Comprobar que la misión es igual.
                         bool mandateValidation = true;
-                        string query = $@"select AddressAlias, CreateDate from dbo.UX_SD_Pay_Headers left join dbo.UX_SD_Pay_Details on UX_SD_Pay_Headers.ID = UX_SD_Pay_Details.UX_SD_Pay_Headers_ID 
-                                        where UX_SD_Pay_Details.ID = {uxSDPayDetailId}";
+                        string query = $@"select ID as AddressAlias, SignatureDate as CreateDate from dbo.PartyBankAccount 
+                                        where PartyID = {uxSDPayDetailId}";
                         int recordsAffected = 0;
                         int options = -1;
                         ADODB.Recordset recpay = SmartApp.Engine.DataManager.MainProvider.Execute(query, ref recordsAffected, ref options);
@@ -353,7 +353,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.ReadDossier
                                 response.ErrorCode = item4?.Item1;
                                 response.ErrorCodeType = item4?.Item2;
 
-                                bool success = codigoError.Equals("AC01");
+                                bool success = codigoError.Equals(DDConst.PAY_PROVIDER_RETURN_FILE);
                                 response.Success = success;
                                 response.Message = success ? $"Operación correcta." : $"Código : {item4?.Item1.ErrorCodeId}, Descripción: " + (string.IsNullOrEmpty(item4?.Item1.ErrorCodeDescription) ? string.Empty : $"{item4?.Item1.ErrorCodeDescription}");
                             }

@@ -154,7 +154,6 @@ namespace C1.Win.FlexGrid.ColumnPicker
 
     public void HandleDropDownClosed()
     {
-      dropDown.Dispose();
       if (ColumnPickerFormClosed != null)
         ColumnPickerFormClosed(this, EventArgs.Empty);
     }
