@@ -16,28 +16,19 @@ namespace TelbeLio.Tests.GridUi
         {
             using (GridUiDriver ui = new GridUiDriver())
             {
-                DataTable table = new DataTable();
-                table.Columns.Add("Cliente", typeof(string));
-                table.Columns.Add("Cidade", typeof(string));
-                table.Columns.Add("Valor", typeof(decimal));
-                table.Columns.Add("Meio", typeof(string));
-                for (int i = 0; i < 8; i++)
-                {
-                    table.Rows.Add("Cliente " + i, i % 2 == 0 ? "Lisboa" : "Porto", i * 12.5m, i % 2 == 0 ? "MB" : "DD");
-                }
-                ui.Grid.DataSource = table;
+                DataTable table = (DataTable)ui.Grid.DataSource;
                 ui.Grid.ShowColumnPicker();
                 ColumnPickerDropDown picker = ui.OpenForm<ColumnPickerDropDown>();
                 ColumnPickerView view = GridUiDriver.View<ColumnPickerView>(picker);
-                GridUiDriver.Click(view, GridUiDriver.Element<CheckBoxButtonElement>(view, x => x.Text == "Meio"));
+                GridUiDriver.Click(view, GridUiDriver.Element<CheckBoxButtonElement>(view, x => x.Text == "City"));
                 picker.Close();
                 Application.DoEvents();
 
                 Assert.Same(table, ui.Grid.DataSource);
-                Assert.False(ui.Grid.Cols["Meio"].Visible);
-                Assert.True(ui.Grid.Cols["Cliente"].Visible);
-                Assert.Equal(8, ui.Grid.Rows.Count - ui.Grid.Rows.Fixed);
-                Assert.All(Enumerable.Range(0, 8), r => Assert.Equal(table.Rows[r].ItemArray, table.Columns.Cast<DataColumn>().Select(c => ui.Grid[r + ui.Grid.Rows.Fixed, c.ColumnName])));
+                Assert.False(ui.Grid.Cols["City"].Visible);
+                Assert.True(ui.Grid.Cols["Name"].Visible);
+                Assert.Equal(table.Rows.Count, ui.Grid.Rows.Count - ui.Grid.Rows.Fixed);
+                Assert.All(Enumerable.Range(0, table.Rows.Count), r => Assert.Equal(table.Rows[r].ItemArray, table.Columns.Cast<DataColumn>().Select(c => ui.Grid[r + ui.Grid.Rows.Fixed, c.ColumnName])));
             }
         }
 
