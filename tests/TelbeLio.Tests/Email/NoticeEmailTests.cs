@@ -26,7 +26,7 @@ namespace TelbeLio.Tests.Email
             var smartApp = new SmartApp();
             Assert.True(new TelbeLio.Utilities.SQL(smartApp).CreateTables());
             new TelbeLio.Helpers.SQL(smartApp).CreateTables();
-            smartApp.DTO.Execute("INSERT INTO Customer (CustomerID, PartyID, CustomerUID, OrganizationName) VALUES (7, 7, @uid, 'Cliente Sete')", new { uid = 7.0 });
+            smartApp.DTO.Execute("INSERT INTO Customer (CustomerID, PartyID, OrganizationName) VALUES (7, 7, 'Cliente Sete')");
             var dossier = new GridObj
             {
                 CustomerID = 7,

@@ -1,26 +1,34 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using C1.Win.FlexGrid;
 using PaymentGateway;
+using S50cBL22;
 using S50cCore22;
 using S50cSys22;
 using SmartFramework.Core.Models;
 using SmartFramework.Core.Utilities;
 using SmartFramework.Sage50c;
 using SmartFramework.Sage50c.Models;
+using SmartFramework.Sage50c.Views;
 using TelbeLio.Enums;
 using TelbeLio.Helpers;
 using TelbeLio.Models;
 using TelbeLio.Sage50c.Forms;
+using TelbeLio.Sage50c.Forms.Extra;
+using TelbeLio.Sage50c.Forms.Settings.DD;
 using TelbeLio.Sage50c.Forms.UserControls;
 using TelbeLio.Sage50c.Forms.UserControls.NewDossier;
+using TelbeLio.Sage50c.Handlers;
 using TelbeLio.Tests.Email;
 using TelbeLio.Tests.Grid;
+using TelbeLio.Tests.Settings;
 using VBA;
 using Xunit;
 
@@ -35,6 +43,7 @@ namespace TelbeLio.Tests.NewDossier
         private readonly List<string> _messages = new List<string>();
         private readonly Func<string, VbMsgBoxStyle, string, VbMsgBoxResult> _presenter = CoreGlobalSettings.Presenter;
         private readonly SynchronizationContext _context = SynchronizationContext.Current;
+        private readonly TelbeLio.Tests.Load.DossierWindowTests.PostedQueue _posted = new TelbeLio.Tests.Load.DossierWindowTests.PostedQueue();
         private readonly string _root = Path.Combine(Path.GetTempPath(), "telbelio-wizard-" + Guid.NewGuid().ToString("N"));
 
         public NewDossierWizardTests()
@@ -46,13 +55,14 @@ namespace TelbeLio.Tests.NewDossier
                 _messages.Add(message);
                 return VbMsgBoxResult.vbOK;
             };
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            SynchronizationContext.SetSynchronizationContext(_posted);
+            WindowsFormsSynchronizationContext.AutoInstall = false;
             Assert.True(new TelbeLio.Utilities.SQL(_smartApp).CreateTables());
             var settings = (SystemSettings)_smartApp.Engine.SystemSettings;
             var account = new EmailConfiguration { Account = "cobrancas@empresa.test", Method = global::SmartFramework.Core.Enums.Enums.EmailMethod.Smtp, Host = "127.0.0.1", Port = _sink.Port, Type = "Production Emails" };
             _smartApp.DTO.Execute("INSERT INTO smTbUserEmailConfiguration (SystemUserGUID, Configuration) VALUES (@guid, @json)", new { guid = settings.User.SystemUserGUID, json = Newtonsoft.Json.JsonConvert.SerializeObject(account) });
             _smartApp.DTO.Execute("INSERT INTO Party (PartyID, OrganizationName) VALUES (-1, 'Empresa Teste'), (1, 'Cliente Um'), (2, 'Cliente Dois'), (3, 'Cliente Tres')");
-            _smartApp.DTO.Execute("INSERT INTO Customer (CustomerID, PartyID, CustomerUID, OrganizationName, EmailAddress, ZoneID, PaymentID) VALUES (1, 1, '1', 'Cliente Um', 'um@cliente.test', 1, 1), (2, 2, '2', 'Cliente Dois', 'dois@cliente.test', 1, 1), (3, 3, '3', 'Cliente Tres', 'tres@cliente.test', 1, 1)");
+            _smartApp.DTO.Execute("INSERT INTO Customer (CustomerID, PartyID, OrganizationName, EmailAddress, CustomerInternalBankAccount, ZoneID, PaymentID) VALUES (1, 1, 'Cliente Um', 'um@cliente.test', 'PT50003300004531234567890', 1, 1), (2, 2, 'Cliente Dois', 'dois@cliente.test', 'PT50000700001234567890123', 1, 1), (3, 3, 'Cliente Tres', 'tres@cliente.test', NULL, 1, 1)");
             _smartApp.DTO.Execute("INSERT INTO PartyBankAccount (PartyID, BankAccountID, AccountID, BankID, FormattedIBAN, BankSwift, IsDefault) VALUES (-1, 1, 1, 1, 'PT50 0002 0123 1234 5678 9015 4', 'CGDIPTPL', 1)");
             _smartApp.DTO.Execute("INSERT INTO PartyBankAccount (PartyID, BankAccountID, IBAN, BIC, ID, SignatureDate, FirstDD) VALUES (1, 1, 'PT50003300004531234567890', 'BCOMPTPL', 'MD-1', '2024-05-02', 1), (2, 1, 'PT50000700001234567890123', 'BESCPTPL', 'MD-2', '2024-06-03', 1)");
             var due = DateTime.Today.AddDays(5);
@@ -70,6 +80,7 @@ namespace TelbeLio.Tests.NewDossier
             _sink.Dispose();
             _gateway.Dispose();
             CoreGlobalSettings.Presenter = _presenter;
+            WindowsFormsSynchronizationContext.AutoInstall = true;
             SynchronizationContext.SetSynchronizationContext(_context);
             App.MB = null;
         }
@@ -79,12 +90,13 @@ namespace TelbeLio.Tests.NewDossier
             return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
         }
 
-        private static void Pump(Func<bool> done)
+        private void Pump(Func<bool> done)
         {
             var stopwatch = System.Diagnostics.Stopwatch.StartNew();
             while (!done() && stopwatch.Elapsed < TimeSpan.FromSeconds(60))
             {
                 Application.DoEvents();
+                _posted.Run();
                 Thread.Sleep(10);
             }
         }
@@ -180,6 +192,94 @@ namespace TelbeLio.Tests.NewDossier
             Assert.Equal((string)references[0]["Reference"], (string)references[1]["Reference"]);
             Assert.NotEqual((string)references[0]["Reference"], (string)references[2]["Reference"]);
             Assert.NotEqual((long)details[0].ID, (long)details[2].ID);
+        }
+
+        [Fact]
+        public void ResendingADirectDebitDossierMailsEachTickedCustomerTheWizardsEmailAgain()
+        {
+            _smartApp.DTO.Execute("INSERT INTO Document (TransDocument, Description, TransDocType) VALUES ('RC', 'Recibo de cliente', 4)");
+            _smartApp.DTO.Execute("INSERT INTO Bank (BankID, PartyID, Description) VALUES (1, -1, 'Banco')");
+            using (var settings = new SettingsWindow(_smartApp, typeof(FormSettingsDD)))
+            {
+                var dd = settings.Panel<FormSettingsDD>();
+                SettingsWindow.Find<TextBox>(dd, "textBoxSEPAID").Text = "PT12ZZZ123456";
+                SettingsWindow.Find<ComboBox>(dd, "comboBoxSEPA").SelectedItem = "CORE";
+                SettingsWindow.Find<ComboBox>(dd, "comboBoxBank").SelectedIndex = 0;
+                SettingsWindow.Find<ComboBox>(dd, "comboBoxAccount").SelectedIndex = 0;
+                SettingsWindow.Find<TextBox>(dd, "textBoxExportPath").Text = Path.Combine(_root, "export");
+                SettingsWindow.Find<EmailSettings>(dd).SendEmail = true;
+                ((DataTable)SettingsWindow.Find<C1FlexGrid>(SettingsWindow.Find<SettingsDocumentsUC>(dd, "settingsDocumentsUC1")).DataSource).Rows.Add("FT", "A", "RC", "A", DBNull.Value, true, "");
+                Assert.True(settings.Save().Success, string.Join(" ", settings.Messages));
+            }
+            var form = Open(PayProvider.DirectDebit);
+            RunWizard(form, "Dossier Dezembro", "FT-A-1", "FT-A-2", "FT-A-3");
+            form.Close();
+            var wizardMails = _sink.Messages.Select(Mail).OrderBy(m => m).ToList();
+            Assert.Equal(2, wizardMails.Count);
+            Assert.Contains("Cliente Dois", wizardMails[0]);
+            Assert.Contains("FT 3, no valor de " + 75.5.ToString(CultureInfo.CurrentCulture) + ", ", wizardMails[0]);
+            Assert.Contains("na conta PT50000700001234567890123 no dia " + _smartApp.DTO.QueryFirstOrDefault<DateTime>("SELECT DueDate FROM UX_SD_Pay_Headers").ToShortDateString(), wizardMails[0]);
+            Assert.Contains("2 documento(s) associado(s), no valor de " + 150.25.ToString(CultureInfo.CurrentCulture) + ", ", wizardMails[1]);
+            _sink.Messages.Clear();
+
+            var events = new ExtenderSystemEvents();
+            var handler = new SystemHandler(_smartApp);
+            var host = new ChildWindow();
+            try
+            {
+                handler.SetEventHandler(events);
+                var menu = ((ExtenderMenuItems)events.RaiseStartup(new ExtendedPropertyList { ["ChildWindow"] = host })["ExtenderMenuItems"]).Cast<ExtenderMenuItem>().Single();
+                events.RaiseMenuItem(menu.ChildItems.Cast<ExtenderMenuItem>().ElementAt(1).Key);
+                var window = Application.OpenForms.OfType<FormTelbeLio>().Single();
+                Pump(() => window.Enabled);
+                var grid = Field<C1FlexGrid>(window, "dataGrid");
+                grid.Rows[grid.Rows.Fixed].Selected = true;
+                void Resend(params long[] ticked)
+                {
+                    using (var timer = new System.Windows.Forms.Timer { Interval = 50 })
+                    {
+                        timer.Tick += (s, e) =>
+                        {
+                            var dialog = Application.OpenForms.OfType<FormResendDossierEmail>().FirstOrDefault(f => f.Visible);
+                            var customers = dialog == null ? null : (DataTable)Field<C1FlexGrid>(dialog, "flgrdSelectCustomer").DataSource;
+                            if (customers != null)
+                            {
+                                foreach (DataRow row in customers.Rows)
+                                {
+                                    row[0] = ticked.Contains((long)row[1]);
+                                }
+                                Field<Button>(dialog, ticked.Length == 0 ? "btnCancel" : "btnOk").PerformClick();
+                            }
+                        };
+                        timer.Start();
+                        Field<Button>(window, "btn_ResendDossierEmail").PerformClick();
+                    }
+                }
+
+                Resend(1, 2);
+                Assert.Equal(new[] { TelbeLio.Localization.Global.InfoEmailSentSuccessfully }, _messages);
+                Assert.Equal(wizardMails, _sink.Messages.Select(Mail).OrderBy(m => m));
+                _sink.Messages.Clear();
+                Resend(2);
+                Assert.Equal(wizardMails.Take(1), _sink.Messages.Select(Mail));
+                _sink.Messages.Clear();
+                _messages.Clear();
+                Resend();
+                Assert.Empty(_sink.Messages);
+                Assert.Empty(_messages);
+                ((Form)window.childWindow).Close();
+            }
+            finally
+            {
+                handler.Dispose();
+                host.Dispose();
+            }
+        }
+
+        private static string Mail(string message)
+        {
+            var lines = message.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
+            return lines.First(l => l.StartsWith("To: ")) + "\n" + System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(string.Concat(lines.SkipWhile(l => l.Length > 0))));
         }
     }
 }

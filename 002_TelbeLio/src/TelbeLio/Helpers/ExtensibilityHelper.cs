@@ -86,12 +86,13 @@ namespace TelbeLio.Helpers
                               || line.UX_SD_Pay_Headers.Any(x => x.LineID == null && x.Status == @"E") || !line.UX_SD_Pay_Headers.Any(x => x.LineID == null && x.Status != @"A" && x.Status != @"C" && x.Status != @"B" && x.Status != @"E") || (line.UX_SD_Pay_Headers.Any(x => x.LineID == null && x.Status == @"A" && (x.DossierType_Role == SdpAbstractDossier.Fox_RecoveryText || x.DossierType_Role == SdpAbstractDossier.Fox_PaymentText)) || line.UX_SD_Pay_Headers.Any(x => x.Status == null)))));
 
                 var entities = query.ToList();
+                var sql = new SQL(SmartApp);
+                var documents = sql.GetDetailsWithSaleTransaction("WHERE UX_SD_Pay_Details.HeaderID = @ID", new { header.ID }).Concat(sql.GetDetailsWithCustomerLedgerAccount("WHERE UX_SD_Pay_Details.HeaderID = @ID", new { header.ID }));
 
-                dossier.AddRange(entities.Select(line => new GridObj
-                {
-                    DossierEnum = dossierEnum,
-                    CustomerUID = (double)line.Customer.CustomerUID
-                }).Where(x => x.CustomerUID > 0 && (customerIDs == null || customerIDs.Contains((long)x.CustomerUID))));
+                entities.Where(line => line.Customer.CustomerUID > 0 && (customerIDs == null || customerIDs.Contains((long)line.Customer.CustomerUID)))
+                    .Join(documents, line => line.Counter, row => row.ID, (line, row) => new PayDetailDocumentItem { Detail = header.UX_SD_Pay_Details.First(detail => detail.ID == row.ID), Document = row.ToCustomerLedgerAccount(), PartyOrganizationName = row.PartyOrganizationName, TotalPendingAmount = row.TotalPendingAmount })
+                    .ToList().ForEach(item => writeStuff(header, dossier, item));
+                dossier.Where(x => x.HeaderID == header.ID).ToList().ForEach(x => { x.DossierEnum = dossierEnum; x.TotalToPay = x.Documents.Sum(document => document.DocumentDueAmmount); });
             });
             headers.ForEach(other =>
             {

@@ -261,6 +261,7 @@ namespace TelbeLio.Sage50c.Helpers
                         var result = this.SmartApp.DTO.QueryFirstOrDefault<UX_SD_Pay_Headers>(@" [ID] = @1 ", row);
                         if (result != null)
                         {
+                            result.UX_SD_Pay_Details = this.SmartApp.DTO.Query<UX_SD_Pay_Details>("SELECT * FROM UX_SD_Pay_Details WHERE HeaderID = @ID", new { result.ID });
                             var htmlBody = string.IsNullOrEmpty(App.Settings.DD.General.EmailHtmlTemplate) ? Resources.emailDDPayment : App.Settings.DD.General.EmailHtmlTemplate;
                             var subject = string.IsNullOrEmpty(App.Settings.DD.General.EmailSubject) ? Global.EmailSubjectDD : App.Settings.DD.General.EmailSubject;
 

@@ -10,6 +10,8 @@ namespace SmartFramework.Sage50c.Helpers
 {
     public class EmailHelper
     {
+        private static readonly object _clientConfiguration = new object();
+
         private readonly ISmartApp _smartApp;
 
         public EmailHelper(ISmartApp smartApp)
@@ -61,11 +63,13 @@ namespace SmartFramework.Sage50c.Helpers
             {
                 ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls12;
             }
-            SmtpClient client = new SmtpClient(configuration.Host, configuration.Port)
+            SmtpClient client;
+            lock (_clientConfiguration)
             {
-                EnableSsl = configuration.EnableSsl || configuration.ForceTls,
-                DeliveryMethod = SmtpDeliveryMethod.Network
-            };
+                client = new SmtpClient(configuration.Host, configuration.Port);
+            }
+            client.EnableSsl = configuration.EnableSsl || configuration.ForceTls;
+            client.DeliveryMethod = SmtpDeliveryMethod.Network;
             if (!string.IsNullOrEmpty(configuration.UserName))
             {
                 client.Credentials = new NetworkCredential(configuration.UserName, configuration.Password);
