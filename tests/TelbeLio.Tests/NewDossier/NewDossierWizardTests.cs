@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Data;
 using System.Globalization;
 using System.IO;
@@ -23,6 +24,8 @@ using TelbeLio.Models;
 using TelbeLio.Sage50c.Forms;
 using TelbeLio.Sage50c.Forms.Extra;
 using TelbeLio.Sage50c.Forms.Settings.DD;
+using TelbeLio.Sage50c.Forms.Settings.MB;
+using TelbeLio.Sage50c.Forms.Settings.PBL;
 using TelbeLio.Sage50c.Forms.UserControls;
 using TelbeLio.Sage50c.Forms.UserControls.NewDossier;
 using TelbeLio.Sage50c.Handlers;
@@ -62,9 +65,9 @@ namespace TelbeLio.Tests.NewDossier
             var account = new EmailConfiguration { Account = "cobrancas@empresa.test", Method = global::SmartFramework.Core.Enums.Enums.EmailMethod.Smtp, Host = "127.0.0.1", Port = _sink.Port, Type = "Production Emails" };
             _smartApp.DTO.Execute("INSERT INTO smTbUserEmailConfiguration (SystemUserGUID, Configuration) VALUES (@guid, @json)", new { guid = settings.User.SystemUserGUID, json = Newtonsoft.Json.JsonConvert.SerializeObject(account) });
             _smartApp.DTO.Execute("INSERT INTO Party (PartyID, OrganizationName) VALUES (-1, 'Empresa Teste'), (1, 'Cliente Um'), (2, 'Cliente Dois'), (3, 'Cliente Tres')");
-            _smartApp.DTO.Execute("INSERT INTO Customer (CustomerID, PartyID, OrganizationName, EmailAddress, CustomerInternalBankAccount, ZoneID, PaymentID) VALUES (1, 1, 'Cliente Um', 'um@cliente.test', 'PT50003300004531234567890', 1, 1), (2, 2, 'Cliente Dois', 'dois@cliente.test', 'PT50000700001234567890123', 1, 1), (3, 3, 'Cliente Tres', 'tres@cliente.test', NULL, 1, 1)");
+            _smartApp.DTO.Execute("INSERT INTO Customer (CustomerID, PartyID, OrganizationName, EmailAddress, ZoneID, PaymentID) VALUES (1, 1, 'Cliente Um', 'um@cliente.test', 1, 1), (2, 2, 'Cliente Dois', 'dois@cliente.test', 1, 1), (3, 3, 'Cliente Tres', 'tres@cliente.test', 1, 1)");
             _smartApp.DTO.Execute("INSERT INTO PartyBankAccount (PartyID, BankAccountID, AccountID, BankID, FormattedIBAN, BankSwift, IsDefault) VALUES (-1, 1, 1, 1, 'PT50 0002 0123 1234 5678 9015 4', 'CGDIPTPL', 1)");
-            _smartApp.DTO.Execute("INSERT INTO PartyBankAccount (PartyID, BankAccountID, IBAN, BIC, ID, SignatureDate, FirstDD) VALUES (1, 1, 'PT50003300004531234567890', 'BCOMPTPL', 'MD-1', '2024-05-02', 1), (2, 1, 'PT50000700001234567890123', 'BESCPTPL', 'MD-2', '2024-06-03', 1)");
+            _smartApp.DTO.Execute("INSERT INTO PartyBankAccount (PartyID, BankAccountID, IBAN, BIC, ID, SignatureDate, FirstDD, IsDefault) VALUES (1, 1, 'PT50003300004531234567890', 'BCOMPTPL', 'MD-1', '2024-05-02', 1, 1), (2, 1, 'PT50000700001234567890123', 'BESCPTPL', 'MD-2', '2024-06-03', 1, 1)");
             var due = DateTime.Today.AddDays(5);
             foreach (var (number, party, amount, document) in new[] { (1, 1, 100.25, "FT"), (2, 1, 50.0, "FT"), (3, 2, 75.5, "FT"), (4, 3, 20.0, "FT"), (5, 1, 30.0, "FR") })
             {
@@ -125,14 +128,49 @@ namespace TelbeLio.Tests.NewDossier
             return log.Text;
         }
 
+        private void SaveSettings<T>(Action<T> fill, Action<Form> answer = null) where T : Form
+        {
+            _smartApp.DTO.Execute("INSERT OR IGNORE INTO Document (TransDocument, Description, TransDocType) VALUES ('RC', 'Recibo de cliente', 4)");
+            using (var settings = new SettingsWindow(_smartApp, typeof(T)) { Answer = answer })
+            {
+                var panel = settings.Panel<T>();
+                SettingsWindow.Find<EmailSettings>(panel).SendEmail = true;
+                ((DataTable)SettingsWindow.Find<C1FlexGrid>(SettingsWindow.Find<SettingsDocumentsUC>(panel)).DataSource).Rows.Add("FT", "A", "RC", "A", DBNull.Value, true, "");
+                fill(panel);
+                Assert.True(settings.Save().Success, string.Join(" ", settings.Messages));
+            }
+            Assert.True(new App(_smartApp).Initialize(false));
+        }
+
+        private void SaveDirectDebitSettings(Action<Form> answer = null)
+        {
+            _smartApp.DTO.Execute("INSERT INTO Bank (BankID, PartyID, Description) VALUES (1, -1, 'Banco')");
+            SaveSettings<FormSettingsDD>(dd =>
+            {
+                SettingsWindow.Find<TextBox>(dd, "textBoxSEPAID").Text = "PT12ZZZ123456";
+                SettingsWindow.Find<ComboBox>(dd, "comboBoxSEPA").SelectedItem = "CORE";
+                SettingsWindow.Find<ComboBox>(dd, "comboBoxBank").SelectedIndex = 0;
+                SettingsWindow.Find<ComboBox>(dd, "comboBoxAccount").SelectedIndex = 0;
+                SettingsWindow.Find<TextBox>(dd, "textBoxExportPath").Text = Path.Combine(_root, "export");
+                if (answer != null)
+                {
+                    Field<Button>(SettingsWindow.Find<EmailSettings>(dd), "buttonQueryBuilder").PerformClick();
+                }
+            }, answer);
+        }
+
         [Fact]
         public void DirectDebitDossierWritesAValidFileRecordsItAndMailsEachCustomer()
         {
             var export = Path.Combine(_root, "export");
             var month = Path.Combine(export, DateTime.Now.ToString("yyyy-MM"));
-            App.Settings.DD.Documents = new List<GeneralSettingsDocumentsModel> { new GeneralSettingsDocumentsModel { TransDocumentIDSource = new List<string> { "FT" }, TransSerialSource = new List<string> { "A" } } };
-            App.Settings.DD.General = new GeneralSettingsModel { SEPAType = "CORE", SEPAID = "PT12ZZZ123456", AccountID = 1, BankID = 1, ExportPath = export, EmailSendEmail = true, EmailSubject = "Aviso de debito direto", EmailHtmlTemplate = "<p>Caro [[CUSTOMERNAME]], vamos debitar os seus documentos.</p>", DataGridViewConfigurationColumns = new List<DataGridViewConfigurationColumn>(), MappingFields = new List<MappingField>() };
-            App.SaveSettings();
+            SaveDirectDebitSettings(builder =>
+            {
+                Field<TextBox>(builder, "textBoxCommon").Text = "SELECT d.Document AS Documento, d.DeferredPaymentDate AS Vencimento, d.DueAmount AS Valor, d.DiscountAmount AS Desconto, d.DueAmountWithDiscount AS ValorComDesconto FROM UX_SD_Pay_Details d";
+                Field<Button>(builder, "buttonExecute").PerformClick();
+                Field<Button>(builder, "buttonOk").PerformClick();
+            });
+            Assert.NotEmpty(App.Settings.DD.General.DataGridViewConfigurationColumns);
             var form = Open(PayProvider.DirectDebit);
             var listed = Field<NewDossierGrid>(Field<NewDossierStart>(form, "newDossierStart1"), "dgList").DataSource.Select(d => d.Document);
             Assert.Equal(new[] { "FT-A-1", "FT-A-2", "FT-A-3", "FT-A-4" }, listed);
@@ -149,23 +187,23 @@ namespace TelbeLio.Tests.NewDossier
             Assert.Equal("DD-" + header.ID, (string)header.MessageId);
             Assert.Contains("<MsgId>DD-" + header.ID + "</MsgId>", File.ReadAllText(file));
             Assert.Equal(new[] { "FT-A-1", "FT-A-3" }, _smartApp.DTO.Query<string>("SELECT Document FROM UX_SD_Pay_Details WHERE HeaderID = @ID ORDER BY Document", new { header.ID }));
-            Assert.Equal(new[] { "To: dois@cliente.test", "To: um@cliente.test" }, _sink.Messages.Select(m => m.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None).First(l => l.StartsWith("To: "))).OrderBy(t => t));
+            var mails = _sink.Messages.Select(Mail).OrderBy(m => m).ToList();
+            Assert.Equal(new[] { "To: dois@cliente.test", "To: um@cliente.test" }, mails.Select(m => m.Split('\n')[0]));
+            Assert.Contains("Cliente Dois,</p>\n<p>Informamos que o documento FT-A-3, no valor de " + 75.5.ToString("0.00") + "€, será cobrado por débito direto na conta PT50000700001234567890123", mails[0]);
         }
 
         [Fact]
         public void MultibancoDossierFiltersByDocumentNeedsASelectionAndRequestsAReferencePerCustomer()
         {
-            App.Settings.MB = new MBSettingsModel
+            SaveSettings<FormSettingsMB>(mb =>
             {
-                RefEFID = App.Settings.MB.RefEFID,
-                Provider = MBProvider.Ifthenpay.ToString(),
-                SingleConfiguration = true,
-                Documents = new List<GeneralSettingsDocumentsModel> { new GeneralSettingsDocumentsModel { TransDocumentIDSource = new List<string> { "FT" }, TransSerialSource = new List<string> { "A" } } }
-            };
-            App.Settings.MB.Ifthenpay.Endpoint = _gateway.BaseUrl;
-            App.Settings.MB.Ifthenpay.Grid.Add(new IfthenpayGridModel { Entity = "11604", SubEntity = "999", BackOfficeKey = "0000-1111-2222-3333" });
-            App.SaveSettings();
-            Assert.True(new App(_smartApp).Initialize(false));
+                SettingsWindow.Find<ComboBox>(mb, "cbProviders").SelectedIndex = 2;
+                SettingsWindow.Find<CheckBox>(mb, "chkUmWorkstationPorRIB").Checked = true;
+                var ifthenpay = (IfthenpayGridModel)((IBindingList)SettingsWindow.Find<C1FlexGrid>(SettingsWindow.Find<Panel>(mb, "pnlProvider")).DataSource).AddNew();
+                ifthenpay.Entity = "11604";
+                ifthenpay.SubEntity = "999";
+                ifthenpay.BackOfficeKey = "0000-1111-2222-3333";
+            });
             var form = Open(PayProvider.MultiBanco);
             var start = Field<NewDossierStart>(form, "newDossierStart1");
             var documents = Field<NewDossierGrid>(start, "dgList");
@@ -192,25 +230,19 @@ namespace TelbeLio.Tests.NewDossier
             Assert.Equal((string)references[0]["Reference"], (string)references[1]["Reference"]);
             Assert.NotEqual((string)references[0]["Reference"], (string)references[2]["Reference"]);
             Assert.NotEqual((long)details[0].ID, (long)details[2].ID);
+            var mails = _sink.Messages.Select(Mail).OrderBy(m => m).ToList();
+            Assert.Equal(2, mails.Count);
+            Assert.All(mails, m => Assert.DoesNotContain("#Multibanco", m));
+            Assert.Contains("<td style=\"padding: 4px;\">" + (string)references[2]["Reference"] + "</td>", mails[0]);
+            Assert.Contains(75.5.ToString("0.00") + "€", mails[0]);
+            Assert.Contains("<td style=\"padding: 4px;\">" + (string)references[0]["Reference"] + "</td>", mails[1]);
+            Assert.Contains(150.25.ToString("0.00") + "€", mails[1]);
         }
 
         [Fact]
         public void ResendingADirectDebitDossierMailsEachTickedCustomerTheWizardsEmailAgain()
         {
-            _smartApp.DTO.Execute("INSERT INTO Document (TransDocument, Description, TransDocType) VALUES ('RC', 'Recibo de cliente', 4)");
-            _smartApp.DTO.Execute("INSERT INTO Bank (BankID, PartyID, Description) VALUES (1, -1, 'Banco')");
-            using (var settings = new SettingsWindow(_smartApp, typeof(FormSettingsDD)))
-            {
-                var dd = settings.Panel<FormSettingsDD>();
-                SettingsWindow.Find<TextBox>(dd, "textBoxSEPAID").Text = "PT12ZZZ123456";
-                SettingsWindow.Find<ComboBox>(dd, "comboBoxSEPA").SelectedItem = "CORE";
-                SettingsWindow.Find<ComboBox>(dd, "comboBoxBank").SelectedIndex = 0;
-                SettingsWindow.Find<ComboBox>(dd, "comboBoxAccount").SelectedIndex = 0;
-                SettingsWindow.Find<TextBox>(dd, "textBoxExportPath").Text = Path.Combine(_root, "export");
-                SettingsWindow.Find<EmailSettings>(dd).SendEmail = true;
-                ((DataTable)SettingsWindow.Find<C1FlexGrid>(SettingsWindow.Find<SettingsDocumentsUC>(dd, "settingsDocumentsUC1")).DataSource).Rows.Add("FT", "A", "RC", "A", DBNull.Value, true, "");
-                Assert.True(settings.Save().Success, string.Join(" ", settings.Messages));
-            }
+            SaveDirectDebitSettings();
             var form = Open(PayProvider.DirectDebit);
             RunWizard(form, "Dossier Dezembro", "FT-A-1", "FT-A-2", "FT-A-3");
             form.Close();
@@ -276,10 +308,33 @@ namespace TelbeLio.Tests.NewDossier
             }
         }
 
+        [Fact]
+        public void PayByLinkDossierMailsTheLinkTheGatewayMade()
+        {
+            SaveSettings<FormSettingsPBL>(pbl =>
+            {
+                SettingsWindow.Find<CheckBox>(pbl, "ckbSingleConfig").Checked = true;
+                var ifthenpay = (PBLIfthenpayGridModel)((IBindingList)SettingsWindow.Find<C1FlexGrid>(SettingsWindow.Find<Panel>(pbl, "pnlProvider")).DataSource).AddNew();
+                ifthenpay.GatewayKey = "ABC-123456";
+                ifthenpay.BackOfficeKey = "0000-1111-2222-3333";
+            });
+            App.Settings.PBL.Ifthenpay.Endpoint = _gateway.BaseUrl + "ifthenpay.com/gateway/pinpay/";
+            var form = Open(PayProvider.PayByLink);
+
+            RunWizard(form, "Links Dezembro", "FT-A-3");
+            form.Close();
+
+            var link = (string)Newtonsoft.Json.Linq.JObject.Parse(_smartApp.DTO.QueryFirstOrDefault<string>("SELECT XML1 FROM UX_SD_Pay_Headers"))["PaymentUrl"];
+            Assert.StartsWith("http", link);
+            Assert.Contains("To: dois@cliente.test", Assert.Single(_sink.Messages.Select(Mail)));
+            Assert.Contains("<a href=\"" + link + "\">" + link + "</a>", Mail(_sink.Messages.Single()));
+        }
+
         private static string Mail(string message)
         {
             var lines = message.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
-            return lines.First(l => l.StartsWith("To: ")) + "\n" + System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(string.Concat(lines.SkipWhile(l => l.Length > 0))));
+            var body = lines.SkipWhile(l => !l.Equals("Content-Transfer-Encoding: base64", StringComparison.OrdinalIgnoreCase)).SkipWhile(l => l.Length > 0).Skip(1).TakeWhile(l => l.Length > 0 && !l.StartsWith("--"));
+            return lines.First(l => l.StartsWith("To: ")) + "\n" + System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(string.Concat(body)));
         }
     }
 }

@@ -32,7 +32,14 @@ namespace TelbeLio.Tests.Settings
                 foreach (var dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && f.GetType().Name != "LicenseDialog").ToList())
                 {
                     Dialogs.Add(dialog.GetType().Name);
-                    dialog.Close();
+                    if (Answer == null)
+                    {
+                        dialog.Close();
+                    }
+                    else
+                    {
+                        Answer(dialog);
+                    }
                 }
             };
             _guard.Start();
@@ -68,6 +75,8 @@ namespace TelbeLio.Tests.Settings
         public List<string> Messages { get; } = new List<string>();
 
         public List<string> Dialogs { get; } = new List<string>();
+
+        public Action<Form> Answer { get; set; }
 
         public T Panel<T>()
         {

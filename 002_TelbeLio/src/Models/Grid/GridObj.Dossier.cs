@@ -38,7 +38,7 @@ namespace TelbeLio.Models.Grid
 
         public DateTime DataURegularizacao { get; set; }
 
-        public string PaymentReference { get; set; }
+        public string PaymentReference => PBLReference?.PaymentUrl;
 
         public string MBWayPhoneNumber { get; set; }
 

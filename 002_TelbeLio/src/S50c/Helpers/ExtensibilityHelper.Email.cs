@@ -37,6 +37,9 @@ namespace TelbeLio.Helpers
                 .Replace(@"[[CUSTOMERNAME]]", dossier.CustomerName)
                 .Replace(@"[[DOCAMOUNT]]", dossier.AmountDisplayDD)
                 .Replace(@"[[DOCUMENTATION]]", dossier.Description)
+                .Replace(@"[[REF_DOC]]", dossier.Description)
+                .Replace(@"[[NIB]]", GetCustomerData(dossier.CustomerUID).Item1?.IBAN)
+                .Replace(@"[[PAYMENTREFERENCE]]", dossier.PaymentReference ?? string.Empty)
                 .Replace(@"[[MBREFERENCE]]", dossier.MBReference?.Reference ?? string.Empty)
                 .Replace(@"[[MBAMOUNT]]", BuildTagMultibancoValor(dossier.MBReference));
         }

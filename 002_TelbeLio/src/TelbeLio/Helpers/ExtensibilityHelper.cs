@@ -50,7 +50,7 @@ namespace TelbeLio.Helpers
                 html = _singleLineCDATARegex.Replace(html, string.Empty);
             }
 
-            return _cdataEndRegex.Replace(html, string.Empty);
+            return _cdataEndRegex.Replace(_singleLineCDATARegex.Replace(html, string.Empty), string.Empty);
         }
 
         private static string BuildTagMultibancoValor(MBReference mbReference)
@@ -243,7 +243,7 @@ namespace TelbeLio.Helpers
                 }
 
                 customerDocAmount = dossierDocment.Amount.ToString(CultureInfo.CurrentCulture);
-                customerNIB = (customer.CustomerInternalBankAccount == "" || customer.CustomerInternalBankAccount == null) ? "Cliente sem NIB" : customer.CustomerInternalBankAccount;
+                customerNIB = string.IsNullOrEmpty(partyBankingAccount?.IBAN) ? "Cliente sem NIB" : partyBankingAccount.IBAN;
                 customerDocDescription = dossierDocment.Description.Replace(@"ç", @"ç");
                 customerDocumentUID = dossierDocment.DDDocNumber.ToString();
                 customerName = customer.Name;
@@ -300,7 +300,7 @@ namespace TelbeLio.Helpers
                 string customerDocumentationListNormal = !string.IsNullOrEmpty(customerDocumentationList) ? @"Documentação em falta:<br> \n" + customerDocumentationList + "<br>" : null;
                 string customerDocumentationListRessource = Properties.Resources.DescMB.Replace("\n", "<br>");
 
-                string emailBody = emailTemplate
+                string emailBody = ReplaceInfoMultibancoTag(emailTemplate, dossierDocment.MBReference)
                     .Replace(@"[[CUSTOMERNAME]]", customerName)
                     .Replace(@"[[CUSTOMERNIF]]", customerNIF)
                     .Replace(@"[[COMPANYNAME]]", companyName)

@@ -29,7 +29,5 @@ namespace SmartFramework.Sage50c.EF
         public string EmailAlert { get; set; }
 
         public bool CDUnderLitigation { get; set; }
-
-        public string CustomerInternalBankAccount { get; set; }
     }
 }
