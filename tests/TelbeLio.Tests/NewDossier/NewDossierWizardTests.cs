@@ -130,7 +130,7 @@ namespace TelbeLio.Tests.NewDossier
 
         private void SaveSettings<T>(Action<T> fill, Action<Form> answer = null) where T : Form
         {
-            _smartApp.DTO.Execute("INSERT OR IGNORE INTO Document (TransDocument, Description, TransDocType) VALUES ('RC', 'Recibo de cliente', 4)");
+            _smartApp.DTO.Execute("INSERT INTO Document (TransDocument, Description, TransDocType) VALUES ('RC', 'Recibo de cliente', 4)");
             using (var settings = new SettingsWindow(_smartApp, typeof(T)) { Answer = answer })
             {
                 var panel = settings.Panel<T>();
