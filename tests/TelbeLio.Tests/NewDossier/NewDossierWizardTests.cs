@@ -189,7 +189,8 @@ namespace TelbeLio.Tests.NewDossier
             Assert.Equal(new[] { "FT-A-1", "FT-A-3" }, _smartApp.DTO.Query<string>("SELECT Document FROM UX_SD_Pay_Details WHERE HeaderID = @ID ORDER BY Document", new { header.ID }));
             var mails = _sink.Messages.Select(Mail).OrderBy(m => m).ToList();
             Assert.Equal(new[] { "To: dois@cliente.test", "To: um@cliente.test" }, mails.Select(m => m.Split('\n')[0]));
-            Assert.Contains("Cliente Dois,</p>\n<p>Informamos que o documento FT-A-3, no valor de " + 75.5.ToString("0.00") + "€, será cobrado por débito direto na conta PT50000700001234567890123", mails[0]);
+            Assert.Contains("Cliente Dois,</p>\n<p>Informamos que o documento FT-A-3, no valor de " + 75.5.ToString("0.00") + "€, será cobrado por débito direto na conta PT50000700001234567890123 no dia " + _smartApp.DTO.QueryFirstOrDefault<DateTime>("SELECT DueDate FROM UX_SD_Pay_Headers").ToShortDateString(), mails[0]);
+            Assert.All(mails, m => Assert.DoesNotContain("[[", m));
         }
 
         [Fact]

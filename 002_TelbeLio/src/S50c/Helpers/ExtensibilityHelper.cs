@@ -354,6 +354,7 @@ namespace TelbeLio.Helpers
                 e.Body = SetEmailBodyV2(Email_Content, dossier);
 
                 e.Body = SetEmailBodyV2(Email_Content, dossier);
+                e.Body = e.Body.Replace(@"[[AGREEDPAYMENTDATE]]", deferredPaymentDate.ToShortDateString());
 
                 DateTime deferredDate = deferredPaymentDate;
                 if (deferredDate.Year <= 2000 || (deferredDate.DayOfWeek == DayOfWeek.Saturday || deferredDate.DayOfWeek == DayOfWeek.Sunday))
