@@ -220,7 +220,7 @@ namespace C1.Win.FlexGrid
         public void Paste()
         {
             var data = Clipboard.GetDataObject();
-            if (!data.GetDataPresent(typeof(string)))
+            if (data == null || !data.GetDataPresent(typeof(string)))
             {
                 return;
             }
