@@ -88,7 +88,7 @@ internal class MultiRowLayout : IMultiRowGrid, IFlexGridMultiRow
                 {
                     _initHeaders();
                 }
-                _headerItems = value.ToArray();
+                _headerItems = value == null ? null : value.ToArray();
                 Update();
             }
         }
@@ -190,7 +190,7 @@ internal class MultiRowLayout : IMultiRowGrid, IFlexGridMultiRow
         }
         if (row < ColumnCount || RowCount <= 1 && _layout.Count > 0)
         {
-            var line = _layout[0];
+            var line = _layout[row < ColumnCount ? row : 0];
             return line.Count > col && line[col] != null;
         }
         return _immediateColumns.ContainsKey(col);
@@ -643,6 +643,7 @@ internal class MultiRowLayout : IMultiRowGrid, IFlexGridMultiRow
     /// </summary>
     private void _updateHeaders()
     {
+        _haveMultiRowFields = false;
         if (_dataFields.Count == 0)
         {
             Clear();
@@ -655,7 +656,7 @@ internal class MultiRowLayout : IMultiRowGrid, IFlexGridMultiRow
         {
             var item = dataField.Value;
             _haveMultiRowFields |= !(item.FirstCol == item.LastCol);
-            lastRow = getHeaderLines(_headers, dataField.Value);
+            lastRow = Math.Max(lastRow, getHeaderLines(_headers, dataField.Value));
         }
 
         RowCount = _headers.Count();
@@ -685,7 +686,7 @@ internal class MultiRowLayout : IMultiRowGrid, IFlexGridMultiRow
         int lastCol = 0;
         foreach (var header in this.Headers)
         {
-            lastCol = getHeaderLines(_layout, header);
+            lastCol = Math.Max(lastCol, getHeaderLines(_layout, header));
         }
         ColumnCount = _layout.Count();
 
