@@ -95,6 +95,7 @@ internal class SearchBoxAutomationProvider : IRawElementProviderFragment, IRawEl
 	internal SearchBoxAutomationProvider(SearchTextBox element)
 	{
 		_fullTextSearch = element;
+		_isEnabled = _fullTextSearch.Enabled;
 
 		_fullTextSearch.TextChangedEvent += FullTextSearch_TextChangeRequest;
 		_fullTextSearch.SelectionChangedEvent += FullTextSearch_SelectionChangeRequest;
