@@ -412,11 +412,11 @@ namespace C1.Win.FlexGrid
 
 				XmlNode node = xml.SelectSingleNode("C1FlexGrid/Styles/FocusRect");
 				if (node != null)
-					LoadObject(node.ChildNodes, _flex.FocusRect, XmlOptions.All);
+					_flex.FocusRect = (FocusRectEnum)Enum.Parse(typeof(FocusRectEnum), node.InnerText);
 
 				node = xml.SelectSingleNode("C1FlexGrid/Styles/IconsStyle");
 				if (node != null)
-					LoadObject(node.ChildNodes, _flex.IconsStyle, XmlOptions.All);
+					_flex.IconsStyle = (IconsStyle)Enum.Parse(typeof(IconsStyle), node.InnerText);
 
 				node = xml.SelectSingleNode("C1FlexGrid/Styles/MarqueeStyle");
 				if (node != null)
@@ -538,7 +538,7 @@ namespace C1.Win.FlexGrid
 					_flex.GroupDefinition = node.OuterXml;
 				// in time after Load to display already sorted cells.
 				if (_flex.AllowSorting != AllowSortingEnum.None)
-					_flex.Sort(SortFlags.UseColSort, _flex.Cols.Fixed, c1FlexGrid.Cols.Count - 1);
+					_flex.Sort(SortFlags.UseColSort, _flex.Cols.Fixed, _flex.Cols.Count - 1);
 
 				node = xml.SelectSingleNode("C1FlexGrid/ColumnFilters");
 				if (node != null)
