@@ -125,7 +125,7 @@ namespace C1.Win.FlexGrid.Localization
                     culture = "zh";
                     break;
                 case global::C1.Util.Localization.Language.ChineseTraditional:
-                    culture = "zh-CN";
+                    culture = "zh-TW";
                     break;
                 case global::C1.Util.Localization.Language.Turkish:
                     culture = "tr";
