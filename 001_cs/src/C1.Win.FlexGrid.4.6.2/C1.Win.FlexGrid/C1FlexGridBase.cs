@@ -719,8 +719,14 @@ namespace C1.Win.FlexGrid
 				return;
 
 			ColorConverter = true;
-			ApplyGrouping();
-			ColorConverter = false;
+			try
+			{
+				ApplyGrouping();
+			}
+			finally
+			{
+				ColorConverter = false;
+			}
 			isRedrawPending = false;
 
 			UpdateFooters();
