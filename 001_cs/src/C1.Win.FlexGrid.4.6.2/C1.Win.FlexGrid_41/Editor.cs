@@ -400,8 +400,8 @@ namespace C1.Win.FlexGrid
 			_row = _view.cellEditor.Row;
 			_col = _view.cellEditor.Col;
 			Font = (Font)EditorAdapter.GetAttribute(atts, "Font", this.Parent != null ? this.Parent.Font : Font);
-			this.BackColor = (Color)EditorAdapter.GetAttribute(atts, "BackColor", this.Parent.BackColor);
-			this.ForeColor = (Color)EditorAdapter.GetAttribute(atts, "ForeColor", this.Parent.ForeColor);
+			this.BackColor = (Color)EditorAdapter.GetAttribute(atts, "BackColor", this.Parent != null ? this.Parent.BackColor : BackColor);
+			this.ForeColor = (Color)EditorAdapter.GetAttribute(atts, "ForeColor", this.Parent != null ? this.Parent.ForeColor : ForeColor);
 			EditMask = (string)EditorAdapter.GetAttribute(atts, "EditMask", null);
 			this.DrawMode = DrawMode.Normal;
 			UseCompatibleTextRendering = _view.UseCompatibleTextRendering;
