@@ -106,7 +106,8 @@ namespace C1.Win.FlexGrid
                 RowWithDetails rwdTarget = this[indexNew] as RowWithDetails;
                 if (rwdTarget != null && rwdTarget.DetailRow != null)
                 {
-                    indexNew++;
+                    if (indexNew > indexOld)
+                        indexNew++;
                     dr = rwd.DetailRow;
                 }
             }
@@ -118,8 +119,8 @@ namespace C1.Win.FlexGrid
             // remove/insert detail row (if any) after RWD
             if (dr != null)
             {
-                _RCs.RemoveAt(indexOld);
-                _RCs.Insert(indexNew, dr);
+                _RCs.RemoveAt(indexNew < indexOld ? indexOld + 1 : indexOld);
+                _RCs.Insert(indexNew < indexOld ? indexNew + 1 : indexNew, dr);
             }
             ClampFixedAndFrozen();
         }
