@@ -54,6 +54,7 @@ internal class GradientBrushCache : IDisposable
 			return _brush;
 		}
 
+		Clear();
 		if (_background == null)
 		{
 			_brush = null;
