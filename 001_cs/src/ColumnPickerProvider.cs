@@ -127,6 +127,7 @@ internal class ColumnPickerProvider : IRawElementProviderFragmentRoot, IRawEleme
         {
             return;
         }
+        this.enabledState = this.view.Enabled;
         this.view.BoundsChangedEvent += this.OnBoundsChanged;
         this.view.EnabledChanged += this.OnEnabledChanged;
         this.view.LostFocus += this.OnLostFocus;

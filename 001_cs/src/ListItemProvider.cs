@@ -74,6 +74,7 @@ internal class ListItemProvider : IRawElementProviderFragment, IRawElementProvid
     {
         this.item = item;
         this.item.FocusStateChanged += OnFocusStateChanged;
+        this.enabledState = item.Enabled;
         this.item.EnabledChanged += this.OnEnabledChanged;
         this.index = index;
         this.root = root;
