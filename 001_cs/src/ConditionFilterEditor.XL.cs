@@ -535,7 +535,6 @@ internal class ConditionFilterPanel : ColumnPanel
         Style sm = style.GetStyle(elementName);
         s.Font = sm.Font;
         AdjustSpacing(s, sm);
-        ScaleToDeviceDPI(s);
         return s;
     }
 
