@@ -236,7 +236,7 @@ namespace C1.Win.FlexGrid
         /// Gets a value indicating whether the cells matching search text have highlight on. Use HighlightMode instead.
         /// </summary>
         [Obsolete("Use HighlightMode instead.")]
-        public bool Highlight { get; }
+        public bool Highlight => HighlightMode != SearchHighlightMode.None && HighlightMode != SearchHighlightMode.Off && HighlightMode != SearchHighlightMode.NoHighlighting;
 
         /// <summary>
         /// Gets the highlighting mode.
@@ -304,7 +304,7 @@ namespace C1.Win.FlexGrid
         /// Gets a value indicating whether the cells matching search text have highlight on. Use HighlightMode instead.
         /// </summary>
         [Obsolete("Use HighlightMode instead.")]
-        public bool Highlight { get; }
+        public bool Highlight => HighlightMode != SearchHighlightMode.None && HighlightMode != SearchHighlightMode.Off && HighlightMode != SearchHighlightMode.NoHighlighting;
 
         /// <summary>
         /// Gets the highlighting mode.
