@@ -179,6 +179,7 @@ namespace C1.Win.FlexGrid
 
             set
             {
+                if (_displayValues != null) _displayValues.Remove(index);
                 if (value != null)
                 {
                     base[index] = value.ToString().Replace("\t", "\0");
