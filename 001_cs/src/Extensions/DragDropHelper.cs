@@ -251,7 +251,7 @@ internal partial class DropHandler
 	DragDropEffects GetDropEffect(DragEventArgs e)
 	{
 		// assume intention based on modifier key pressed on drop
-		DragDropEffects ddeff = (e.KeyState & 8) != 0 ? DragDropEffects.Move : DragDropEffects.Copy;
+		DragDropEffects ddeff = (e.KeyState & 8) != 0 ? DragDropEffects.Copy : DragDropEffects.Move;
 
 		// operations not allowed get replaced by Copy
 		if (ddeff == DragDropEffects.Move && (ddeff & e.AllowedEffect) == 0)
