@@ -131,10 +131,18 @@ namespace C1.Win.FlexGrid
             {
                 if(IsConditionCorrect(_conditionFilter.Conditions[i]))
                 {
-                    this.Conditions.Add(new Condition(_conditionFilter, _conditionFilter.Conditions[i]));
-                    var item = AddEditorItem(i, this.Conditions[i]);
+                    var condition = new Condition(_conditionFilter, _conditionFilter.Conditions[i]);
+                    this.Conditions.Add(condition);
+                    var item = AddEditorItem(this.Items.Count, condition);
                     this.Items.Add(item);
                 }
+            }
+
+            if (this.Items.Count == 0)
+            {
+                var defaultCondition = new Condition(_conditionFilter);
+                this.Conditions.Add(defaultCondition);
+                this.Items.Add(AddEditorItem(0, defaultCondition));
             }
 
             this.Items[0].ShowLogicButtons = false;
