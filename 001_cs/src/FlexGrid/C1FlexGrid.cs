@@ -634,6 +634,7 @@ namespace C1.Win.FlexGrid
                 if (!ReferenceEquals(rg.a, DataStore))
                 {
                     _ht.Clear();
+                    rg = ComputeMergedRange(row, col);
                     _ht[pt] = rg;
                 }
             }
@@ -903,7 +904,7 @@ namespace C1.Win.FlexGrid
             CellRange leftRg = SpillCell(rg, true, true);
             if (leftRg.ContainsCol(rg.c1) && leftRg != rg)
                 return leftRg;
-            if (AllowMerging == AllowMergingEnum.Spill)
+            if (spill)
                 return SpillCell(rg, true, false);
             return rg;
         }
