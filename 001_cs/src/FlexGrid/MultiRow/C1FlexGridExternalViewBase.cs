@@ -87,7 +87,7 @@ namespace C1.Win.FlexGrid.View
                 if (_grid != value)
                 {
                     OnFlexGridChanging(System.EventArgs.Empty);
-                    if(value == null)
+                    if(_grid != null)
                     {
                         _grid.DetachExternalView();
                     }
