@@ -100,7 +100,8 @@ namespace C1.Win.FlexGrid
 			string src = FindResourceName(fileName);
 
 			using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(src))
-				return Image.FromStream(stream);
+			using (Image loaded = Image.FromStream(stream))
+				return new Bitmap(loaded);
 		}
 
 		private static string FindResourceName(string name)
