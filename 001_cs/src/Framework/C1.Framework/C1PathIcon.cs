@@ -152,8 +152,26 @@ namespace C1.Framework
                 else if (char.IsDigit(c) || c == '-' || c == '.' || c == '+')
                 {
                     int begin = i++;
-                    while (i < data.Length && (char.IsDigit(data[i]) || data[i] == '.' || data[i] == 'e' || data[i] == 'E'))
+                    bool dot = c == '.';
+                    bool exp = false;
+                    while (i < data.Length)
                     {
+                        char d = data[i];
+                        if ((d == 'e' || d == 'E') && !exp)
+                        {
+                            exp = true;
+                        }
+                        else if (d == '.' && !dot && !exp)
+                        {
+                            dot = true;
+                        }
+                        else if ((d == '-' || d == '+') && (data[i - 1] == 'e' || data[i - 1] == 'E'))
+                        {
+                        }
+                        else if (!char.IsDigit(d))
+                        {
+                            break;
+                        }
                         i++;
                     }
                     tokens.Add(data.Substring(begin, i - begin));
