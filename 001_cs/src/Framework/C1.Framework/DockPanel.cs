@@ -32,7 +32,7 @@ namespace C1.Framework
 
         protected override Size Measure(Graphics graphics, Style style)
         {
-            int width = 0, height = 0, fillWidth = 0, fillHeight = 0;
+            int width = 0, height = 0, fillWidth = 0, fillHeight = 0, dockHeight = 0;
             foreach (Element child in Children)
             {
                 if (!child.Visible)
@@ -49,7 +49,7 @@ namespace C1.Framework
                         break;
                     case DockStyle.Top:
                     case DockStyle.Bottom:
-                        height += child.Height;
+                        dockHeight += child.Height;
                         width = Math.Max(width, child.Width);
                         break;
                     default:
@@ -58,7 +58,7 @@ namespace C1.Framework
                         break;
                 }
             }
-            return new Size(width + fillWidth, Math.Max(height, fillHeight));
+            return new Size(width + fillWidth, dockHeight + Math.Max(height, fillHeight));
         }
 
         protected override void LayoutChildren(Graphics graphics, Style style)
