@@ -313,7 +313,18 @@ namespace C1.Framework
         private void CopyProperty(Style other, string name)
         {
             System.Reflection.PropertyInfo property = typeof(Style).GetProperty(name);
-            property.SetValue(this, property.GetValue(other, null), null);
+            object value = property.GetValue(other, null);
+            BackgroundBrushProvider provider = value as BackgroundBrushProvider;
+            BorderEdges edges = value as BorderEdges;
+            if (provider != null)
+            {
+                value = provider.Clone();
+            }
+            else if (edges != null)
+            {
+                value = edges.Clone();
+            }
+            property.SetValue(this, value, null);
         }
 
         private void Set<T>(ref T field, T value, [CallerMemberName] string name = null)
