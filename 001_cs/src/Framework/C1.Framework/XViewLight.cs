@@ -270,13 +270,18 @@ namespace C1.Framework
             Element hit = HitTest(e.Location);
             if (e.Button == MouseButtons.Left && hit != null)
             {
-                for (Element p = hit; p != null; p = p.Parent)
+                Element target = pressed;
+                for (Element p = pressed; p != null; p = p.Parent)
                 {
-                    if (p == pressed || IsAncestor(p, pressed))
+                    if (p.Focusable || p is ButtonElement)
                     {
-                        Clicked(pressed);
+                        target = p;
                         break;
                     }
+                }
+                if (hit == target || IsAncestor(target, hit))
+                {
+                    Clicked(pressed);
                 }
             }
         }
