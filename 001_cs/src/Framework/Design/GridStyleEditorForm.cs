@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -9,6 +10,7 @@ namespace C1.Win.FlexGrid.Design
         private readonly ListBox _list;
         private readonly StyleEditorUIControl _editor;
         private CellStyle _current;
+        private readonly Dictionary<CellStyle, CellStyle> _pending = new Dictionary<CellStyle, CellStyle>();
 
         public GridStyleEditorForm(CellStyleCollection styles)
         {
@@ -44,16 +46,21 @@ namespace C1.Win.FlexGrid.Design
 
         private void Select(string name)
         {
-            Commit();
+            if (_current != null && _editor.NewStyle != null) _pending[_current] = _editor.NewStyle;
             _current = name == null ? null : _styles[name];
-            _editor.NewStyle = _current;
+            CellStyle pending;
+            _editor.NewStyle = _current != null && _pending.TryGetValue(_current, out pending) ? pending : _current;
         }
 
         private void Commit()
         {
             if (_current != null && _editor.NewStyle != null)
             {
-                _current.MergeWith(_editor.NewStyle);
+                _pending[_current] = _editor.NewStyle;
+            }
+            foreach (KeyValuePair<CellStyle, CellStyle> pair in _pending)
+            {
+                pair.Key.MergeWith(pair.Value);
             }
         }
     }
