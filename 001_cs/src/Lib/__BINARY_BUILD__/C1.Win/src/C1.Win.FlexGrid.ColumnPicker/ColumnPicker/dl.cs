@@ -267,7 +267,6 @@ namespace C1.Win.FlexGrid.ColumnPicker
     protected override void OnPaint(PaintEventArgs e)
     {
       if (ItemsPanel.IsDirty)
-            if (ItemsByColumn.Values.Count(x => !x.Visible) > 0)
               RebuildItemsPanel();
       base.OnPaint(e);
       if (!initialFocusDone)
@@ -318,7 +317,9 @@ namespace C1.Win.FlexGrid.ColumnPicker
       if (SearchPanel != null &&
           element == SearchPanel.SearchBox)
       {
-        if (forward)
+        if (ItemsPanel.Children.Count == 0)
+              next = element;
+        else if (forward)
               next = ItemsPanel.Children[0].Children[0];
         else
         {
