@@ -230,7 +230,7 @@ namespace C1.Win.FlexGrid
             string caption = Caption;
             if (caption.Length > 0 && caption != _name)
             {
-                sb.AppendFormat(CultureInfo.InvariantCulture, "Caption:\"{0}\";", caption);
+                sb.AppendFormat(CultureInfo.InvariantCulture, "Caption:\"{0}\";", caption.Replace("\"", "\"\""));
             }
             if (!Visible)
             {
@@ -286,7 +286,7 @@ namespace C1.Win.FlexGrid
                         Name = value;
                         break;
                     case "Caption":
-                        Caption = value;
+                        Caption = value.Replace("\"\"", "\"");
                         break;
                     case "Visible":
                         Visible = bool.Parse(value);
@@ -339,7 +339,9 @@ namespace C1.Win.FlexGrid
                     int colon = item.IndexOf(':');
                     if (colon > 0)
                     {
-                        yield return new KeyValuePair<string, string>(item.Substring(0, colon).Trim(), item.Substring(colon + 1).Trim().Trim('"'));
+                        string value = item.Substring(colon + 1).Trim();
+                        value = value.Length >= 2 && value[0] == '"' && value[value.Length - 1] == '"' ? value.Substring(1, value.Length - 2) : value.Trim('"');
+                        yield return new KeyValuePair<string, string>(item.Substring(0, colon).Trim(), value);
                     }
                 }
             }
