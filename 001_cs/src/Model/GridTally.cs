@@ -38,6 +38,10 @@ internal struct GridTally
     internal void Tally(AggregateEnum type, double value)
     {
         _count++;
+        if (type == AggregateEnum.CountDistinct)
+        {
+            (_distinct ?? (_distinct = new HashSet<object>())).Add(value);
+        }
         Add(value);
     }
 
@@ -87,6 +91,6 @@ internal struct GridTally
                 result = 0;
                 break;
         }
-        return (decimal)result;
+        return double.IsNaN(result) ? 0m : result >= (double)decimal.MaxValue ? decimal.MaxValue : result <= (double)decimal.MinValue ? decimal.MinValue : (decimal)result;
     }
 }
