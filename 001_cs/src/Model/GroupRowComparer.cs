@@ -23,7 +23,7 @@ namespace C1.Win.FlexGrid
                 {
                     continue;
                 }
-                int result = Comparer.Default.Compare(Normalize(row1[col.Index]), Normalize(row2[col.Index]));
+                int result = CompareValues(Normalize(row1[col.Index]), Normalize(row2[col.Index]));
                 if (result != 0)
                 {
                     return group.SortDirection == ListSortDirection.Descending ? -result : result;
@@ -35,6 +35,15 @@ namespace C1.Win.FlexGrid
         private static object Normalize(object value)
         {
             return value == System.DBNull.Value ? null : value;
+        }
+
+        private static int CompareValues(object a, object b)
+        {
+            if (a != null && b != null && a.GetType() != b.GetType())
+            {
+                return string.CompareOrdinal(a.GetType().FullName, b.GetType().FullName);
+            }
+            return Comparer.Default.Compare(a, b);
         }
     }
 }
