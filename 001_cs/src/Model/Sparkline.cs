@@ -25,7 +25,7 @@ namespace C1.Win.FlexGrid
             var values = new List<double>();
             foreach (object item in Data as IEnumerable ?? new object[0])
             {
-                if (item is IConvertible && !(item is string))
+                if (item is IConvertible && !(item is string) && !(item is DBNull))
                 {
                     values.Add(Convert.ToDouble(item, System.Globalization.CultureInfo.InvariantCulture));
                 }
