@@ -384,11 +384,17 @@ namespace C1.Win.FlexGrid.Util.Styles
             if (ranges != null && ranges.Count > 0)
             {
                 var searchBrush = style.GetAttribute("SearchBackColor") as Brush;
-                e.SetMeasurableCharacterRanges(ranges is CharacterRange[] array ? array : new List<CharacterRange>(ranges).ToArray());
-                foreach (Region region in gr.MeasureCharacterRanges(str, font, rc, e))
+                CharacterRange[] all = ranges is CharacterRange[] array ? array : new List<CharacterRange>(ranges).ToArray();
+                for (int start = 0; start < all.Length; start += 32)
                 {
-                    gr.FillRegion(searchBrush ?? Brushes.Yellow, region);
-                    region.Dispose();
+                    var chunk = new CharacterRange[Math.Min(32, all.Length - start)];
+                    Array.Copy(all, start, chunk, 0, chunk.Length);
+                    e.SetMeasurableCharacterRanges(chunk);
+                    foreach (Region region in gr.MeasureCharacterRanges(str, font, rc, e))
+                    {
+                        gr.FillRegion(searchBrush ?? Brushes.Yellow, region);
+                        region.Dispose();
+                    }
                 }
             }
             var foreBrush = style.GetAttribute("ForeColor") as Brush ?? SystemBrushes.WindowText;
