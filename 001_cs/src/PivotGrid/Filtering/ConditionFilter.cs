@@ -138,15 +138,19 @@ namespace C1.Win.FlexGrid
 
             bool firstRead = false;
             bool hasAndConditions = false;
+            bool andConditions = true;
 
             while (reader.Read())
             {
                 if (reader.NodeType == System.Xml.XmlNodeType.Element)
                 {
-                    bool andConditions = true;
+                    bool parsedAndConditions;
 
-                    if (bool.TryParse(reader.GetAttribute("AndConditions"), out andConditions))
+                    if (bool.TryParse(reader.GetAttribute("AndConditions"), out parsedAndConditions))
+                    {
+                       andConditions = parsedAndConditions;
                        hasAndConditions = true ;
+                    }
 
                     if (reader.Name == "Condition")
                     {
