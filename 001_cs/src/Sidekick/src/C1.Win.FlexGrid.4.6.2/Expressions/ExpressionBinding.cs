@@ -212,6 +212,7 @@ abstract partial class ExpressionBinding : IDisposable
 	public virtual void SetTarget(object a)
 	{
 		Target = a;
+		_disposeCollection = false;
 	}
 
 	protected abstract object DataSource { get; }
