@@ -772,10 +772,14 @@ namespace C1.Win.FlexGrid.Util.BaseControls
 		private IntPtr wmNcPaintGetDC(ref Message m)
 		{
 			IntPtr hdc = m.WParam;
-			IntPtr hrgn = Win32.GetDCEx(m.HWnd, hdc, DCX_INTERSECTRGN | DCX_PARENTCLIP | DCX_CLIPSIBLINGS | DCX_WINDOW);
+			IntPtr hrgn;
 			if (m.WParam == (IntPtr)1)
 			{
 				hrgn = Win32.GetWindowDC(m.HWnd);
+			}
+			else
+			{
+				hrgn = Win32.GetDCEx(m.HWnd, hdc, DCX_INTERSECTRGN | DCX_PARENTCLIP | DCX_CLIPSIBLINGS | DCX_WINDOW);
 			}
 			return hrgn;
 		}
@@ -1078,9 +1082,9 @@ namespace C1.Win.FlexGrid.Util.BaseControls
 						if (dy > 0)
 							scrollableRect.bottom = scrollableRect.top + dy;
 						if (dx < 0)
-							scrollableRect.left = scrollableRect.Width + dx;
+							scrollableRect.left = scrollableRect.right + dx;
 						if (dy < 0)
-							scrollableRect.top = scrollableRect.Height + dy;
+							scrollableRect.top = scrollableRect.bottom + dy;
 						OnInvalidated(new InvalidateEventArgs((Rectangle)scrollableRect));
 					}
 					else
