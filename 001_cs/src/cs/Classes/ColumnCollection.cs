@@ -624,7 +624,7 @@ namespace C1.Win.FlexGrid
 
 			// throw no exceptions
 			try { result = _parseString(grid, str); }
-			catch (Exception) { result = false; }
+			catch (Exception) { this.IsLayoutSuspended = false; ClampFixedAndFrozen(); result = false; }
 
 			// done
 			return result;
