@@ -502,6 +502,8 @@ internal partial class GridEngine : IDisposable
         {
             for (i = Rows.Fixed; i < from; i++)
             {
+                if (onlyVisible && !Rows[i].IsVisible)
+                    continue;
                 cellText = GetCellText(i, col);
                 if (cellText != null)
                 {
