@@ -527,8 +527,8 @@ namespace C1.Win.FlexGrid
 					this.imageRecolorer.IgnoreColor = ignoreColor;
 					this.imageRecolorer.IgnoreColorTolerance = tolerance;
 					this.imageRecolorer.MapPixels(source, mapped, width, height);
-					var recolored = blend ? this.imageRecolorer.BlendOverBackground(mapped, ignoreColor, SystemColors.Window) : RecolorBitmap(mapped, backColor);
-					return RecolorBitmap(recolored, backColor);
+					using (var recolored = blend ? this.imageRecolorer.BlendOverBackground(mapped, ignoreColor, SystemColors.Window) : RecolorBitmap(mapped, backColor))
+						return RecolorBitmap(recolored, backColor);
 				}
 			}
 		}
