@@ -303,7 +303,10 @@ class OutlineButtonProvider : System.Windows.Automation.Provider.IRawElementProv
 
 	int[] System.Windows.Automation.Provider.IRawElementProviderFragment.GetRuntimeId()
 	{
-		return new int[2] { 3, _row };
+		int[] ownerId = ((IRawElementProviderFragment)_owner).GetRuntimeId();
+		int[] ret = new int[ownerId.Length + 1];
+		ownerId.CopyTo(ret, 0);
+		return ret;
 	}
 
 	System.Windows.Automation.Provider.IRawElementProviderSimple[] System.Windows.Automation.Provider.IRawElementProviderFragment.GetEmbeddedFragmentRoots()
