@@ -138,7 +138,7 @@ abstract class AlignedTextBox : System.Windows.Forms.TextBox
 
 	protected bool HasMask()
 	{
-		return maskEngine.IsUpdating();
+		return !string.IsNullOrEmpty( maskEngine.Mask );
 	}
 
 	void UpdateFormatRect()
