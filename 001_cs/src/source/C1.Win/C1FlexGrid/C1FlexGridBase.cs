@@ -44,6 +44,8 @@ namespace C1.Win.FlexGrid
 			else
 			{
 				this.BeginUpdate();
+				try
+				{
 				var rows = new List<Row>();
 				for (var i = rg.r1; i <= rg.r2; i++)
 					rows.Add(Rows[i]);
@@ -54,8 +56,11 @@ namespace C1.Win.FlexGrid
 
 				// refresh data source after all changes are performed to avoid updating of grid data
 				if (this.styleSet.IsBound()) this.styleSet.DataSource.m_r();
-
+				}
+				finally
+				{
 				this.EndUpdate();
+				}
 			}
 
 			return res;
@@ -803,8 +808,8 @@ namespace C1.Win.FlexGrid
 			p.Offset(dx, dy);
 
 			if (horizontal && vertical) ScrollPosition = p;
-			else if (horizontal) ScrollPosition = new Point(ScrollPosition.X, p.Y);
-			else if (vertical) ScrollPosition = new Point(p.X, ScrollPosition.Y);
+			else if (horizontal) ScrollPosition = new Point(p.X, ScrollPosition.Y);
+			else if (vertical) ScrollPosition = new Point(ScrollPosition.X, p.Y);
 		}
 
 		#region Invalidate

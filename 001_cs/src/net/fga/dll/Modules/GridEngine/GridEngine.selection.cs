@@ -346,7 +346,7 @@ internal partial class SelectionManager
             c1f.NotifyChanged(GridChangedTypeEnum.RowSelected, r1, -1, r2, -1);
             c1f.NotifyChanged(GridChangedTypeEnum.AfterSelChange, r1, -1, r2, -1);
 
-            fg.EnsureCellVisible(row, col, true, false);
+            fg.EnsureCellVisible(row, col, false, true);
         }
     }
 
