@@ -513,7 +513,7 @@ namespace C1.Win.FlexGrid
 				fixedStyle = null;
 			}
 
-			if ((clearFlags & ClearFlags.Style)!= 0)
+			if ((clearFlags & ClearFlags.Content)!= 0)
 			{
 				flags &= ChangeFlags.Merging;
 				Size = -1;
