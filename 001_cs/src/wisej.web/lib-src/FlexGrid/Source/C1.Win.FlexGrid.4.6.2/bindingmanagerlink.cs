@@ -418,7 +418,7 @@ internal partial class GridDataBinder
 					{
 						System.Collections.Specialized.ListDictionary d = new System.Collections.Specialized.ListDictionary();
 						foreach (System.Collections.DictionaryEntry de in il)
-							d[de.Key] = de.Key.ToString();
+							d[de.Key] = de.Value;
 						col.DataMap = d;
 					}
 				}
@@ -1319,7 +1319,7 @@ internal partial class GridDataBinder
 			firstVisibleRow = newCount - 1;
 		Grid.TopRow = (GetGridRowIndex(firstVisibleRow));
 		if (GetDataIndex(Grid.TopRow) != ItemManager.Position)
-			ItemManager.Position = Grid.TopRow;
+			ItemManager.Position = GetDataIndex(Grid.TopRow);
 	}
 	#endregion Scrolling
 
