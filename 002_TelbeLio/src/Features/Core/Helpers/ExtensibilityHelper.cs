@@ -38,7 +38,7 @@ namespace TelbeLio.Helpers
 
                         int DaysPastDue = (int)discountDate.Subtract(Convert.ToDateTime(x.DocumentDate)).TotalDays;
 
-                        if (DaysPastDue < discountCashDiscountTerms.DiscountPeriod1 && discountCashDiscountTerms.DiscountPercent != 0 && discountCashDiscountTerms.DiscountPercent1 != 0)
+                        if (DaysPastDue < discountCashDiscountTerms.DiscountPeriod1 && discountCashDiscountTerms.DiscountPercent != 0)
                         {
                             x.DiscountPercent = discountCashDiscountTerms.DiscountPercent;
                             x.DiscountAmount += (double)x.DocumentDueAmmount * (discountCashDiscountTerms.DiscountPercent / 100);
