@@ -234,7 +234,7 @@ namespace TelbeLio.Helpers
 
         public async Task<bool> SendDDNotificationEmailV2(List<ClientEmail> newDossierDocments, DateTime deferredPaymentDate, string layoutId, EmailConfiguration emailConfiguration)
         {
-            var result = true;
+            var result = false;
             var subject = "Mandates to process";
             var companyName = _smartApp.Engine.SystemSettings.Company.Name;
             try
