@@ -457,10 +457,10 @@ namespace TelbeLio.Helpers
             var accountTransaction = new AccountTransactionClass();
             var details = new AccountTransactionDetailListClass();
             var tenderLineItems = new TenderLineItemListClass();
-            double totalAmount = document.DocumentsToGenerateDetails.Sum(e => Convert.ToDouble(e.Value));
+            double totalAmount = document.DocumentsToGenerateDetails.Where(p => p.Success).Sum(e => Convert.ToDouble(e.Value));
 
             double lastValue = document.DocumentsToGenerateDetails.Sum(e => Convert.ToDouble(e.ValueWithDiscount));
-            double postDiscount = document.DocumentsToGenerateDetails.Sum(e => Convert.ToDouble(e.DiscountValue));
+            double postDiscount = document.DocumentsToGenerateDetails.Where(p => p.Success).Sum(e => Convert.ToDouble(e.DiscountValue));
             SmartApp.Engine.ExecuteWhileInvoke(() =>
             {
                 accountedBank = SmartApp.Engine.DSOCache.PartyProvider.GetPartyBankAccount(SmartApp.Engine.DSOCache.BankProvider.GetBankPartyID(bankID), bankAccountID);
@@ -605,7 +605,7 @@ namespace TelbeLio.Helpers
 
                                     amountDocument = (creditControl ?
                                         (double)(rsPending != null && rsPending.HasValue ? rsPending.Value : 0)
-                                        : (double)(rsSale != null && rsSale.HasValue ? rsSale.Value : totalAmount)
+                                        : (double)(rsSale != null && rsSale.HasValue ? rsSale.Value : ledger.TotalAmount)
                                     );
 
                                     details.Add(new AccountTransactionDetailClass
