@@ -136,6 +136,8 @@ namespace TelbeLio.Providers.MB
                     Amount = transactionAmount
                 };
 
+                _refId = Convert.ToString(easyPaySingleResponse.id);
+
                 return Tuple.Create(true, string.Empty, reference);
             }
 
