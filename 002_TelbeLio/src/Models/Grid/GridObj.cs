@@ -386,7 +386,7 @@ namespace TelbeLio.Models.Grid
                         {
                             Check = true,
                             CustomerID = Convert.ToDouble(group.Key.PartyID),
-                            CustomerName = group.Key.EmailAddress,
+                            CustomerName = group.Key.CustomerName,
                             Document = $"{row["PartyId"]}",
                             DocumentDate = Convert.ToDateTime(row["TransactionDate"]).ToString("dd-MM-yyyy") ?? "",
                             DocumentDueDate = Convert.ToDateTime(row["DueDate"]).ToString("dd-MM-yyyy") ?? "",
