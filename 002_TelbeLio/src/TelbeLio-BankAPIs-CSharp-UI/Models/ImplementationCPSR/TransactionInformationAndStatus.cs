@@ -40,8 +40,7 @@ namespace TelbeLio.Models.ImplementationCPSR
             {
                 if (StatusReasonInformation.Count == 1)
                 {
-                    if ((StatusReasonInformation[0] == "AB05")
-                        || (StatusReasonInformation[0] == "AM04"))
+                    if (StatusReasonInformation[0] == "AM04")
                     {
                         return true;
                     }
