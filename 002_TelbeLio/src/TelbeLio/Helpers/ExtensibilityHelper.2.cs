@@ -27,7 +27,7 @@ namespace TelbeLio.Helpers
 
         private void writeStuff(SmartFramework.Sage50c.EF.UX_SD_Pay_Headers eTransferHeader, List<GridObj> gridObjList, PayDetailDocumentItem payDetailDocumentRow)
         {
-            if (!gridObjList.Any(x => x.CustomerID == payDetailDocumentRow.Detail.PartyID && x.Documents.Any(y => Convert.ToInt64(y.DocNumber) == (payDetailDocumentRow.Detail.TransDocNumber == null ? 0 : (long)payDetailDocumentRow.Detail.TransDocNumber))))
+            if (!gridObjList.Any(x => x.CustomerID == payDetailDocumentRow.Detail.PartyID && x.Documents.Any(y => (string.IsNullOrEmpty(y.DocNumber) ? 0 : Convert.ToInt64(y.DocNumber)) == (payDetailDocumentRow.Detail.TransDocNumber == null ? 0 : (long)payDetailDocumentRow.Detail.TransDocNumber))))
             {
                 GridObj exists = gridObjList.FirstOrDefault(x => x.CustomerID == payDetailDocumentRow.Detail.PartyID);
 
