@@ -541,7 +541,7 @@ namespace TelbeLio.Helpers
 
                     var xxx = emailHelper.SendEmail(emailConfiguration, new List<string>() { gridObj.CustomerEmail },
                        string.IsNullOrEmpty(this.App.Settings.DD.General.EmailCCEmail) ? new List<string>() : this.App.Settings.DD.General.EmailCCEmail.Split(';').ToList(),
-                       $"{App.Variables.Translations.Te200307}.{App.Variables.Sage50.Entity.CompanyName}{App.Variables.Translations.Te200308}", newEmailString, true, attachment.Length > 0 ? new[] { new Attachment(gridObj.PDFReportPathGenerated) } : null);
+                       $"{App.Variables.Translations.Te200307}.{App.Variables.Sage50.Entity.CompanyName}{App.Variables.Translations.Te200308}", newEmailString, true, attachment.Length > 0 ? new[] { new Attachment(!string.IsNullOrEmpty(gridObj.PDFReportPathGenerated) ? gridObj.PDFReportPathGenerated : gridObj.XMLFileName) } : null);
                 }
             }
             catch (Exception ex)
@@ -775,7 +775,7 @@ namespace TelbeLio.Helpers
 
                     }
 
-                }).Start();
+                }).RunSynchronously();
 
             }
 
