@@ -58,10 +58,13 @@ namespace TelbeLio.Helpers
 
                     var bankAccount = tupla.Item1;
 
-                    swiftStr = bankAccount?.BankSwift;
-                    IbanStr = bankAccount?.FormattedIBAN;
-                    customerSwiftStr = customerSwift;
-                    customerIbanStr = customerIban;
+                    if (addIban)
+                    {
+                        swiftStr = bankAccount?.BankSwift;
+                        IbanStr = bankAccount?.FormattedIBAN;
+                        customerSwiftStr = customerSwift;
+                        customerIbanStr = customerIban;
+                    }
 
                     var authorization = tupla.Item2;
 
@@ -148,8 +151,8 @@ namespace TelbeLio.Helpers
                             lstFiles[i] = body.Replace("@NameCustomer", customer.CustomerName)
                                 .Replace("@HeaderHolder", rgbNew)
                                 .Replace("@Total", customer.Documents.Where(c => c.DocumentPendingAmmount > 0).Sum(c => c.DocumentPendingAmmount).ToString("#,#0.00").Replace(NumberFormatInfo.CurrentInfo.CurrencySymbol, ""))
-                                .Replace("@Iban", string.Empty)
                                 .Replace("@IbanNumber", IbanStr)
+                                .Replace("@Iban", string.Empty)
                                 .Replace("@SwiftNumber", swiftStr)
                                 .Replace("@Name_of_NewHolder", customerIbanStr)
                                 .Replace("@Bank", customerSwiftStr)
