@@ -47,7 +47,7 @@ namespace TelbeLio.Helpers
 
             if (string.IsNullOrEmpty(mbReference?.Reference))
             {
-                html = _singleLineCDATARegex.Replace(html, string.Empty);
+                html = Regex.Replace(html, MultibancoStartPattern + @".*?" + MultibancoEndPattern, string.Empty, RegexOptions.Singleline);
             }
 
             return _cdataEndRegex.Replace(_singleLineCDATARegex.Replace(html, string.Empty), string.Empty);
