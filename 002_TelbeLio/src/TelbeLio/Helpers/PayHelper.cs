@@ -111,7 +111,7 @@ namespace TelbeLio.Helpers
 
                 var lastDoc = documents.Last();
                 var provider = Convert.ToInt32(PayProvider.MB);
-                string SQL = $"select H.Id, H.InsertParameters , H.XML1, H.DataIns from {"UX_SD_Pay_Details"} " +
+                string SQL = $"select H.Id, H.InsertParameters , H.XML1, H.DataIns, D.TransDocument as Document, D.TransSerial as Serie, D.TransDocNumber as DocNumber from {"UX_SD_Pay_Details"} " +
                     $"as D inner join {"UX_SD_Pay_Headers"} as H on H.Id = D.HeaderID  and H.Active = 1  and D.Active = 1 " +
                     $"and  H.PayProviderID = {provider} and D.UX_SD_Pay_Details_PayStatus_ID in (select ID from {"UX_SD_Pay_Details_PayStatus"} where IsOpenStatus=1) " +
                     $"and D.PartyID = @PartyID and isnull(D.InsertParameters, '') <> '' and D.Document = @Document";
