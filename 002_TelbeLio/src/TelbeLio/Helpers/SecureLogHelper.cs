@@ -64,7 +64,7 @@ namespace TelbeLio.Helpers
             }
             catch
             {
-                return content;
+                return SensitiveMask;
             }
         }
 
