@@ -95,7 +95,7 @@ namespace TelbeLio.Helpers
                             new XElement(ns + "CstmrPmtStsRpt",
                                 new XElement(ns + "GrpHdr",
                                     new XElement(ns + "MsgId", Guid.NewGuid().ToString().Substring(0, 21)),
-                                    new XElement(ns + "CreDtTm", "yyyy-MM-ddTHH:mm:ss")
+                                    new XElement(ns + "CreDtTm", DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss", System.Globalization.CultureInfo.InvariantCulture))
                                 ),
                                 new XElement(ns + "OrgnlGrpInfAndSts",
                                     new XElement(ns + "OrgnlMsgId", orgnlMsgId),
