@@ -206,7 +206,7 @@ namespace TelbeLio.Providers.MB
             {
                 string UrlApiIfthenpay = App.Settings.MB.Ifthenpay.Endpoint + url;
 
-                IfthenpayGridModel request_entity = App.Settings.MB.Ifthenpay.Grid.FirstOrDefault();
+                IfthenpayGridModel request_entity = GetGrid() ?? App.MyMBIfthenpay.FirstOrDefault();
                 bool debug = _app.Debug;
 
                 var data = string.Format("chavebackoffice={0}&entities={1}&subEntity={2}&reference={3}&valor={4}&isTest={5}", request_entity.BackOfficeKey, request_entity.Entity, request_entity.SubEntity, reference.Reference.Replace("#",string.Empty),amount.ToString().Replace(',','.'), Convert.ToByte(debug));
