@@ -62,10 +62,13 @@ namespace TelbeLio.Helpers
 
                 var customerBankData = GetCustomerBankData(customerID);
                 var bankAccount = customerBankData.Item1;
-                swift = bankAccount?.BankSwift;
-                iban = bankAccount?.FormattedIBAN;
-                paymentSwift = companySwift;
-                paymentIban = companyIban;
+                if (!isDemoMode)
+                {
+                    swift = bankAccount?.BankSwift;
+                    iban = bankAccount?.FormattedIBAN;
+                    paymentSwift = companySwift;
+                    paymentIban = companyIban;
+                }
 
                 var authorization = customerBankData.Item2;
                 if (authorization != null)
@@ -93,7 +96,11 @@ namespace TelbeLio.Helpers
                         string columnName = mappingFields?.FirstOrDefault(x => x.Destination == Addin.MASS_PAY_SDD_EMAILCOLUMNNAME)?.Destination;
                         if (!string.IsNullOrEmpty(columnName))
                         {
-                            recepientMail = gridObj.DataRows.FirstOrDefault()?[columnName]?.ToString();
+                            string rowMail = gridObj.DataRows.FirstOrDefault()?[columnName]?.ToString();
+                            if (!string.IsNullOrEmpty(rowMail))
+                            {
+                                recepientMail = rowMail;
+                            }
                         }
                     }
 
