@@ -96,16 +96,18 @@ namespace TelbeLio.Helpers
 
                         if (!IsSepaBankAccount)
                         {
-                            var splitQuery = Regex.Split(query, @"\ WHERE \b|\ AND \b|\ OR \b", RegexOptions.IgnoreCase);
+                            var splitQuery = Regex.Split(query, @"(\ WHERE \b|\ AND \b|\ OR \b)", RegexOptions.IgnoreCase);
 
                             for (var i = 0; i < splitQuery.Length; i++)
                             {
                                 var part = splitQuery[i];
 
-                                if (Regex.IsMatch(part, @"\GpApiDocuments\b", RegexOptions.IgnoreCase))
+                                if (Regex.IsMatch(part, @"\bGpApiDocuments\b(?!\.)", RegexOptions.IgnoreCase))
                                 {
                                     part += $" Where GpApiDocuments.DocID IN ({string.Join(",", subhead.Documents.Select(x => x.DocumentID))}) and GpApiDocuments.HeaderID = {subhead.HeaderID} and GpApiDocuments.CustomerID = {subhead.CustomerID}";
                                     splitQuery[i] = part;
+                                    if (i + 1 < splitQuery.Length && splitQuery[i + 1].Trim().Equals("WHERE", StringComparison.OrdinalIgnoreCase))
+                                        splitQuery[i + 1] = " AND ";
                                 }
                                 else if (part.IndexOf("GpctPayHeader.", StringComparison.OrdinalIgnoreCase) != -1)
                                 {
@@ -114,7 +116,7 @@ namespace TelbeLio.Helpers
                                 }
                             }
 
-                            query = string.Join(" WHERE ", splitQuery);
+                            query = string.Join(string.Empty, splitQuery);
 
                         }
                         else
