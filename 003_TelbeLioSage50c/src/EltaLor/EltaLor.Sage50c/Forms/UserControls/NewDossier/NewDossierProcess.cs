@@ -689,6 +689,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.NewDossier
 
                     if (App.PBL == null)
                     {
+                        documentsToDelete.Add(document);
                         OnProcessMessage?.Invoke(this, Global.MessagePBLPluginNotRegistered);
                     }
                     else
@@ -722,6 +723,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.NewDossier
                         }
                         else
                         {
+                            documentsToDelete.Add(document);
                             OnProcessMessage?.Invoke(this, $"{TelbeLio.Localization.Global.ErrorCouldNotCreatePBLReference}: {requestPaymentResult.Item2}");
                         }
                     }
