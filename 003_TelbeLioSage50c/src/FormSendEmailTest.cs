@@ -88,30 +88,36 @@ namespace TelbeLio.Sage50c.Forms
             }
 
             bool result = false;
+            string orderIdText = txtOrderId.Text;
+            string itemsText = txtItems.Text;
+            bool useQuery = chkUseQuery.Checked;
+            string toEmail = txtToEmail.Text;
+            DateTime deliveryDate = dtpDeliveryDate.Value;
+            string subjectText = this.EmailSubject;
 
             await Task.Run(() =>
             {
                 try
                 {
-                    int orderId = Int32.TryParse(txtOrderId.Text, out int parsedOrderId) ? parsedOrderId : 1;
-                    int itemsPerrow = Int32.TryParse(txtItems.Text, out int parsedItemsPerRow) ? parsedItemsPerRow : 5;
+                    int orderId = Int32.TryParse(orderIdText, out int parsedOrderId) ? parsedOrderId : 1;
+                    int itemsPerrow = Int32.TryParse(itemsText, out int parsedItemsPerRow) ? parsedItemsPerRow : 5;
 
                     List<GridObj> testOrders;
 
-                    if (chkUseQuery.Checked)
+                    if (useQuery)
                     {
                         testOrders = GridObj.GenerateDataViaSQLHeaders(this.SmartApp, this.EmailTemplateQuery, this.MappingFields, orderId);
-                        testOrders.ForEach(o => o.CustomerEmail = txtToEmail.Text);
+                        testOrders.ForEach(o => o.CustomerEmail = toEmail);
                     }
                     else
                     {
                         var testOrder = GridObj.GenerateDummyData(orderId, itemsPerrow);
-                        testOrder.CustomerEmail = txtToEmail.Text;
+                        testOrder.CustomerEmail = toEmail;
                         testOrders = new List<GridObj> { testOrder };
                     }
 
                     var emailTemplate = this.EmailTemplate;
-                    var emailSubject = this.EmailSubject;
+                    var emailSubject = subjectText;
 
                     if (currentUser != null)
                     {
@@ -122,7 +128,7 @@ namespace TelbeLio.Sage50c.Forms
                                 this.EmailTemplateQuery,
                                 this.DataGridViewConfigurationColumns,
                                 this.MappingFields,
-                                dtpDeliveryDate.Value,
+                                deliveryDate,
                                 currentUser,
                                 emailSubject,
                                 emailTemplate,
@@ -140,7 +146,7 @@ namespace TelbeLio.Sage50c.Forms
                         {
                             result = new ExtensibilityHelper(this.SmartApp).SendDDNotificationEmail(
                                 testOrders,
-                                dtpDeliveryDate.Value,
+                                deliveryDate,
                                 currentUser,
                                 emailSubject,
                                 emailTemplate,

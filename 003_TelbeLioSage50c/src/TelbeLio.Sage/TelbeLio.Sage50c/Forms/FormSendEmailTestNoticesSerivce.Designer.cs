@@ -145,6 +145,7 @@ namespace TelbeLio.Sage50c.Forms
                 // Disable the save button.
                 this.btnSave.Enabled = false;
 
+                var arguments = this.txtConnectionString.Text;
                 // Task to execute in another thread.
                 var taskProcess = System.Threading.Tasks.Task.Run(() =>
                 {
@@ -154,7 +155,7 @@ namespace TelbeLio.Sage50c.Forms
                         using (System.Diagnostics.Process process = new System.Diagnostics.Process())
                         {
                             process.StartInfo.FileName = path;
-                            process.StartInfo.Arguments = this.txtConnectionString.Text;
+                            process.StartInfo.Arguments = arguments;
                             process.StartInfo.UseShellExecute = true;
                             process.StartInfo.Verb = StringResources.ReadString(54483);
 
