@@ -150,7 +150,7 @@ namespace TelbeLio.Sage50c.Forms.Extra
                 return;
             }
 
-            var rowIndex = e.Row - this._flexGrid.Rows.Fixed;
+            var rowIndex = boundTable.Rows.IndexOf((this._flexGrid.Rows[e.Row].DataSource as DataRowView)?.Row);
             if (rowIndex < 0 || rowIndex >= boundTable.Rows.Count)
             {
                 return;
