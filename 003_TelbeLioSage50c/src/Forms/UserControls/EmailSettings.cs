@@ -831,7 +831,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls
         {
             if (ReportLayoutHelper.OpenDesigner(SmartApp, PdfLayoutID, EmailTemplateQuery))
             {
-                PdfLayoutID = string.Empty;
+                PdfLayoutID = PdfLayoutID;
             }
         }
 
@@ -846,7 +846,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls
                 if (ReportLayoutHelper.TestExport(SmartApp, PdfLayoutID, EmailTemplateQuery, DataGridViewConfigurationColumns, RowBackColor, AlternateRowBackColor, HeaderRowBackColor, 
                         TableBorderColor, BorderWidth, BorderStyle))
                 {
-                    PdfLayoutID = string.Empty;
+                    PdfLayoutID = PdfLayoutID;
                 }
             }
             finally

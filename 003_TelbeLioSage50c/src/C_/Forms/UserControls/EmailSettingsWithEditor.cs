@@ -153,7 +153,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls
         {
             if (ReportLayoutHelper.OpenDesigner(this.SmartApp, this.PdfLayoutID, this.EmailTemplateQuery))
             {
-                this.PdfLayoutID = string.Empty;
+                this.PdfLayoutID = this.PdfLayoutID;
             }
         }
         private void btnTestPdfLayout_Click(object sender, EventArgs e)
@@ -166,7 +166,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls
                 bool Result = ReportLayoutHelper.TestExport(this.SmartApp, this.PdfLayoutID, this.EmailTemplateQuery, this.DataGridViewConfigurationColumns, this.RowBackColor, this.AlternateRowBackColor, this.HeaderRowBackColor, this.TableBorderColor, this.BorderWidth, this.BorderStyle);
                 if (Result)
                 {
-                    this.PdfLayoutID = string.Empty;
+                    this.PdfLayoutID = this.PdfLayoutID;
                 }
             }
             finally
