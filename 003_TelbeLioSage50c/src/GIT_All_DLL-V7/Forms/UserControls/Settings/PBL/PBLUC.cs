@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
@@ -45,7 +46,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.Settings.PBL
                 RefEFID = cbPBLRefExtraField.SelectedValue != null ? cbPBLRefExtraField.SelectedValue.ToString() : string.Empty,
                 SingleConfiguration = ckbSingleConfig.Checked,
                 TypeValidityATMReference = rbDynamic.Checked ? TypeValidityATMReference.Dynamic : TypeValidityATMReference.Definite,
-                LimitReferenceDate = Convert.ToInt32(string.IsNullOrEmpty(txtDynamic.Text) ? "30" : txtDynamic.Text),
+                LimitReferenceDate = Convert.ToInt32(decimal.Parse(string.IsNullOrEmpty(txtDynamic.Text) ? "30" : txtDynamic.Text, CultureInfo.InvariantCulture)),
                 Documents = this.documentsUC.Documents,
 
                 Ifthenpay = App.Settings.PBL?.Ifthenpay ?? new PBLIfthenpaySettingsModel(),
