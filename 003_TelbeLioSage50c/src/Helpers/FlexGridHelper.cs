@@ -236,8 +236,8 @@ namespace TelbeLio.Sage50c.Helpers
 
             grid.SetupEditor += (s, e) =>
             {
-                if (passwordColumnNamesSet.Contains(grid.Cols[e.Col].Name) && grid.Editor is System.Windows.Forms.TextBox txt)
-                    txt.UseSystemPasswordChar = true;
+                if (grid.Editor is System.Windows.Forms.TextBox txt)
+                    txt.UseSystemPasswordChar = passwordColumnNamesSet.Contains(grid.Cols[e.Col].Name);
             };
         }
 
