@@ -242,7 +242,7 @@ namespace TelbeLio.Sage50c.Forms
             var headerStates = SmartApp.DTO.Query<UX_SD_Pay_Headers_State>(StringResources.ReadString(21725)).ToDictionary(p => p.id);
             var details = SmartApp.DTO.Query<UX_SD_Pay_Details>(
                 "SELECT PD.* FROM UX_SD_Pay_Details PD JOIN " +
-                $"(SELECT TOP 30 P.ID FROM UX_SD_Pay_Headers P {where} ORDER BY P.ID DESC) P ON PD.HeaderID = P.ID",
+                $"(SELECT P.ID FROM UX_SD_Pay_Headers P {where}) P ON PD.HeaderID = P.ID",
                 new { provider, stateFilter, workstationFilter, appUserFilter, headerName, dtFrom, dtTo }).ToLookup(p => p.HeaderID);
 
             headers.ForEach(item =>
