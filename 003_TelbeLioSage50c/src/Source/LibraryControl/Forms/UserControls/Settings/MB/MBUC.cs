@@ -13,6 +13,7 @@ using TelbeLio.Sage50c.Forms.UserControls.Settings.DD;
 using TelbeLio.Sage50c.Helpers;
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -41,7 +42,9 @@ namespace TelbeLio.Sage50c.Forms.UserControls.Settings.MB
                 TypeValidityATMReference = rbReferenceDate.Checked
                     ? TypeValidityATMReference.DefaultEndYearDate
                     : TypeValidityATMReference.OnlyMaxDaysFromCreation,
-                LimitReferenceDate = Convert.ToInt32(txtLimiteReferencia.Text),
+                LimitReferenceDate = decimal.TryParse(txtLimiteReferencia.Text, NumberStyles.Number, CultureInfo.InvariantCulture, out var limitReferenceDate)
+                    ? (int)limitReferenceDate
+                    : App.Settings.MB.LimitReferenceDate,
                 Documents = settingsDocumentsUC.Documents,
                 Ifthenpay = App.Settings.MB.Ifthenpay,
                 Easypay = App.Settings.MB.Easypay,
