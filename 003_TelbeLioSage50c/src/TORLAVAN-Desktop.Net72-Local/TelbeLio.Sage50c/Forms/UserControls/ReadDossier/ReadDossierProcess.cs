@@ -146,7 +146,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.ReadDossier
 
                                             if (Provider == PayProvider.MB)
                                             {
-                                                var mbRefJson = JsonConvert.DeserializeObject<MBReference>(payDetail.UX_SD_Pay_Headers.XML1);
+                                                var mbRefJson = string.IsNullOrEmpty(payDetail.UX_SD_Pay_Headers.XML1) ? null : JsonConvert.DeserializeObject<MBReference>(payDetail.UX_SD_Pay_Headers.XML1);
                                                 if (!string.IsNullOrEmpty(mbRefJson?.Reference))
                                                 {
                                                     var InactivateRef = new MBHelper(SmartApp).DeleteMbRefences(new List<int>() { ToInt32(mbRefJson.Reference) });
@@ -453,18 +453,18 @@ namespace TelbeLio.Sage50c.Forms.UserControls.ReadDossier
             if (dossierDocuments2.DocumentsToGenerateDetails.Where(s => s.TransStatus != 0).Count() > 0)
             {
                 OnProcessMessage?.Invoke(this, string.Format(S.DossierToProcess, docsToAssociate.CustomerID, docsToAssociate.CustomerName, string.Join(Strings.AcercentComma, dossierDocuments2.DocumentsToGenerateDetails.Select(s => string.Format(Strings.ItemReference, s.Document.Doc, s.Document.Serie, s.Document.Number)).ToArray())));
-                dossierDocuments.Add(dossierDocuments2);
+                if (!dossierDocuments.Any(d => ReferenceEquals(d, dossierDocuments2))) dossierDocuments.Add(dossierDocuments2);
             }
 
             if (dossierDocuments2.DocumentsToGenerateDetails.Where(s => s.TransactionConverted).Count() > 0)
             {
-                OnProcessMessage?.Invoke(this, string.Format(S.DossierToReprocess, docsToAssociate.CustomerID, docsToAssociate.CustomerName, string.Join(Strings.AcercentComma, dossierDocuments2.DocumentsToGenerateDetails.Select(s => string.Format(Strings.ItemReference, s.Document.Doc, s.Document.Serie, s.Document.Number)).ToArray()))); dossierDocuments.Add(dossierDocuments2);
+                OnProcessMessage?.Invoke(this, string.Format(S.DossierToReprocess, docsToAssociate.CustomerID, docsToAssociate.CustomerName, string.Join(Strings.AcercentComma, dossierDocuments2.DocumentsToGenerateDetails.Select(s => string.Format(Strings.ItemReference, s.Document.Doc, s.Document.Serie, s.Document.Number)).ToArray()))); if (!dossierDocuments.Any(d => ReferenceEquals(d, dossierDocuments2))) dossierDocuments.Add(dossierDocuments2);
             }
 
             if (dossierDocuments2.DocumentsToGenerateDetails.Where(s => !s.TransactionConverted && s.TransStatus == 0).Count() > 0)
             {
                 OnProcessMessage?.Invoke(this, string.Format(S.DossierError, receiptId.TransDocumentIDestination, docsToAssociate.CustomerID, docsToAssociate.CustomerName, string.Join(Strings.AcercentComma, dossierDocuments2.DocumentsToGenerateDetails.Select(s => string.Format(Strings.ItemReference, s.Document.Doc, s.Document.Serie, s.Document.Number)).ToArray())));
-                dossierDocuments.Add(dossierDocuments2);
+                if (!dossierDocuments.Any(d => ReferenceEquals(d, dossierDocuments2))) dossierDocuments.Add(dossierDocuments2);
             }
 
 
