@@ -160,6 +160,7 @@ namespace App.Documents
 
         private void _SaveDocumentBegin(object o, S50cBL22.ExtenderEventArgs e)
         {
+            var isProvider = false;
             try
             {
                 e.result.SetPropertyIgnoreCase(CoreConstants.PROPERTY_EXTENDED_EVENT_RESULT_SUCCESS, true);
@@ -177,7 +178,6 @@ namespace App.Documents
 
                 var correspondCharges = true;
                 var preDocSuccess = true;
-                var isProvider = false;
 
                 if (TelbeLio.App.MB != null && IS_COND(sourceItemTransaction, document))
                 {
@@ -202,11 +202,14 @@ namespace App.Documents
 
                 var bso = new S50cBL22.BSOItemTransactionClass();
                 bso.Transaction = TenderLineItemsUtility.Clean(sourceItemTransaction);
-                _bsoItemTransaction = bso;
+                if (_bsoItemTransaction == null)
+                    _bsoItemTransaction = bso;
             }
             catch (Exception ex)
             {
                 var innerExMsg = ex.InnerException?.Message ?? string.Empty;
+                if (isProvider)
+                    e.result.SetPropertyIgnoreCase(CoreConstants.PROPERTY_EXTENDED_EVENT_RESULT_SUCCESS, false);
                 _ = MessageBox.Show(string.Format(MultibancoMessages.FrontOffice.SaveDocException, ex.Message, innerExMsg));
             }
         }
