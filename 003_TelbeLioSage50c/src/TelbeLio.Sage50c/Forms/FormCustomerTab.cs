@@ -204,7 +204,7 @@ namespace TelbeLio.Sage50c.Forms
                                                                          $"{bankAccountID}, SepaMandateReference = '{sepaMandateReference}', " +
                                                                          $"SepaMandateCustomerTypeID = {cboCustomerType.SelectedIndex}, " +
                                                                          $"SepaMandateCustomerIdentifierTypeID = {cboIdentifierType.SelectedIndex}, " +
-                                                                         $"SepaMandateDateOfSignature = '{dtpDate.Value}', SepaMandateIsActive = 1 " +
+                                                                         $"SepaMandateDateOfSignature = '{dtpDate.Value.ToString("s", System.Globalization.CultureInfo.InvariantCulture)}', SepaMandateIsActive = 1 " +
                                                                          $"where PartyID = {partyID}", ref l, ref m);
                     }
                     else
@@ -212,7 +212,7 @@ namespace TelbeLio.Sage50c.Forms
                         m = 0;
                         l = -1;
                         SmartApp.Engine.DataManager.MainProvider.Execute("insert into GUsrAccountSepaMandate(PartyID, AccountID, SepaMandateReference, SepaMandateCustomerTypeID, SepaMandateCustomerIdentifierTypeID, SepaMandateDateOfSignature, SepaMandateIsActive) " +
-                                                                         $"values({partyID}, {bankAccountID}, '{sepaMandateReference}', {cboCustomerType.SelectedIndex}, {cboIdentifierType.SelectedIndex}, '{dtpDate.Value}', 1)", ref m, ref l);
+                                                                         $"values({partyID}, {bankAccountID}, '{sepaMandateReference}', {cboCustomerType.SelectedIndex}, {cboIdentifierType.SelectedIndex}, '{dtpDate.Value.ToString("s", System.Globalization.CultureInfo.InvariantCulture)}', 1)", ref m, ref l);
                     }
                 }
             }
