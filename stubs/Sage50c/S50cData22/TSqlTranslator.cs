@@ -107,7 +107,7 @@ namespace S50cData22
             var literals = new List<string>();
             text = Regex.Replace(text, @"'(?:[^']|'')*'", m =>
             {
-                literals.Add(DateTime.TryParseExact(m.Value.Trim('\''), "G", CultureInfo.CurrentCulture, DateTimeStyles.None, out var date) ? "'" + date.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'" : m.Value);
+                literals.Add(DateTime.TryParseExact(m.Value.Trim('\''), "G", CultureInfo.CurrentCulture, DateTimeStyles.None, out var date) || DateTime.TryParseExact(m.Value.Trim('\''), new[] { "s", "yyyyMMdd HH:mm:ss" }, CultureInfo.InvariantCulture, DateTimeStyles.None, out date) ? "'" + date.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'" : m.Value);
                 return "\u0001" + (literals.Count - 1) + "\u0002";
             });
             text = Regex.Replace(text, @"\bN(?=\u0001)", string.Empty);

@@ -345,7 +345,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls
                 if (FilterRules.DueDateEnd.Year >= 1889)
                     if (FilterRules.DueDateStart.Year >= 1889)
                     {
-                        sql += string.Format("AND f." + DueDate + " BETWEEN '{0}' AND '{1}'", FilterRules.DueDateStart, FilterRules.DueDateEnd);
+                        sql += string.Format(System.Globalization.CultureInfo.InvariantCulture, "AND f." + DueDate + " BETWEEN '{0:yyyyMMdd HH:mm:ss}' AND '{1:yyyyMMdd HH:mm:ss}'", FilterRules.DueDateStart, FilterRules.DueDateEnd);
                     }
 
                 if (!string.IsNullOrEmpty(FilterRules.Document))
@@ -450,7 +450,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls
                 collar.ToList().ForEach(fe =>
                 {
                     IEnumerable<GridObjDetail> result = groupByClient ?
-                                                items.Where(c => c.HeaderID == fe.HeaderID && c.CustomerID == fe.CustomerID && c.CustomerName == fe.CustomerName) :
+                                                items.Where(c => c.HeaderID == fe.HeaderID && c.CustomerID == fe.CustomerID && c.CustomerName == fe.CustomerName && c.DocumentCreateDate == fe.DocumentCreateDate) :
                                                 items.Where(c => c.HeaderID == fe.HeaderID && c.CustomerID == fe.CustomerID && c.CustomerName == fe.CustomerName && c.Id == fe.Id);
 
                     DefaultGridObj defaultGridObj = new DefaultGridObj
@@ -656,7 +656,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls
                     return;
 
             }
-            else
+            else if (colName != TransDocumentID)
                 return;
 
 
