@@ -63,7 +63,7 @@ namespace TelbeLio.Sage50c.Helpers
                             var result = this.SmartApp.DTO.QueryFirstOrDefault<UX_SD_Pay_Headers>(@" [ID] = @1 ", row);
                             if (result != null)
                             {
-                                var FileName = Path.Combine(Folder, string.Format("DDFile_{0:yyyyMMddHHmmss}.xml", DateTime.Now));
+                                var FileName = Path.Combine(Folder, string.Format("DDFile_{0:yyyyMMddHHmmss}_{1}.xml", DateTime.Now, row));
                                 if (File.Exists(FileName))
                                 {
                                     File.Delete(FileName);
@@ -134,7 +134,7 @@ namespace TelbeLio.Sage50c.Helpers
                                 if (Provider == PayProvider.Mutibanco)
                                 {
                                     // Eliminar os mb eventualmente gerados
-                                    var mbReference = Newtonsoft.Json.JsonConvert.DeserializeObject<MBReference>(result2.XML1);
+                                    var mbReference = string.IsNullOrEmpty(result2.XML1) ? null : Newtonsoft.Json.JsonConvert.DeserializeObject<MBReference>(result2.XML1);
                                     if (!string.IsNullOrEmpty(mbReference?.Reference))
                                     {
                                         bool Removed = new MBHelper(SmartApp).DeleteMbRefences(new List<int>() { Convert.ToInt32(mbReference.Reference) });
@@ -197,7 +197,7 @@ namespace TelbeLio.Sage50c.Helpers
                         var result = dDHelper.GenerateSepaReturnFile(row, isRefundFile ? DDConst.PAY_PROVIDER_RETURN_FILE_REFUND : DDConst.PAY_PROVIDER_RETURN_FILE).Result;
                         if (result.Item1)
                         {
-                            var FileName = Path.Combine(Folder, string.Format("DDFile_{0:yyyyMMddHHmmss}.xml", DateTime.Now));
+                            var FileName = Path.Combine(Folder, string.Format("DDFile_{0:yyyyMMddHHmmss}_{1}.xml", DateTime.Now, row));
                             if (File.Exists(FileName))
                             {
                                 File.Delete(FileName);
