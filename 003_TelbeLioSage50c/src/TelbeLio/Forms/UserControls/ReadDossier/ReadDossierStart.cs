@@ -415,7 +415,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.ReadDossier
                                     HeaderID = uxSDPayHeader.ID,
                                     CustomerID = TDtata.Detail.PartyID,
                                     CustomerName = TDtata.PartyOrganizationName,
-                                    Process = ddDetailResponses == null ? Global.NotProcessed : ddDetailResponses.Where(w => w.PartID == TDtata.Detail.PartyID)?.FirstOrDefault().Message,
+                                    Process = ddDetailResponses == null ? Global.NotProcessed : ddDetailResponses.Where(w => w.PartID == TDtata.Detail.PartyID)?.FirstOrDefault()?.Message,
                                     Documents = new List<GridObjDetail>(),
                                     Xml = uxSDPayHeader.XML,
                                     UX_SD_Pay_Headers_Type_ID = (int)uxSDPayHeader.UX_SD_Pay_Headers_Type_ID,
@@ -425,7 +425,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.ReadDossier
                                 _DSProcessing.Add(DS);
                             }
 
-                            DDDetailResponse currentDetailResponse = ddDetailResponses.Where(w => w.PartID == TDtata.Detail.PartyID)?.FirstOrDefault();
+                            DDDetailResponse currentDetailResponse = ddDetailResponses.Where(w => w.PartID == TDtata.Detail.PartyID)?.FirstOrDefault() ?? new DDDetailResponse { Message = Global.NotProcessed };
 
 
                             //// sólo agregamos si no hay ya una slinea para el mismo documento y cliente.
@@ -592,7 +592,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.ReadDossier
                                     HeaderID = uxSDPayHeader.ID,
                                     CustomerID = TDtata.Detail.PartyID,
                                     CustomerName = TDtata.PartyOrganizationName,
-                                    Process = ddDetailResponses == null ? Global.NotProcessed : ddDetailResponses.Where(w => w.PartID == TDtata.Detail.PartyID)?.FirstOrDefault().Message,
+                                    Process = ddDetailResponses == null ? Global.NotProcessed : ddDetailResponses.Where(w => w.PartID == TDtata.Detail.PartyID)?.FirstOrDefault()?.Message,
                                     Documents = new List<GridObjDetail>(),
                                     Xml = uxSDPayHeader.XML,
                                     UX_SD_Pay_Headers_Type_ID = (int)uxSDPayHeader.UX_SD_Pay_Headers_Type_ID,
@@ -602,7 +602,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.ReadDossier
                                 _DSProcessing.Add(DS);
                             }
 
-                            DDDetailResponse currentDetailResponse = ddDetailResponses.Where(w => w.PartID == TDtata.Detail.PartyID)?.FirstOrDefault();
+                            DDDetailResponse currentDetailResponse = ddDetailResponses.Where(w => w.PartID == TDtata.Detail.PartyID)?.FirstOrDefault() ?? new DDDetailResponse { Message = Global.NotProcessed };
 
                             //// sólo agregamos si no hay ya una slinea para el mismo documento y cliente.
                             if (!DS.Documents.Any(a => a.Id == TDtata.Detail.ID))
