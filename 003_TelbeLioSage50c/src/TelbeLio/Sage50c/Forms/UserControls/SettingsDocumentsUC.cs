@@ -296,10 +296,10 @@ namespace TelbeLio.Sage50c.Forms.UserControls
             var dataTable = GetDataTable();
             if (dataTable == null) return;
 
-            var dataRowIndex = e.Row - c1FlexGrid.Rows.Fixed;
-            if (dataRowIndex < 0 || dataRowIndex >= dataTable.Rows.Count) return;
+            var dataRowView = c1FlexGrid.Rows[e.Row].DataSource as DataRowView;
+            if (dataRowView == null) return;
 
-            var canDelete = Convert.ToBoolean(dataTable.Rows[dataRowIndex][ColumnNameCanDelete]);
+            var canDelete = Convert.ToBoolean(dataRowView.Row[ColumnNameCanDelete]);
             if (!canDelete)
                 e.Cancel = true;
         }
@@ -324,10 +324,10 @@ namespace TelbeLio.Sage50c.Forms.UserControls
             var dataTable = GetDataTable();
             if (dataTable == null) return;
 
-            var dataRowIndex = hitTestInfo.Row - c1FlexGrid.Rows.Fixed;
-            if (dataRowIndex < 0 || dataRowIndex >= dataTable.Rows.Count) return;
+            var dataRowView = c1FlexGrid.Rows[hitTestInfo.Row].DataSource as DataRowView;
+            if (dataRowView == null) return;
 
-            var canDelete = Convert.ToBoolean(dataTable.Rows[dataRowIndex][ColumnNameCanDelete]);
+            var canDelete = Convert.ToBoolean(dataRowView.Row[ColumnNameCanDelete]);
             if (!canDelete) return;
 
             var confirm = MessageBox.Show(
@@ -339,7 +339,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls
 
             if (confirm != DialogResult.Yes) return;
 
-            dataTable.Rows.RemoveAt(dataRowIndex);
+            dataTable.Rows.Remove(dataRowView.Row);
         }
 
         private void c1FlexGrid_Click(object sender, EventArgs e)
