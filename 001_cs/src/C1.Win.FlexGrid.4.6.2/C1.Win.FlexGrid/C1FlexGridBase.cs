@@ -1252,13 +1252,13 @@ namespace C1.Win.FlexGrid
 		{
 			get
 			{
-				return isResizingColumns;
+				return autoGenerateColumns;
 			}
 			set
 			{
 				// 118330:
 				if (value && Transposed) Transposed = false;
-				isResizingColumns = value;
+				autoGenerateColumns = value;
 			}
 		}
 		#endregion

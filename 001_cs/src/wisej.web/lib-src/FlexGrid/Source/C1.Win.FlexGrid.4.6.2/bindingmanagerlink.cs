@@ -254,7 +254,7 @@ internal partial class GridDataBinder
 
 			LastCount = ItemManager.Count;
 
-			if (Grid.isResizingColumns)
+			if (Grid.autoGenerateColumns)
 			{
 				if (!Grid.IsEditing)
 				{
