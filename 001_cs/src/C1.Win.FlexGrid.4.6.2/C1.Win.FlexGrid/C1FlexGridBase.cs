@@ -602,7 +602,6 @@ namespace C1.Win.FlexGrid
 			get { return groupDescriptions; }
 			set
 			{
-				// 118330:
 				if (value != null && Transposed) Transposed = false;
 				groupDescriptions = value;
 				UpdateGrouping();
@@ -799,7 +798,6 @@ namespace C1.Win.FlexGrid
 
 		private void ApplyGrouping()
 		{
-			// 42827
 			if ((groupDescriptions == null) && (ResourceLocator == null))
 				return;
 
@@ -1256,7 +1254,6 @@ namespace C1.Win.FlexGrid
 			}
 			set
 			{
-				// 118330:
 				if (value && Transposed) Transposed = false;
 				autoGenerateColumns = value;
 			}

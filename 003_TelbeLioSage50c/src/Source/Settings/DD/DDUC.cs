@@ -77,7 +77,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls.Settings.DD
                 DueDateFilterStartOffsetUnit = (DateOffsetUnit)comboBoxDueDateFilterStart.SelectedIndex
             };
 
-            if (emailSettingUC1.EmailSettingsEnabled) // Updated in 10-02-2021, to solve issue of when email settings are not enabled, and the model is null.
+            if (emailSettingUC1.EmailSettingsEnabled)
             {
                 general.EmailSendEmail = emailSettingUC1.SendEmail;
                 general.EmailCCEmail = emailSettingUC1.SendEmailCopy ? emailSettingUC1.SendEmailCopyEmails : string.Empty;
