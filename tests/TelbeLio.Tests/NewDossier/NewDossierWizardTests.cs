@@ -319,6 +319,11 @@ namespace TelbeLio.Tests.NewDossier
                 ifthenpay.GatewayKey = "ABC-123456";
                 ifthenpay.BackOfficeKey = "0000-1111-2222-3333";
             });
+            App.Settings.PBL.Ifthenpay.Endpoint = _gateway.BaseUrl + "ifthenpay.com/gateway/";
+            var refused = Open(PayProvider.PayByLink);
+            Assert.Contains(TelbeLio.Localization.Global.ErrorCouldNotCreatePBLReference, RunWizard(refused, "Links Dezembro", "FT-A-3"));
+            refused.Close();
+            Assert.Empty(_sink.Messages);
             App.Settings.PBL.Ifthenpay.Endpoint = _gateway.BaseUrl + "ifthenpay.com/gateway/pinpay/";
             var form = Open(PayProvider.PayByLink);
 
