@@ -163,6 +163,24 @@ namespace TelbeLio.Tests.Dossiers
             Assert.Contains("<OrgnlMsgId>DD-" + id + "</OrgnlMsgId>", returned);
             Assert.Equal(2, returned.Split(new[] { "<Cd>" + DDConst.PAY_PROVIDER_RETURN_FILE_REFUND + "</Cd>" }, StringSplitOptions.None).Length - 1);
             Assert.Contains("<MndtId>MD-2</MndtId>", returned);
+
+            var second = NewDDDossier(_smartApp, 3);
+            Directory.Delete(_folder, true);
+            Directory.CreateDirectory(_folder);
+            opened = Record.Exception(() => AnsweringDialogs(null, () => actions.ExportDDFiles(Grid(id, second))));
+            Assert.True(opened == null || opened is System.ComponentModel.Win32Exception);
+            var files = Directory.GetFiles(_folder).Select(File.ReadAllText).ToList();
+            Assert.Equal(2, files.Count);
+            Assert.Contains(files, f => f.Contains("<MsgId>DD-" + id + "</MsgId>"));
+            Assert.Contains(files, f => f.Contains("<MsgId>DD-" + second + "</MsgId>"));
+
+            Directory.Delete(_folder, true);
+            Directory.CreateDirectory(_folder);
+            AnsweringDialogs(null, () => actions.GenerateReturnFile(Grid(id, second), true));
+            files = Directory.GetFiles(_folder).Select(File.ReadAllText).ToList();
+            Assert.Equal(2, files.Count);
+            Assert.Contains(files, f => f.Contains("<OrgnlMsgId>DD-" + id + "</OrgnlMsgId>"));
+            Assert.Contains(files, f => f.Contains("<OrgnlMsgId>DD-" + second + "</OrgnlMsgId>"));
         }
     }
 }
