@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using C1.Win.FlexGrid;
 using SmartFramework.Sage50c;
@@ -87,6 +88,30 @@ namespace TelbeLio.Tests.Settings
             }
         }
 
+        [Fact]
+        public void RemovingADocumentRowAfterSortingTheGridRemovesTheRowThatWasClicked()
+        {
+            var smartApp = NewCompany();
+
+            using (var window = new SettingsWindow(smartApp, typeof(FormSettingsMB)) { Answer = dialog => dialog.DialogResult = DialogResult.Yes })
+            {
+                var documents = SettingsWindow.Find<SettingsDocumentsUC>(window.Panel<FormSettingsMB>());
+                var grid = SettingsWindow.Find<C1FlexGrid>(documents);
+                Documents(documents).Rows.Add("FT", "A", "RE", "A", DBNull.Value, true, "");
+                Documents(documents).Rows.Add("FR", "A", "RE", "A", DBNull.Value, true, "");
+                Click(grid, 0, 0);
+                Click(grid, 1, grid.Cols[Localization.Global.InfoDelete].Index);
+                Assert.True(window.Save().Success);
+            }
+
+            App.Settings = new SettingsModel();
+            Assert.True(new App(smartApp).Initialize(false));
+            using (var window = new SettingsWindow(smartApp, typeof(FormSettingsMB)))
+            {
+                Assert.Equal(new object[] { "FT", "A", "RE", "A" }, Documents(SettingsWindow.Find<SettingsDocumentsUC>(window.Panel<FormSettingsMB>())).Rows.Cast<DataRow>().Single().ItemArray.Take(4));
+            }
+        }
+
         internal static SmartApp NewCompany()
         {
             Environment.SetEnvironmentVariable("SAGE50C_DB", Path.Combine(Path.GetTempPath(), "telbelio-settings-" + Guid.NewGuid().ToString("N") + ".db"));
@@ -97,6 +122,14 @@ namespace TelbeLio.Tests.Settings
             App.Settings = new SettingsModel();
             Assert.True(new App(smartApp).Initialize(true));
             return smartApp;
+        }
+
+        private static void Click(C1FlexGrid grid, int row, int col)
+        {
+            var cell = grid.GetCellRect(row, col);
+            var args = new MouseEventArgs(MouseButtons.Left, 1, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0);
+            typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { args });
+            typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { args });
         }
 
         private static DataTable Documents(SettingsDocumentsUC documents)
