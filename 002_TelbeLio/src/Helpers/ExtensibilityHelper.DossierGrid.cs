@@ -25,7 +25,7 @@ namespace TelbeLio.Helpers
             public double TotalPendingAmount { get; set; }
         }
 
-        private void writeStuff(SmartFramework.Sage50c.EF.UX_SD_Pay_Headers eTransferHeader, List<GridObj> gridObjList, PayDetailDocumentItem payDetailDocumentRow)
+        private void AddDocumentToCustomerGridObj(SmartFramework.Sage50c.EF.UX_SD_Pay_Headers eTransferHeader, List<GridObj> gridObjList, PayDetailDocumentItem payDetailDocumentRow)
         {
             if (!gridObjList.Any(x => x.CustomerID == payDetailDocumentRow.Detail.PartyID && x.Documents.Any(y => (string.IsNullOrEmpty(y.DocNumber) ? 0 : Convert.ToInt64(y.DocNumber)) == (payDetailDocumentRow.Detail.TransDocNumber == null ? 0 : (long)payDetailDocumentRow.Detail.TransDocNumber))))
             {

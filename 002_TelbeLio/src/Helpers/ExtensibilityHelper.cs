@@ -91,7 +91,7 @@ namespace TelbeLio.Helpers
 
                 entities.Where(line => line.Customer.CustomerUID > 0 && (customerIDs == null || customerIDs.Contains((long)line.Customer.CustomerUID)))
                     .Join(documents, line => line.Counter, row => row.ID, (line, row) => new PayDetailDocumentItem { Detail = header.UX_SD_Pay_Details.First(detail => detail.ID == row.ID), Document = row.ToCustomerLedgerAccount(), PartyOrganizationName = row.PartyOrganizationName, TotalPendingAmount = row.TotalPendingAmount })
-                    .ToList().ForEach(item => writeStuff(header, dossier, item));
+                    .ToList().ForEach(item => AddDocumentToCustomerGridObj(header, dossier, item));
                 dossier.Where(x => x.HeaderID == header.ID).ToList().ForEach(x => { x.DossierEnum = dossierEnum; x.TotalToPay = x.Documents.Sum(document => document.DocumentDueAmmount); });
             });
             headers.ForEach(other =>
