@@ -65,6 +65,11 @@ namespace TelbeLio.Tests.Grid
             Assert.Equal(Color.White.ToArgb(), grid.Styles.Normal.BackColor.ToArgb());
             Assert.Equal(SystemColors.Control.ToArgb(), grid.Styles.Fixed.BackColor.ToArgb());
             Assert.StartsWith("Normal{BackColor:White;}\tAlternate{}\t", grid.StyleInfo);
+
+            grid.Cols[1].Caption = "Nº \"Doc\"";
+            var copy = NewGrid();
+            copy.ColumnInfo = grid.ColumnInfo;
+            Assert.Equal("Nº \"Doc\"", copy.Cols[1].Caption);
         }
 
         [Fact]
@@ -105,6 +110,7 @@ namespace TelbeLio.Tests.Grid
             grid.Cols[1].Name = "Code";
             grid.Cols[1].Width = 80;
             grid.Styles.Normal.BackColor = Color.Beige;
+            grid.FocusRect = FocusRectEnum.Heavy;
             var text = new StringWriter();
             using (var writer = new XmlTextWriter(text))
             {
@@ -119,6 +125,11 @@ namespace TelbeLio.Tests.Grid
             Assert.Equal(80, copy.Cols[1].Width);
             Assert.Equal("b", copy[2, 1]);
             Assert.Equal(Color.Beige.ToArgb(), copy.Styles.Normal.BackColor.ToArgb());
+            Assert.Equal(FocusRectEnum.Heavy, copy.FocusRect);
+
+            var stylesOnly = NewGrid();
+            stylesOnly.ReadXml(new StringReader(text.ToString()), XmlOptions.Styles);
+            Assert.Equal(FocusRectEnum.Heavy, stylesOnly.FocusRect);
         }
 
         [Fact]
