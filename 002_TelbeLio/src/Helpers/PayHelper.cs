@@ -238,7 +238,7 @@ namespace TelbeLio.Helpers
                         TransDocument = x.TransDocument,
                         TransDocNumber = (long)x.TransDocNumber,
                         UX_SD_Pay_Details_Error_Code_ID = 1,
-                        DeferredPaymentDate = (x.DeferredPaymentDate.Subtract(currentDate).Days <= 0) ? x.DeferredPaymentDate.AddDays(new TelbeLio.Models.PBLSettingsModel().LimitReferenceDate) : x.DeferredPaymentDate,
+                        DeferredPaymentDate = (x.DeferredPaymentDate.Subtract(currentDate).Days <= 0) ? x.DeferredPaymentDate.AddDays(App.Settings.PBL.LimitReferenceDate) : x.DeferredPaymentDate,
                         CashDiscountTermID = x.CashDiscountTermID,
                         DaysPastDue = x.DiscountDaysPastDue,
                         DiscountPercent = x.DiscountPercent,

@@ -107,6 +107,7 @@ namespace TelbeLio.Tests.Jobs
                 Provider = PayProvider.Ifthenpay.GetDescription(),
                 RefEFID = App.Settings.PBL.RefEFID,
                 SingleConfiguration = true,
+                LimitReferenceDate = 30,
                 Documents = new List<GeneralSettingsDocumentsModel> { new GeneralSettingsDocumentsModel { TransDocumentIDSource = new List<string> { "FT" } } },
                 Ifthenpay = new PBLIfthenpaySettingsModel { Endpoint = endpoint }
             };
@@ -204,6 +205,7 @@ namespace TelbeLio.Tests.Jobs
             Assert.Empty(_messages);
             Assert.StartsWith(_gateway.BaseUrl, ExtraField(invoice, App.Settings.PBL.RefEFID));
             Assert.Equal((int)PayProvider.PBL, (int)Detail(invoice).ProviderID);
+            Assert.Equal(DateTime.Today.AddDays(30), _smartApp.DTO.QueryFirstOrDefault<DateTime>("SELECT DeferredPaymentDate FROM UX_SD_Pay_Details WHERE TransDocument = 'FT'"));
             Assert.Null(ExtraField(Save("FR", 1, 30), App.Settings.PBL.RefEFID));
 
             ConfigurePBL(_gateway.BaseUrl + "nowhere/");
