@@ -220,7 +220,8 @@ namespace TelbeLio.Sage50c.Helpers
                 SELECT TOP 1 smTbTreeView.Number1
                 FROM smTbTreeView (NOLOCK)
                 WHERE smTbTreeView.AppID = {appId}
-                AND smTbTreeView.LayoutID IN (SELECT RepoID FROM smTbReportTemplate (NOLOCK) WHERE Descriptor = '{SQLUtility.EscapeString(layoutNames.Item1)}')";
+                AND smTbTreeView.LayoutID IN (SELECT RepoID FROM smTbReportTemplate (NOLOCK) WHERE Descriptor = '{SQLUtility.EscapeString(layoutNames.Item1)}')
+                AND smTbTreeView.Description = '{SQLUtility.EscapeString(layoutNames.Item2)}'";
 
             DataTable dt = new SQLUtility(smartApp).GetDataTable(query, 15);
             object layoutIDObj = dt?.Rows.Cast<DataRow>().FirstOrDefault()?["Number1"];
@@ -241,7 +242,8 @@ namespace TelbeLio.Sage50c.Helpers
                 SELECT TOP 1 smTbTreeView.Number1
                 FROM smTbTreeView (NOLOCK)
                 WHERE smTbTreeView.AppID = {appId}
-                AND smTbTreeView.LayoutID IN (SELECT RepoID FROM smTbReportTemplate (NOLOCK) WHERE Descriptor = '{SQLUtility.EscapeString(layoutNames.Item1)}')", 15);
+                AND smTbTreeView.LayoutID IN (SELECT RepoID FROM smTbReportTemplate (NOLOCK) WHERE Descriptor = '{SQLUtility.EscapeString(layoutNames.Item1)}')
+                AND smTbTreeView.Description = '{SQLUtility.EscapeString(layoutNames.Item2)}'", 15);
             object layoutIDObj2 = dt2?.Rows.Cast<DataRow>().FirstOrDefault()?["Number1"];
             if (layoutIDObj2 != null && layoutIDObj2 != DBNull.Value)
             {

@@ -35,7 +35,7 @@ namespace TelbeLio.Tests.Reports
                 ReportLayoutHelper.LoadLayoutCombo(combo, smartApp, null, ReportModule.Notices);
                 Assert.Equal(new[] { "<Select Layout...>", "01 - Mails Gerais - A4.lst", "10 - Notices 2023.lst" }, combo.Items.Cast<DataRowView>().Select(r => r["Descriptor"].ToString()));
 
-                string layoutID;
+                string layoutID, directDebitLayoutID, name = "Avisos";
                 using (var timer = new Timer { Interval = 50 })
                 {
                     timer.Tick += (s, e) =>
@@ -43,16 +43,22 @@ namespace TelbeLio.Tests.Reports
                         var ask = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "SmartLabelAskForName" && f.Visible);
                         if (ask != null)
                         {
-                            ask.Controls.OfType<TextBox>().Single().Text = "Avisos";
+                            ask.Controls.OfType<TextBox>().Single().Text = name;
                             ask.DialogResult = DialogResult.OK;
                         }
                     };
                     timer.Start();
                     layoutID = ReportLayoutHelper.CreateLayout(smartApp, ReportModule.Notices);
+                    name = "Debitos";
+                    directDebitLayoutID = ReportLayoutHelper.CreateLayout(smartApp, ReportModule.DirectDebit);
                 }
                 ReportLayoutHelper.LoadLayoutCombo(combo, smartApp, layoutID, ReportModule.Notices);
                 Assert.Equal(new[] { "<Select Layout...>", "01 - Mails Gerais - A4.lst", "10 - Notices 2023.lst", "Avisos" }, combo.Items.Cast<DataRowView>().Select(r => r["Descriptor"].ToString()));
                 Assert.Equal(layoutID, combo.SelectedValue);
+                ReportLayoutHelper.LoadLayoutCombo(combo, smartApp, directDebitLayoutID, ReportModule.DirectDebit);
+                Assert.Equal(new[] { "<Select Layout...>", "Debitos" }, combo.Items.Cast<DataRowView>().Select(r => r["Descriptor"].ToString()));
+                ReportLayoutHelper.LoadLayoutCombo(combo, smartApp, null, ReportModule.Multibanco);
+                Assert.Equal(new[] { "<Select Layout...>" }, combo.Items.Cast<DataRowView>().Select(r => r["Descriptor"].ToString()));
                 Assert.Empty(messages);
 
                 smartApp.DTO.Execute("INSERT INTO Party (PartyID, OrganizationName) VALUES (5, 'Cliente Cinco')");
