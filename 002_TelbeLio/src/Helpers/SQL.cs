@@ -212,10 +212,10 @@ namespace TelbeLio.Helpers
         {
             SmartApp.DTO.ExecuteInTransaction((cn, tran) =>
             {
-                int detailHeaderID = cn.ExecuteScalar<int>("SELECT HeaderID FROM UX_SD_Pay_Details WHERE ID = @id", new { id }, tran);
+                int detailHeaderID = cn.ExecuteScalar<int>("SELECT ID FROM UX_SD_Pay_Headers WHERE ID = @id", new { id }, tran);
                 if (detailHeaderID > 0)
                 {
-                    cn.Execute("DELETE FROM UX_SD_Pay_Details WHERE ID = @id", new { id }, tran);
+                    cn.Execute("DELETE FROM UX_SD_Pay_Details WHERE HeaderID = @id", new { id }, tran);
                     cn.Execute("DELETE FROM UX_SD_Pay_Headers WHERE ID = @id", new { id }, tran);
                 }
             });

@@ -323,27 +323,35 @@ namespace TelbeLio.Sage50c.Forms.Extra
 
             sql.UpdateDDHeaderXML(headerId, SmartFramework.Core.Utilities.CryptoUtility.Encrypt(xmlContent, SmartFramework.Core.Utilities.CryptoUtility.GenericKey), xmlContent, doc.CstmrDrctDbtInitn.GrpHdr.MsgId);
 
-            foreach (var grid in allGrids)
+            try
             {
-                foreach (var doc2 in grid.Documents)
+                foreach (var grid in allGrids)
                 {
-                    int detailId = sql.InsertDDDetail(
-                        headerId,
-                        doc2.Document,
-                        doc2.DocumentPendingAmmount,
-                        Convert.ToInt64(grid.CustomerID),
-                        doc2.TransSerial,
-                        doc2.TransDocument,
-                        doc2.TransDocNumber ?? 0,
-                        doc2.CashDiscountTermID,
-                        doc2.DiscountDaysPastDue,
-                        doc2.DiscountPercent,
-                        doc2.DiscountAmount,
-                        doc2.DocumentPendingAmmount,
-                        doc2.DocumentPendingAmmountWithDiscount);
+                    foreach (var doc2 in grid.Documents)
+                    {
+                        int detailId = sql.InsertDDDetail(
+                            headerId,
+                            doc2.Document,
+                            doc2.DocumentPendingAmmount,
+                            Convert.ToInt64(grid.CustomerID),
+                            doc2.TransSerial,
+                            doc2.TransDocument,
+                            doc2.TransDocNumber ?? 0,
+                            doc2.CashDiscountTermID,
+                            doc2.DiscountDaysPastDue,
+                            doc2.DiscountPercent,
+                            doc2.DiscountAmount,
+                            doc2.DocumentPendingAmmount,
+                            doc2.DocumentPendingAmmountWithDiscount);
 
-                    doc2.Id = detailId;
+                        doc2.Id = detailId;
+                    }
                 }
+            }
+            catch
+            {
+                sql.DeleteDDHeader(headerId);
+                throw;
             }
 
             return headerId;
