@@ -113,7 +113,7 @@ namespace TelbeLio.Sage50c.Forms.UserControls
                 {
                     dataTable.Rows.Cast<DataRow>().ToList().ForEach(row =>
                     {
-                        var transDocumentIDSource = Convert.ToString(row[ColumnNameDocumentsSource]).Split('-')[0].Trim();
+                        var transDocumentIDSource = Convert.ToString(row[ColumnNameDocumentsSource]).Split(',').Select(d => d.Split('-')[0].Trim()).ToList();
                         var serieSource = Convert.ToString(row[ColumnNameSeriesSource]);
                         var transDocumentIDDestination = Convert.ToString(row[ColumnNameDocumentsDestination]).Split('-')[0].Trim();
                         var serieDestination = Convert.ToString(row[ColumnNameSeriesDestination]);
@@ -122,8 +122,8 @@ namespace TelbeLio.Sage50c.Forms.UserControls
 
                         var generalSettingsDocumentRow = new GeneralSettingsDocumentsModel
                         {
-                            TransDocumentIDSource = new List<string> { transDocumentIDSource },
-                            TransSerialSource = !string.IsNullOrEmpty(serieSource) ? new List<string> { serieSource } : new List<string>(),
+                            TransDocumentIDSource = transDocumentIDSource,
+                            TransSerialSource = !string.IsNullOrEmpty(serieSource) ? serieSource.Split(',').ToList() : new List<string>(),
                             TransDocumentIDestination = transDocumentIDDestination,
                             SerieDestination = serieDestination,
                             TenderDestination = tenderDestination
