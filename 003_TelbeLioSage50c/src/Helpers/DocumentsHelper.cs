@@ -29,10 +29,11 @@ namespace TelbeLio.Sage50c.Helpers
             AccountTransactionManager _itemTransactionManager = new AccountTransactionManagerClass();
 
             _itemTransactionManager.InitNewTransaction(StringResources.ReadString(3497), StringResources.ReadString(3500), 0.0d);
-            _itemTransactionManager.Transaction.WorkstationStamp.SessionID = SmartApp.Engine.SystemSettings.TillSession.SessionID;
 
             if (_itemTransactionManager.Transaction == null)
                 return null;
+
+            _itemTransactionManager.Transaction.WorkstationStamp.SessionID = SmartApp.Engine.SystemSettings.TillSession.SessionID;
 
             // Create a TransactionDate with the actual time
             _itemTransactionManager.Transaction.CreateDate = DateTime.Now;
@@ -43,6 +44,8 @@ namespace TelbeLio.Sage50c.Helpers
             var status = _itemTransactionManager.ValidateForSave();
 
             var saved = _itemTransactionManager.SaveDocument(true);
+            if (!status || !saved)
+                return null;
 
             return _itemTransactionManager;
         }
