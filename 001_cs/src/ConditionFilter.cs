@@ -2,7 +2,7 @@ namespace C1.Win.FlexGrid
 {
     public class ConditionFilter : BaseFilter
     {
-        public System.Collections.ObjectModel.ObservableCollection<Condition> Conditions { get; } = new System.Collections.ObjectModel.ObservableCollection<Condition>();
+        public System.Collections.ObjectModel.ObservableCollection<Condition> Conditions { get; private set; } = new System.Collections.ObjectModel.ObservableCollection<Condition>();
 
         private C1FlexGridBase flexGrid;
         private int columnIndex = -1;
@@ -250,7 +250,14 @@ namespace C1.Win.FlexGrid
 
         public ConditionFilter Clone()
         {
-            return (ConditionFilter)MemberwiseClone();
+            var clone = (ConditionFilter)MemberwiseClone();
+            clone.Conditions = new System.Collections.ObjectModel.ObservableCollection<Condition>();
+            clone.Conditions.CollectionChanged += new System.Collections.Specialized.NotifyCollectionChangedEventHandler(clone.OnConditionsChanged);
+            foreach (Condition condition in Conditions)
+                clone.Conditions.Add(new Condition(clone, condition));
+            clone.valueSet = null;
+            clone.valueCounts = null;
+            return clone;
         }
 
         public override bool IsActive
