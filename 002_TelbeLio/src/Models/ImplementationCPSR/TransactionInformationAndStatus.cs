@@ -11,7 +11,7 @@ namespace TelbeLio.Models.ImplementationCPSR
         private List<string> strStatusReasonInformation;
         private string strAccountServicerReference;
         private decimal strChargesInformationAmount;
-        private decimal strChargesInfoPartyBIC;
+        private string strChargesInfoPartyBIC;
 
         public TransactionInformationAndStatus()
         {
@@ -211,7 +211,7 @@ namespace TelbeLio.Models.ImplementationCPSR
             }
         }
 
-        public decimal ChargesInfoPartyBIC
+        public string ChargesInfoPartyBIC
         {
             get
             {
