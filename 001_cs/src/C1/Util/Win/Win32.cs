@@ -309,7 +309,7 @@ namespace C1.Util.Win
             }
             if ((flags & SWP_NOMOVE) == 0)
             {
-                c.Location = c.Parent != null ? c.Parent.PointToClient(new Point(x, y)) : new Point(x, y);
+                c.Location = new Point(x, y);
             }
             if ((flags & SWP_NOSIZE) == 0)
             {
