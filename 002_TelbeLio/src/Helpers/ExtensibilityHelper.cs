@@ -277,7 +277,7 @@ namespace TelbeLio.Helpers
                 }
 
 
-                pdfHtmlAttachment = pdfHtmlAttachment
+                tableTemplateHtml = tableTemplateHtml
                    .Replace(@"[[REF_DOC]]", docNumber)
                    .Replace(@"[[CUSTOMER_DOCUMENT]]", customerDocumentUID)
                    .Replace(@"[[ADDRESS]]", customerAddress)

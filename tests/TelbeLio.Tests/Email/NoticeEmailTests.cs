@@ -46,6 +46,10 @@ namespace TelbeLio.Tests.Email
                 Assert.Contains("To: cobrancas@empresa.test", message);
                 Assert.Contains("Documento FT 77 debitado em " + new DateTime(2026, 12, 31).ToShortDateString(), message);
                 Assert.Contains("application/pdf", message);
+                var pdf = message.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None).SkipWhile(l => !l.Contains("application/pdf")).SkipWhile(l => l.Length > 0).Skip(1).TakeWhile(l => l.Length > 0 && !l.StartsWith("--"));
+                var table = Encoding.GetEncoding(1252).GetString(new PdfReader(Convert.FromBase64String(string.Concat(pdf))).GetPageContent(1));
+                Assert.Contains("(FT 77)", table);
+                Assert.DoesNotContain("[[", table);
             }
         }
 
